@@ -1,0 +1,1 @@
+using System; using System.Collections.Generic; using System.Linq; using System.Text; using System.Threading.Tasks; namespace DadQuest.src.enemies.bosses.badegg {public enum EnemyBadEggStateName { Fly = EnemySharedStateName.Num_EnemySharedStates, Shoot, Produce, Transform, SpecialDeath, AbsorbChild, Num_InvicibleStates, HelpChildren, Num_EggmanStates};}

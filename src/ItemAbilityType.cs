@@ -1,0 +1,9 @@
+namespace DadQuest.src
+{
+    /// <summary>
+    /// Empty type; nothing is defined here.
+    /// </summary>
+    class ItemAbilityType
+    {
+    }
+}

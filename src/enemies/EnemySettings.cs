@@ -1,0 +1,15 @@
+using Dad;
+using Microsoft.Xna.Framework;
+using DadQuest.src.player;
+using DadQuest.src.player.abilities;
+
+namespace DadQuest.src.enemies
+{
+    public class EnemySettings
+    {
+        /// <summary>
+        /// How long the health bar stays visible.
+        /// </summary>
+        public float HealthbarDisappearTime;
+    }
+}

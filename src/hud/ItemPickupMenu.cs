@@ -1,0 +1,142 @@
+using Dad;
+using Dad.components;
+using Dad.input;
+using DadQuest.src.events;
+using DadQuest.src.inventory;
+
+namespace DadQuest.src.hud
+{
+    /// <summary>
+    /// Announces a picked-up item and adds it to the inventory when the player dismisses the popup.
+    /// </summary>
+    public class ItemPickupMenu : HudMenu
+    {
+        private BorderBox m_backBox;
+        private Sprite m_itemIcon;
+        private TextBox m_title;
+        private TextBox m_description;
+        private TextBox m_topText;
+
+        private ItemData m_item;
+        private PickUpType m_itemType;
+
+        protected override void HandleEvent(GameEvent _gameEvent)
+        {
+            base.HandleEvent(_gameEvent); 
+            if (_gameEvent.Type == EventType.OpenItemPickUpMenu)
+            {
+                // The OpenItemPickUpMenu event is expected to be an ItemEvent; the cast throws for
+                // any other type.
+                Init(((ItemEvent)_gameEvent).Item);
+                Open();
+            }
+        }
+
+        public override void GoToState(MenuState _state)
+        {
+            base.GoToState(_state);
+
+            switch(_state)
+	        {
+                case MenuState.Opening:
+                    Pause.Set(true);
+                    Active = true;
+                    Scene.GetInstance("Hud").Visible = false;
+                    Audio.PlaySound(SfxEnum.MISC_ItemGet, 0.6f);
+                    break;
+
+                case MenuState.Closed:
+                    Pause.Set(false);
+                    Scene.GetInstance("Hud").Visible = true;
+                    EventManager.FireEvent(new GameEvent(EventType.ResetPlayerState));
+                    break;
+
+                default: break;
+            }
+        }
+
+        public void Init(ItemData _itemData)
+        {
+            m_item = _itemData;
+            m_itemType = m_item.GetPickUpType();
+            m_title.Text = _itemData.ItemName;
+            m_description.Text = _itemData.Description;
+            m_description.WrapText();
+            m_itemIcon.SourceTexture = Assets.GetTexture2D(_itemData.GetTextureEnum());
+            m_itemIcon.SourceRect = m_itemIcon.SourceTexture.Bounds;
+            m_itemIcon.CenterOrigin();
+            // Every item that is not a toy gets the heirloom text, badges included.
+            if (_itemData is ToyData)
+            {
+                m_topText.Text = "You got a Toy!";
+            }
+            else
+            {
+                m_topText.Text = "You got an Heirloom!";
+            }
+        }
+
+        public override void Update()
+        {
+            base.Update();
+            // Input is read only in the Open state, so presses made during the open or close
+            // animation are ignored.
+            if (((int)GetMenuState()) == (int) MenuState.Open)
+            {
+                ReceiveInput();
+            }
+        }
+
+        private void ReceiveInput()
+        {
+            if (GameInput.GetInput(GameInput.SpecialInput.ConfirmPressed)
+                || GameInput.GetInput(GameInput.SpecialInput.InteractPressed)
+                || Input.Mouse.LeftClicked
+                || Input.Mouse.RightClicked)
+            {
+                // Close runs before the item is added, but both happen within the same frame.
+                Close();
+                EquipItem();
+            }
+        }
+
+        private void EquipItem()
+        {
+            // The stored pick-up type decides the cast, so the item must really be of the matching
+            // data type. Unknown types are not added.
+            switch (m_itemType)
+            {
+                case PickUpType.Heirloom:
+                    AddHeirloom((HeirloomData)m_item);
+                    break;
+
+                case PickUpType.Toy:
+                    AddToy((ToyData)m_item);
+                    break;
+
+                case PickUpType.Badge:
+                    AddBadge((BadgeData)m_item);
+                    break;
+
+                default: break;
+            }
+        }
+
+        protected void AddHeirloom(HeirloomData _heirloom)
+        {
+            // The heirloom is added first so that the equip attempt can find it in the inventory.
+            Inventory.AddHeirloom(_heirloom);
+            Inventory.TryEquipHeirloom(_heirloom);
+        }
+
+        protected void AddToy(ToyData _toy)
+        {
+            Inventory.TryAddToyToBag(_toy);
+        }
+
+        protected void AddBadge(BadgeData _badge)
+        {
+            Inventory.AddBadge(_badge);
+        }
+    }
+}

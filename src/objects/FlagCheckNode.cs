@@ -1,0 +1,67 @@
+using DadQuest.src.events;
+using System;
+
+namespace DadQuest.src.objects
+{
+    /// <summary>
+    /// A passive button that is pressed while the story flag named by Tag is set.
+    /// </summary>
+    public class FlagCheckNode : PassiveButtonBase
+    {
+        public FlagCheckNode():base()
+        {
+            this.SubscribeToEvent(src.events.EventType.FlagEvent);
+        }
+        public override void PostInit()
+        {
+            base.PostInit();
+
+            if (Tag != "")
+            {
+                Check(Tag);
+            }
+        }
+
+        protected override void HandleEvent(GameEvent _gameEvent)
+        {
+            base.HandleEvent(_gameEvent);
+
+            switch (_gameEvent.Type)
+            {
+                case EventType.FlagEvent:
+                    FlagEvent flagEvent = (FlagEvent)_gameEvent;
+                    Check(Tag);
+                    break;
+            }
+        }
+
+        private void Check(string _flagType)
+        {
+            bool flagValid = false;
+            // Only the first 47 FlagType values are searched. A name outside that range never
+            // matches and leaves the node unpressed.
+            for (int i = 0; i < 47; i++)
+            {
+                FlagType flag = (FlagType)i;
+                if (flag.ToString() == _flagType)
+                {
+                    if (Flags.GetBool(flag))
+                    {
+                        flagValid = true;
+                    }
+                    // Stops at the first name match, whether or not the flag is set.
+                    break;
+                }
+            }
+
+            if (flagValid)
+            {
+                SetState(true, true);
+            }
+            else if (m_state)
+            {
+                SetState(false, true);
+            }
+        }
+    }
+}

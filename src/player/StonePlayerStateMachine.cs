@@ -1,0 +1,4 @@
+namespace DadQuest.src.player
+{
+   
+}

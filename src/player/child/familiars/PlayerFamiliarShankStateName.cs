@@ -1,0 +1,4 @@
+namespace DadQuest.src.player.child.familiars
+{
+    public enum PlayerFamiliarShankStateName { Spawning = 0,  Following};
+}

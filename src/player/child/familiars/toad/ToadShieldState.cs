@@ -1,0 +1,4 @@
+namespace DadQuest.src.player.child.familiars.toad
+{
+    public enum ToadShieldState { Deploying, Idle };
+}

@@ -1,0 +1,45 @@
+using Dad;
+using DadQuest.src.entity;
+using DadQuest.src.entity.familiar;
+using DadQuest.src.map;
+using Microsoft.Xna.Framework;
+
+namespace DadQuest.src.player.child.states
+{
+    public class PlayerChildStateFamiliarThrow : PlayerChildStateThrown
+    {
+        #region Variables
+        private float m_particleTimer;
+        #endregion
+
+        #region Initialization
+        public PlayerChildStateFamiliarThrow(PlayerChild _playerChild, PlayerChildStateName _stateName) : base(_playerChild, _stateName)
+        {
+        }
+
+        public override void Enter()
+        {
+            base.Enter();
+            m_particleTimer = 0.1f;
+        }
+
+        public override void ThrowInit()
+        {
+            base.ThrowInit();
+            // Halves whatever bounce factor base.ThrowInit leaves, so 0.8 becomes 0.4.
+            m_child.Physics.BounceFactor *= 0.5f;
+        }
+
+        public override void HandleThrowCollision(Dad.Collision _hit)
+        {
+            base.HandleThrowCollision(_hit);
+            // Resolves the hit with the default throw's rules; the switch to Idle stays last so
+            // both handlers run first.
+            PlayerChildStateDefaultThrow.ThrowCollision(m_child, _hit);
+            m_child.GoToState(PlayerChildStateName.Idle);
+        }
+
+        public virtual void SpawnFamiliar(){}
+        #endregion
+    }
+}

@@ -1,0 +1,63 @@
+using Dad;
+using Dad.components;
+using Dad.tween;
+using Dad.utils;
+using Microsoft.Xna.Framework;
+using System;
+
+namespace DadQuest.src.player.states
+{
+    /// <summary>
+    /// Charge for a dash swing; marks where the dash will land.
+    /// </summary>
+    public class PlayerStateChildSwingDashCharge : PlayerStateChildSwingCharge
+    {
+        private TweenInstance<Vector2> m_scaleTween;
+
+        public PlayerStateChildSwingDashCharge(Player _player) : base(_player, PlayerStateName.ChildSwingDashCharge)
+        {
+
+        }
+
+        
+
+
+        public override void Exit()
+        {
+            base.Exit();
+        }
+
+        private void EmitBeaconParticle()
+        {
+            // The beacon sits ChildSwingDashDistance + 32 px out in the look direction.
+            m_player.ParticleEmitter.Emit("childCharge", m_player.Position + Vector2.UnitX * (Math.Sign(m_player.PlayerInput.LookDirection.X) * (m_player.Stats.ChildSwingDashDistance + 32)), new AnimatedParticleInitInfo(1f, 18f, false, true));
+        }
+
+        public override void Update()
+        {
+            base.Update();
+
+            m_player.Child.Sprite.Scale = m_scaleTween.Value;
+            // This adds to whatever time the base charge update already tracks.
+            m_chargeTimer += Time.DeltaTime;
+
+            // The timer is reset here, so the beacon pulses about twice a second.
+            if(m_chargeTimer > 0.5f)
+            {
+                EmitBeaconParticle();
+                m_chargeTimer = 0f;
+            }
+        }
+
+        public override State CheckStateChange()
+        {
+            
+            if (!m_player.PlayerInput.MeleeHeld)
+            {
+                return m_player.GetState(PlayerStateName.ChildSwingDash);
+            }
+
+            return base.CheckStateChange();
+        }
+    }
+}
