@@ -5,15 +5,10 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Graphics;
 using Newtonsoft.Json;
 using Microsoft.Xna.Framework.Content;
-using DadQuest.src.entities;
 using Microsoft.Xna.Framework.Input;
 
 using Dad;
-using Dad.Time;
 using DadQuest.src.levelgeneration;
-using Dad.Space;
-using Dad.Graphics;
-using Dad.UI;
 
 namespace DadQuest.src {
     /// <summary>

@@ -1,11 +1,7 @@
 using System;
-using DadQuest.src.level;
-using DadQuest.src.props;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework;
-using DadQuest.src.background;
-using Level_editor_winForms.MapEditor.Command.Level_Command;
 
 
 namespace DadQuest

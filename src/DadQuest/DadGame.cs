@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -12,17 +11,12 @@ using Newtonsoft.Json.Linq;
 using DadQuest.src;
 using Dad;
 using Dad.components;
-using Dad.FX;
 using DadQuest.src.scenes;
 using DadQuest.src.inventory;
-using DadQuest.src.toyMechanics;
-using DadQuest.src.levelEditor;
-using DadQuest.src.inventory.gui;
 using DadQuest.src.hud;
 using DadQuest.src.leveleditor;
 using DadQuest.src.player;
 using Dad.input;
-using DadQuest.src.utility;
 
 namespace DadQuest
 {

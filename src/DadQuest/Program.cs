@@ -1,29 +1,12 @@
 using Dad;
-using Dad.RandomHelpers;
 using DadQuest.src;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.objects;
-using DadQuest.src.objects.buildings;
-using DadQuest.src.objects.characters;
-using DadQuest.src.objects.items;
-using DadQuest.src.pcg.maps;
-using DadQuest.src.pcg.minimap;
-using DadQuest.src.pcg.rooms;
-using DadQuest.src.pcg.rooms.subrooms;
-using DadQuest.src.pcg.subrooms;
-using DadQuest.src.pcg.subrooms.levelsets;
 using DadQuest.src.scenes;
 using DadQuest.src.states;
-using DadQuest.src.ui.components;
-using DadQuest.src.ui.displayers;
-using DadQuest.src.ui.screens;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using System;
-using DadQuest.src.levelgeneration.levelsetup.fancyroommaps;
-using DadQuest.src.ui.particles;
-using DadQuest.src.levelgeneration.levelsetup.background;
-using DadQuest.src.levelgeneration.levelsetup.decorations;
 
 namespace DadQuest {
 #if WINDOWS || LINUX

@@ -2,7 +2,6 @@ using Dad;
 using Dad.components;
 using Dad.input;
 using DadQuest.src.leveleditor;
-using DadQuest.src.levelgeneration.generatable;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Newtonsoft.Json;

@@ -1,11 +1,8 @@
 using Dad;
 using Dad.components;
-using FarseerPhysics.Common;
 using Microsoft.Xna.Framework;
 using DadQuest.src.scenes;
-using DadQuest.src.layers;
 using DadQuest.src.player.child;
-using Dad.FarseerPhysics;
 using DadQuest.src.components;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player;

@@ -1,9 +1,7 @@
 using Dad;
-using DadQuest.src.building.CardBuilding;
 using DadQuest.src.hud;
 using DadQuest.src.player.child;
 using DadQuest.src.player.child.states;
-using DadQuest.src.player.dad;
 using DadQuest.src.scenes;
 using Microsoft.Xna.Framework;
 

@@ -3,9 +3,7 @@ using Microsoft.Xna.Framework;
 using Dad;
 using Dad.components;
 using DadQuest.src.enemies;
-using DadQuest.src.level;
 using DadQuest.src.ui;
-using DadQuest.src.player.abilities;
 
 namespace DadQuest.src.components
 {

@@ -1,10 +1,8 @@
 using Dad;
 using Dad.components;
 using DadQuest.src.menu;
-using DadQuest.src.minigame.platformer;
 using DadQuest.src.player;
 using DadQuest.src.player.child;
-using DadQuest.src.player.hud;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.components

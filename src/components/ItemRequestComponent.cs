@@ -2,7 +2,6 @@ using System;
 
 using Dad;
 
-using DadQuest.src.quest;
 using DadQuest.src.events;
 using Microsoft.Xna.Framework;
 using DadQuest.src.inventory;

@@ -1,6 +1,5 @@
 using Dad;
 using Dad.input;
-using Dad.util;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -14,8 +14,6 @@ using DadQuest.src.levelgeneration;
 using Microsoft.Xna.Framework.Graphics;
 
 using Dad.physics;
-using Dad.tween.easing;
-using Dad.obj.manager;
 using Dad.tween;
 
 namespace DadQuest.src.cutscenes

@@ -9,8 +9,6 @@ using DadQuest.src.levelgeneration;
 using Microsoft.Xna.Framework.Graphics;
 
 using Dad.physics;
-using Dad.tween.easing;
-using Dad.obj.manager;
 
 using DadQuest.src.player;
 

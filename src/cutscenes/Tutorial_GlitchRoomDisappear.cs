@@ -5,7 +5,6 @@ using DadQuest.src.events;
 using DadQuest.src.components;
 using DadQuest.src.npc;
 using DadQuest.src.objects;
-using DadQuest.src.maskflags;
 using DadQuest.src.player;
 using DadQuest.src.levelgeneration;
 using Dad.input;

@@ -5,7 +5,6 @@ using Dad.components;
 using DadQuest.src.player;
 using DadQuest.src.levelgeneration;
 using Dad.tween;
-using Dad.tween.easing;
 
 namespace DadQuest.src.enemies
 {

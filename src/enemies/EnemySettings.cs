@@ -1,7 +1,6 @@
 using Dad;
 using Microsoft.Xna.Framework;
 using DadQuest.src.player;
-using DadQuest.src.player.abilities;
 
 namespace DadQuest.src.enemies
 {

@@ -1,6 +1,5 @@
 namespace DadQuest.src.enemies 
 {
-    using common;
     using components;
     using Dad;
     using Dad.components;
@@ -8,7 +7,6 @@ namespace DadQuest.src.enemies
     using events;
     using System.Collections.Generic;
     using Microsoft.Xna.Framework;
-    using DadQuest.src.rooms;
     using Microsoft.Xna.Framework.Graphics;
 
     /// <summary>

@@ -1,4 +1,3 @@
-using DadQuest.scripts.utils;
 using DadQuest.src.components;
 using DadQuest.src.objects;
 using DadQuest.src.objects.nodes;

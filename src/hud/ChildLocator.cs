@@ -3,7 +3,6 @@
 using Dad.components;
 using DadQuest.src.player;
 using DadQuest.src.player.child;
-using DadQuest.src.worldObject;
 using Microsoft.Xna.Framework;
 
 #endregion Imports

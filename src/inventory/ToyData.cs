@@ -1,7 +1,4 @@
 using System;
-using Dad.General;
-using DadQuest.src.characters.player;
-using DadQuest.src.characters;
 using Microsoft.Xna.Framework;
 using DadQuest.src.effects;
 using Dad;

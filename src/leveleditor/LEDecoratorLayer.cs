@@ -1,7 +1,6 @@
 using Dad;
 using DadQuest.src.components;
 using DadQuest.src.leveleditor.objects;
-using DadQuest.src.types;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
 

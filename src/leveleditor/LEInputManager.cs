@@ -1,6 +1,5 @@
 using Dad;
 using Dad.components;
-using Dad.events;
 using Dad.input;
 using DadQuest.src.components;
 using DadQuest.src.events;

@@ -4,15 +4,11 @@ using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
-using DadQuest.src.util;
 using DadQuest.src.leveleditor;
 using DadQuest.src.components;
 using Newtonsoft.Json;
-using Dad.Miscellaneous;
-using DadQuest.src.entities;
 using System.Linq;
 using DadQuest.src.enemies;
-using DadQuest.src.static_entities;
 
 namespace DadQuest.src.levelgeneration
 {

@@ -1,6 +1,5 @@
 using Dad;
 using DadQuest.src.leveleditor;
-using DadQuest.src.levelgeneration.Manipulators;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using DadQuest.src.entities;
-using DadQuest.src.util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 
 using Dad;
 using Dad.input;
-using DadQuest.src.navigator;
 using DadQuest.src.events;
 
 namespace DadQuest.src.menu

@@ -1,6 +1,5 @@
 using Dad;
 using Dad.components;
-using Dad.util;
 using DadQuest.src.hud;
 using DadQuest.src.inventory;
 

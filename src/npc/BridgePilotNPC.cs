@@ -1,5 +1,4 @@
 using Dad;
-using Dad.anim;
 using Dad.components;
 using DadQuest.src.components;
 using DadQuest.src.events;
@@ -7,7 +6,6 @@ using DadQuest.src.inventory;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player;
 using DadQuest.src.scenes;
-using DadQuest.src.triggers;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Newtonsoft.Json;

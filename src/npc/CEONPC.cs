@@ -3,7 +3,6 @@ using DadQuest.src.components;
 using DadQuest.src.events;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player;
-using DadQuest.src.triggers;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.npc

@@ -1,5 +1,4 @@
 using Dad;
-using Dad.anim;
 using Dad.components;
 using DadQuest.src.components;
 using DadQuest.src.events;

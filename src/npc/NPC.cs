@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using Dad;
 using Dad.components;
-using Dad.types.GenericBoolFunction;
 
 using DadQuest.src.components;
 using DadQuest.src.events;

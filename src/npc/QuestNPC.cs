@@ -1,8 +1,6 @@
 using Dad;
 using Dad.components;
 using DadQuest.src.components;
-using DadQuest.src.controls;
-using DadQuest.src.gameobjects;
 
 namespace DadQuest.src.npc
 {

@@ -1,6 +1,5 @@
 using System;
 using Dad.components;
-using DadQuest.src.control;
 
 namespace DadQuest.src.npc
 {

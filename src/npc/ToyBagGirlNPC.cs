@@ -6,7 +6,6 @@ using DadQuest.src.components;
 using DadQuest.src.player;
 using Dad.tween;
 using DadQuest.src.events;
-using DadQuest.src.collision;
 
 
 

@@ -13,7 +13,6 @@ using DadQuest.src.events;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.inventory;
 using DadQuest.src.components;
-using DadQuest.src.conversations;
 using System.Xml.Serialization;
 using DadQuest.src.cutscenes;
 

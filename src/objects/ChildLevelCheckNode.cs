@@ -5,7 +5,6 @@ using Dad;
 using DadQuest.src.events;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player.child;
-using DadQuest.src.quest;
 namespace DadQuest.src.objects
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using Dad.components;
-using Dad.data;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.objects

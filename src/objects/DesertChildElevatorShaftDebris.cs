@@ -2,7 +2,6 @@ using Dad;
 using Dad.components;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player;
-using DadQuest.src.util;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using Dad.components;
-using Dad.data;
 using DadQuest.src.components;
 using DadQuest.src.player;
 using Microsoft.Xna.Framework;

@@ -2,7 +2,6 @@ using Dad;
 using DadQuest.src.components;
 using Dad.components;
 using System.Collections;
-using Dad.data;
 using Microsoft.Xna.Framework;
 using DadQuest.src.events;
 using DadQuest.src.inventory;

@@ -1,11 +1,9 @@
 using Dad;
 
-using Dad.UI;
 
 
 
 using Microsoft.Xna.Framework;
-using DadQuest.src.controllers;
 
 namespace DadQuest.src.objects
 {

@@ -8,7 +8,6 @@ using Dad.components;
 
 using DadQuest.src.inventory;
 using DadQuest.src.player;
-using DadQuest.src.quest;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.events;
 using DadQuest.src.components;

@@ -11,10 +11,8 @@ using DadQuest.src.levelgeneration;
 using Dad;
 using DadQuest.src.inventory;
 using DadQuest.src.events;
-using DadQuest.src.puzzles.sandpile;
 using DadQuest.src.components;
 using DadQuest.src.player.child;
-using DadQuest.src.objects.sand;
 
 namespace DadQuest.src.objects
 {

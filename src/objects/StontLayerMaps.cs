@@ -1,4 +1,3 @@
-using Dad.TextureEditor;
 using DadQuest.src.particles;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;

@@ -6,11 +6,9 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Dad;
 using DadQuest.src.levelgeneration;
-using Dad.renderComponents;
 using DadQuest.src.@event;
 using DadQuest.src.components;
 using Newtonsoft.Json;
-using DadQuest.src.level;
 using DadQuest.src.events;
 using DadQuest.src.player.child;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using DadQuest.src.inventory;
-using Dad.pathfinder;
 using Dad.input;
 using Dad;
 using Dad.components;

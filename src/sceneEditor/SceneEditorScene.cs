@@ -1,4 +1,3 @@
-using Dad.TextureEditor;
 using DadQuest.src.scenes;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

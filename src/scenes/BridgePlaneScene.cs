@@ -1,5 +1,4 @@
 using Dad;
-using DadQuest.src.levelobjects;
 using DadQuest.src.objects;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;

@@ -1,10 +1,7 @@
 using Dad.components;
-using DadQuest.src.camera;
 using DadQuest.src.childposeditor;
 using DadQuest.src.components;
 using DadQuest.src.player;
-using DadQuest.src.player.pet;
-using DadQuest.src.trigger;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;

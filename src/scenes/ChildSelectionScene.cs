@@ -8,7 +8,6 @@ using DadQuest.src.menu;
 using DadQuest.src.objects;
 using DadQuest.src.player;
 using DadQuest.src.player.child;
-using DadQuest.src.player.pet;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;

@@ -11,7 +11,6 @@ using Microsoft.Xna.Framework;
 using DadQuest.src.levelgeneration;
 using Microsoft.Xna.Framework.Input;
 using Newtonsoft.Json;
-using DadQuest.src.tools;
 
 namespace DadQuest.src.scenes
 {

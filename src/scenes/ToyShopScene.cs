@@ -1,6 +1,5 @@
 using Dad;
 using Dad.input;
-using Dad.util;
 using Dad.components;
 using Dad.tween;
 using DadQuest.src.building;

@@ -1,5 +1,4 @@
 using System;
-using DadQuest.src.enemies.turret;
 using DadQuest.src.inventory;
 using DadQuest.src.player;
 

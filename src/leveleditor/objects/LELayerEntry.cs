@@ -1,7 +1,6 @@
 using Dad;
 using Dad.components;
 using Dad.input;
-using DadQuest.src.leveleditor.ui;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.leveleditor.objects

@@ -1,4 +1,3 @@
-using DadQuest.scripts.utils;
 using DadQuest.src.events;
 using DadQuest.src.inventory;
 

@@ -1,6 +1,5 @@
 using Dad;
 using Dad.components;
-using DadQuest.scripts.utils;
 using DadQuest.src.enemies;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player;

@@ -1,4 +1,3 @@
-using DadQuest.scripts.utils;
 using DadQuest.src.player;
 
 namespace DadQuest.src.objects.tower

@@ -1,4 +1,3 @@
-using DadQuest.scripts.utils;
 
 namespace DadQuest.src.objects.tower
 {

@@ -1,4 +1,3 @@
-using DadQuest.scripts.utils;
 using DadQuest.src.player.child;
 
 namespace DadQuest.src.objects.tower

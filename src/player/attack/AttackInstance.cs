@@ -1,7 +1,6 @@
 using Dad;
 using Microsoft.Xna.Framework;
 using DadQuest.src.enemies;
-using DadQuest.src.util;
 
 namespace DadQuest.src.player.attack
 {

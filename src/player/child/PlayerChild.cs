@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
-using DadQuest.src.distributor;
 using DadQuest.src.components;
 using DadQuest.src.player;
 using DadQuest.src.events;

@@ -1,7 +1,5 @@
 using Dad;
 using Dad.components;
-using DadEngine.globals;
-using DadEngine.systems;
 
 namespace DadQuest.src.player.states
 {

@@ -1,7 +1,6 @@
 using Dad;
 using Dad.components;
 using Dad.tween;
-using Dad.utils;
 using Microsoft.Xna.Framework;
 using System;
 

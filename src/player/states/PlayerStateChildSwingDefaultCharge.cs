@@ -1,6 +1,4 @@
 using Dad;
-using DadQuest.src.child.attack;
-using DadQuest.src.child.states;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.player.states

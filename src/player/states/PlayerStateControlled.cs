@@ -1,7 +1,6 @@
 using DadQuest.src.events;
 using DadQuest.src.player.child;
 using Dad;
-using Dad.components.paths;
 using DadQuest.src.inventory;
 using Microsoft.Xna.Framework;
 using System;

@@ -1,7 +1,6 @@
 using Dad;
 using Dad.components;
 using Dad.input;
-using Dad.utils;
 using Microsoft.Xna.Framework;
 using System;
 

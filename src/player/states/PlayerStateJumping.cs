@@ -2,7 +2,6 @@ using Dad;
 using Dad.components;
 using Dad.input;
 using Dad.tween;
-using Dad.utils;
 using DadQuest.src.events;
 using DadQuest.src.player.attack;
 using Microsoft.Xna.Framework;

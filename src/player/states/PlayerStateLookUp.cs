@@ -1,5 +1,4 @@
 using DadQuest.src.events;
-using DadStats;
 using Microsoft.Xna.Framework;
 using Dad;
 

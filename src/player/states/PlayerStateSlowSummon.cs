@@ -1,7 +1,6 @@
 using Dad;
 using DadQuest.src.components;
 using DadQuest.src.objects;
-using DadQuest.src.player.child.attack;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using DadQuest.src.levelgeneration;

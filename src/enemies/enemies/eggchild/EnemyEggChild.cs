@@ -1,10 +1,8 @@
 using System;
 using DadQuest.src.enemies.enemies.eggchild.states;
 using DadQuest.src.player;
-using DadQuest.src.screen;
 using Dad;
 using Dad.components;
-using Dad.screen;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -3,7 +3,6 @@ using Dad;
 using Dad.components;
 using DadQuest.src.components;
 using DadQuest.src.enemies;
-using DadQuest.src.map;
 using DadQuest.src.player.child.familiars.bird;
 using DadQuest.src.player.child.states;
 using Microsoft.Xna.Framework.Graphics;

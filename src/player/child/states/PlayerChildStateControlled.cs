@@ -1,5 +1,4 @@
 using Dad;
-using DadQuest.src.utility;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.player.child.states

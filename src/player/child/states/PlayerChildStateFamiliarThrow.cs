@@ -1,7 +1,4 @@
 using Dad;
-using DadQuest.src.entity;
-using DadQuest.src.entity.familiar;
-using DadQuest.src.map;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.player.child.states

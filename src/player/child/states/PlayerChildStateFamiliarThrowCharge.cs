@@ -1,9 +1,5 @@
 using Microsoft.Xna.Framework;
 using Dad;
-using DadQuest.src.map;
-using Dad.Timer;
-using DadQuest.src.graphics;
-using DadQuest.src.player.script;
 
 namespace DadQuest.src.player.child.states
 {

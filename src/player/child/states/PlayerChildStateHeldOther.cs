@@ -1,7 +1,5 @@
 using Dad;
 using Dad.components;
-using DadEngine.globals;
-using DadEngine.systems;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.player.child.states

@@ -1,6 +1,5 @@
 using DadQuest.src.enemies.states;
 using DadQuest.src.player.attack;
-using DadQuest.src.projectiles;
 
 namespace DadQuest.src.enemies.enemies.eggwarrior.states {
     /// <summary>

@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Dad
+{
+    /// <summary>
+    /// A part of a game object: updated with it while both are active, drawn with it while
+    /// visible, and able to listen to events.
+    /// </summary>
+    public class Component : IEventHandler
+    {
+        private readonly List<int> m_subscriptions = new List<int>();
+
+        public GameObject GameObject { get; internal set; }
+        public virtual bool Active { get; set; } = true;
+
+        /// <summary>Called when the component's object is in a scene, or joins one.</summary>
+        public virtual void Start()
+        {
+        }
+
+        /// <summary>Called when the component or its object leaves.</summary>
+        public virtual void Removed()
+        {
+        }
+
+        public virtual void Update()
+        {
+        }
+
+        public virtual void Render(SpriteBatch _spriteBatch)
+        {
+        }
+
+        public virtual void DebugRender(SpriteBatch _spriteBatch)
+        {
+        }
+
+        public void SubscribeToEvent(int _eventId)
+        {
+            if (!m_subscriptions.Contains(_eventId))
+            {
+                m_subscriptions.Add(_eventId);
+                EventManager.Subscribe(_eventId, this);
+            }
+        }
+
+        public void UnsubscribeFromEvent(int _eventId)
+        {
+            m_subscriptions.Remove(_eventId);
+            EventManager.Unsubscribe(_eventId, this);
+        }
+
+        void IEventHandler.HandleEvent(Event _event)
+        {
+            HandleEventPrivate(_event);
+        }
+
+        bool IEventHandler.Listening
+        {
+            get
+            {
+                Scene scene = GameObject?.Scene;
+                return scene == null || scene == SceneManager.CurrentScene;
+            }
+        }
+
+        protected virtual void HandleEventPrivate(Event _event)
+        {
+        }
+    }
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Dad
+{
+    /// <summary>
+    /// Holds the game objects of one screen of the game. An object added while the scene updates
+    /// joins at once but is first updated on the next frame; a removed object stops at once.
+    /// While the game is paused only objects drawn in screen space are updated.
+    /// </summary>
+    public class Scene : IEventHandler
+    {
+        private readonly List<GameObject> m_gameObjects = new List<GameObject>();
+        private readonly List<int> m_subscriptions = new List<int>();
+
+        public Camera MainCamera { get; private set; }
+        public CameraController CameraControl { get; private set; }
+
+        public int NumGameObjects { get { return m_gameObjects.Count; } }
+        public IList<GameObject> GameObjects { get { return m_gameObjects; } }
+
+        public Scene()
+        {
+            MainCamera = new Camera();
+            CameraControl = new CameraController(MainCamera);
+        }
+
+        #region Life cycle
+        /// <summary>Called each time the scene becomes the current one.</summary>
+        public virtual void Init()
+        {
+        }
+
+        /// <summary>Called right after Init.</summary>
+        public virtual void PostInit()
+        {
+        }
+
+        public virtual void Update()
+        {
+            foreach (GameObject gameObject in m_gameObjects.ToArray())
+            {
+                if (gameObject.Scene != this || !gameObject.Active)
+                    continue;
+                if (Pause.Paused && gameObject.RenderSetting.IsWorld)
+                    continue;
+                gameObject.Update();
+                if (gameObject.Scene == this)
+                    gameObject.UpdateCoroutines();
+            }
+        }
+
+        public virtual void LateUpdate()
+        {
+            foreach (GameObject gameObject in m_gameObjects.ToArray())
+            {
+                if (gameObject.Scene != this || !gameObject.Active)
+                    continue;
+                if (Pause.Paused && gameObject.RenderSetting.IsWorld)
+                    continue;
+                gameObject.LateUpdate();
+            }
+            if (!Pause.Paused)
+                CameraControl.Update();
+        }
+
+        /// <summary>Called when another scene takes this one's place.</summary>
+        public virtual void End()
+        {
+        }
+
+        /// <summary>
+        /// Draws visible objects from the highest render layer to the lowest, so lower layers end
+        /// up in front; objects on one layer keep the order they were added in.
+        /// </summary>
+        public virtual void Render(SpriteBatch _spriteBatch)
+        {
+            GraphicsDevice device = _spriteBatch.GraphicsDevice;
+            Viewport screenViewport = device.Viewport;
+            IEnumerable<GameObject> ordered = m_gameObjects.Where(_g => _g.Visible).OrderByDescending(_g => _g.RenderLayer);
+
+            bool open = false;
+            Matrix currentMatrix = Matrix.Identity;
+            Effect currentEffect = null;
+            Viewport currentViewport = screenViewport;
+
+            foreach (GameObject gameObject in ordered.ToArray())
+            {
+                RenderSetting setting = gameObject.RenderSetting;
+                Matrix matrix = Matrix.Identity;
+                if (setting.IsWorld)
+                {
+                    Camera camera = setting.Camera ?? MainCamera;
+                    matrix = camera.GetTransform(setting.Parallax);
+                }
+                Viewport viewport = setting.HasViewport ? setting.Viewport : screenViewport;
+
+                if (!open || matrix != currentMatrix || setting.Effect != currentEffect || !SameViewport(viewport, currentViewport))
+                {
+                    if (open)
+                        _spriteBatch.End();
+                    device.Viewport = viewport;
+                    _spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, RasterizerState.CullNone, setting.Effect, matrix);
+                    open = true;
+                    currentMatrix = matrix;
+                    currentEffect = setting.Effect;
+                    currentViewport = viewport;
+                }
+                gameObject.Render(_spriteBatch);
+            }
+            if (open)
+                _spriteBatch.End();
+            device.Viewport = screenViewport;
+        }
+
+        private static bool SameViewport(Viewport _a, Viewport _b)
+        {
+            return _a.Bounds == _b.Bounds;
+        }
+        #endregion
+
+        #region Game objects
+        public GameObject AddGameObject(GameObject _gameObject)
+        {
+            if (_gameObject.Scene == this)
+                return _gameObject;
+            if (_gameObject.Scene != null)
+                _gameObject.Scene.RemoveGameObject(_gameObject);
+
+            m_gameObjects.Add(_gameObject);
+            _gameObject.AddedToScene(this);
+            GameObjectAdded(_gameObject);
+            return _gameObject;
+        }
+
+        public GameObject AddGameObject(GameObject _gameObject, Vector2 _position)
+        {
+            _gameObject.Position = _position;
+            return AddGameObject(_gameObject);
+        }
+
+        public GameObject AddGameObject(GameObject _gameObject, int _renderLayer)
+        {
+            _gameObject.RenderLayer = _renderLayer;
+            return AddGameObject(_gameObject);
+        }
+
+        /// <summary>Called after an object has joined this scene.</summary>
+        public virtual void GameObjectAdded(GameObject _gameObject)
+        {
+        }
+
+        public void RemoveGameObject(GameObject _gameObject)
+        {
+            if (_gameObject == null || _gameObject.Scene != this)
+                return;
+            m_gameObjects.Remove(_gameObject);
+            _gameObject.RemovedFromScene();
+        }
+
+        /// <summary>The first object with this name, or null.</summary>
+        public GameObject GetInstance(string _name)
+        {
+            return m_gameObjects.FirstOrDefault(_g => _g.Name == _name);
+        }
+
+        /// <summary>Every object whose tag is the given one.</summary>
+        public IList<GameObject> FindAllGameObjects(string _tag)
+        {
+            return m_gameObjects.Where(_g => _g.Tag == _tag).ToList();
+        }
+
+        public List<Component> FindAllComponents(Type _type)
+        {
+            List<Component> result = new List<Component>();
+            foreach (GameObject gameObject in m_gameObjects)
+                result.AddRange(gameObject.GetComponents(_type));
+            return result;
+        }
+        #endregion
+
+        #region Events
+        public void SubscribeToEvent(int _eventId)
+        {
+            if (!m_subscriptions.Contains(_eventId))
+            {
+                m_subscriptions.Add(_eventId);
+                EventManager.Subscribe(_eventId, this);
+            }
+        }
+
+        public void UnsubscribeFromEvent(int _eventId)
+        {
+            m_subscriptions.Remove(_eventId);
+            EventManager.Unsubscribe(_eventId, this);
+        }
+
+        bool IEventHandler.Listening { get { return SceneManager.CurrentScene == this; } }
+
+        void IEventHandler.HandleEvent(Event _event)
+        {
+            HandleEventPrivate(_event);
+        }
+
+        protected virtual void HandleEventPrivate(Event _event)
+        {
+        }
+        #endregion
+    }
+}
