@@ -3,7 +3,6 @@ using DadQuest.src;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.objects;
 using DadQuest.src.scenes;
-using DadQuest.src.states;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using System;

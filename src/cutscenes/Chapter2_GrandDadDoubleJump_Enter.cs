@@ -13,7 +13,6 @@ using DadQuest.src.levelgeneration;
 
 using Microsoft.Xna.Framework.Graphics;
 
-using Dad.physics;
 using Dad.tween;
 
 namespace DadQuest.src.cutscenes

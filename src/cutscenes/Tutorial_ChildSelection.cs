@@ -8,7 +8,6 @@ using DadQuest.src.levelgeneration;
 
 using Microsoft.Xna.Framework.Graphics;
 
-using Dad.physics;
 
 using DadQuest.src.player;
 

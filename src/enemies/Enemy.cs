@@ -1,7 +1,6 @@
 using System;
 using Dad;
 using Dad.components;
-using DadQuest.src.collider;
 using DadQuest.src.components;
 using DadQuest.src.enemies.states;
 using DadQuest.src.events;
@@ -13,14 +12,11 @@ using Microsoft.Xna.Framework.Graphics;
 using DadQuest.src.itemEffects;
 using DadQuest.src.inventory;
 using DadQuest.src.particles;
-using DadQuest.src.states;
 using DadQuest.src.objects;
 using DadQuest.src.objects.pickups;
 using DadQuest.src.levelgeneration;
 using Newtonsoft.Json;
 using System.Linq;
-using Dad.engine;
-using DadQuest.src.screens;
 
 namespace DadQuest.src.enemies
 {

@@ -6,7 +6,6 @@ using Dad.tween;
 using Dad.input;
 
 using DadQuest.src.components;
-using DadQuest.src.interfaces;
 using DadQuest.src.events;
 
 namespace DadQuest.src.hud

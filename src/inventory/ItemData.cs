@@ -1,5 +1,4 @@
 using DadQuest.src.player.child;
-using DadQuest.src.show_items;
 using Dad;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

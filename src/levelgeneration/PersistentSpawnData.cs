@@ -9,7 +9,6 @@ using DadQuest.src.leveleditor;
 using DadQuest.src.npc;
 using DadQuest.src.npc.NPCs;
 using DadQuest.src.objects;
-using DadQuest.src.save;
 using Newtonsoft.Json;
 
 /// <summary>

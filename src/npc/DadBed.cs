@@ -2,7 +2,6 @@ using Dad;
 using Dad.components;
 using DadQuest.src.events;
 using DadQuest.src.levelgeneration;
-using DadQuest.src.physics;
 using DadQuest.src.player;
 using Microsoft.Xna.Framework;
 

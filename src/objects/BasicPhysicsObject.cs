@@ -1,4 +1,3 @@
-using DadQuest.src.common;
 using DadQuest.src.components;
 using Microsoft.Xna.Framework;
 

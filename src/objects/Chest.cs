@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Dad;
 using Dad.components;
 
-using Quest = DadQuest.src.quest.QuestLog;
 
 using DadQuest.src.player;
 using DadQuest.src.events;

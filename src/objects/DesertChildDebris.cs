@@ -7,7 +7,6 @@ using Dad.components;
 
 using DadQuest.src.components;
 
-using Quest = DadQuest.src.quest.QuestLog;
 using DadQuest.src.objects.pickups;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.cutscenes;

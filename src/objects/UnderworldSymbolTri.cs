@@ -3,13 +3,10 @@ using Dad.components;
 using DadQuest.src.components;
 using DadQuest.src.enemies;
 using DadQuest.src.events;
-using DadQuest.src.interfaces;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.npc;
 using DadQuest.src.objects.nodes;
 using DadQuest.src.player;
-using DadQuest.src.tilesets;
-using DadQuest.src.weapons;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.objects

@@ -1,7 +1,6 @@
 using Dad.components;
 using DadQuest.src.components;
 using Dad;
-using DadQuest.src.common;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Dad;
 using DadQuest.src.levelgeneration;
-using DadQuest.src.@event;
 using DadQuest.src.components;
 using Newtonsoft.Json;
 using DadQuest.src.events;

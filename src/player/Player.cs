@@ -4,7 +4,6 @@ using Dad.input;
 using DadQuest.src.components;
 using DadQuest.src.enemies;
 using DadQuest.src.events;
-using DadQuest.src.gamestate;
 using DadQuest.src.inventory;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player.attack;

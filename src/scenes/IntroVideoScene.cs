@@ -13,7 +13,6 @@ using Dad.tween;
 using DadQuest.src.events;
 using DadQuest.src.components;
 using DadQuest.src.levelgeneration;
-using DadQuest.src.interfaces;
 
 namespace DadQuest.src.scenes
 {

@@ -3,7 +3,6 @@ using Dad;
 using Dad.components;
 using Dad.input;
 using DadQuest.src.events;
-using DadQuest.src.leveleditor.events;
 using DadQuest.src.leveleditor.objects;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

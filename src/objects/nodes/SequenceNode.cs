@@ -7,8 +7,6 @@ using DadQuest.src.events;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.npc;
 using DadQuest.src.player;
-using DadQuest.src.tilesets;
-using DadQuest.src.weapons;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.objects.nodes

@@ -3,7 +3,6 @@ using Dad.components;
 using DadQuest.src.enemies;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player;
-using DadQuest.src.tilesets;
 using System.Collections;
 using Microsoft.Xna.Framework;
 

@@ -1,6 +1,5 @@
 using Dad;
 using Dad.components;
-using DadQuest.src.tilesets;
 using DadQuest.src.levelgeneration;
 using Microsoft.Xna.Framework;
 

@@ -5,17 +5,13 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections.Generic;
-using tiled = DadQuest.src.tiled;
 using Newtonsoft.Json;
 using DadQuest.src.player.attack;
 using DadQuest.src.player.child;
 using DadQuest.src.objects;
 using DadQuest.src.enemies.enemies.badeggchild;
 using DadQuest.src.enemies.bosses.badegg.states;
-using DadQuest.src.physics;
 using DadQuest.src.player;
-using DadQuest.src.Spawner;
-using DadQuest.src.misc;
 using DadQuest.src.events;
 using DadQuest.src.levelgeneration;
 

@@ -1,6 +1,5 @@
 using System;
 using Dad;
-using DadQuest.src.enemies.@base;
 using DadQuest.src.enemies.enemies.eggman.states;
 using DadQuest.src.hud;
 using DadQuest.src.inventory;

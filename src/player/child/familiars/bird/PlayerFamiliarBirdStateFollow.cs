@@ -1,6 +1,5 @@
 using System;
 using Dad;
-using DadQuest.src.common;
 using DadQuest.src.components;
 using DadQuest.src.enemies;
 using DadQuest.src.events;

@@ -1,5 +1,4 @@
 using Dad;
-using DadQuest.src.common;
 using DadQuest.src.enemies;
 using DadQuest.src.events;
 using DadQuest.src.player.attack;

@@ -1,5 +1,4 @@
 using Dad.components;
-using DadQuest.src.common;
 using DadQuest.src.player.attack;
 using Microsoft.Xna.Framework;
 

@@ -1,5 +1,4 @@
 using Dad;
-using DadQuest.src.common;
 using DadQuest.src.components;
 using DadQuest.src.enemies;
 using Microsoft.Xna.Framework;

@@ -1,5 +1,4 @@
 using Dad.components;
-using DadQuest.src.common;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.player.child.familiars.toad
