@@ -21,9 +21,16 @@ namespace Dad
         private readonly List<Component> m_components = new List<Component>();
         private readonly CoroutineRunner m_coroutines = new CoroutineRunner();
         private readonly List<int> m_subscriptions = new List<int>();
+        private string m_collisionTag;
 
         public string Name { get; set; }
         public string Tag { get; set; }
+        /// <summary>The layer colliders on this object use when they set none; the Tag unless set.</summary>
+        public string CollisionTag
+        {
+            get { return m_collisionTag ?? Tag; }
+            set { m_collisionTag = value; }
+        }
         public Scene Scene { get; internal set; }
         public int RenderLayer { get; set; }
         public RenderSetting RenderSetting { get; set; } = new RenderSetting();

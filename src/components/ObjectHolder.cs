@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using Dad;
 using Dad.components;
 using DadQuest.src.objects;
 
