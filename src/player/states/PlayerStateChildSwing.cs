@@ -1,4 +1,5 @@
 using Dad;
+using Dad.components;
 using DadQuest.src.events;
 using DadQuest.src.player.attack;
 using DadQuest.src.player.child;

@@ -1,6 +1,7 @@
 using DadQuest.src.events;
 using Microsoft.Xna.Framework;
 using Dad;
+using Dad.components;
 
 namespace DadQuest.src.player.states
 {

@@ -1,4 +1,5 @@
 using Dad;
+using Dad.components;
 using DadQuest.src.components;
 using DadQuest.src.objects;
 using Microsoft.Xna.Framework;
