@@ -70,7 +70,4 @@ namespace DadQuest.src.components
             DrawHelper.DrawBorder(_spriteBatch, m_bounds, 1, Color.Blue);
         }
     }
-
-    public delegate void MouseClickHandler();
-    public delegate void MouseHoverHandler();
 }

@@ -7,7 +7,7 @@ using DadQuest.src.building;
 using DadQuest.src.enemies;
 using DadQuest.src.leveleditor;
 using DadQuest.src.npc;
-using DadQuest.src.npc.NPCs;
+using static DadQuest.src.npc.NPCs;
 using DadQuest.src.objects;
 using Newtonsoft.Json;
 
