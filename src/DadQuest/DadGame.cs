@@ -17,6 +17,7 @@ using DadQuest.src.hud;
 using DadQuest.src.leveleditor;
 using DadQuest.src.player;
 using Dad.input;
+using DadQuest.Data;
 
 namespace DadQuest
 {

@@ -6,6 +6,7 @@ using DadQuest.src.scenes;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest {
 #if WINDOWS || LINUX

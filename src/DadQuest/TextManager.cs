@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Linq;
 using DadQuest.src.levelgeneration;
 using Dad;
+using DadQuest.Data;
 
 namespace DadQuest {
     /// <summary>

@@ -2,6 +2,7 @@ namespace DadQuest.src.audio;
 
 using System;
 using Newtonsoft.Json;
+using DadQuest.Data;
 
 /// <summary>
 /// Names a sound effect by its SfxEnum name so it can be stored in JSON.

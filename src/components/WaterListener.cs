@@ -2,6 +2,7 @@ using Dad;
 using Dad.components;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
+using DadQuest.Data;
 
 namespace DadQuest.src.components
 {

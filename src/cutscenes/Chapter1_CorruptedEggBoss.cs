@@ -13,6 +13,7 @@ using Microsoft.Xna.Framework;
 using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
+using DadQuest.Data;
 
 namespace DadQuest.src.cutscenes
 {

@@ -6,6 +6,7 @@ using DadQuest.src.objects.pickups;
 using DadQuest.src.player;
 using DadQuest.src.player.states;
 using System.Collections;
+using DadQuest.Data;
 
 namespace DadQuest.src.cutscenes
 {

@@ -10,6 +10,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 
 using DadQuest.src.player;
+using DadQuest.Data;
 
 namespace DadQuest.src.cutscenes
 {

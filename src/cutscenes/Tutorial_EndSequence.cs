@@ -15,6 +15,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using DadQuest.Data;
 
 namespace DadQuest.src.cutscenes
 {

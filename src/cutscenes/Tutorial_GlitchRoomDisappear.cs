@@ -14,6 +14,7 @@ using DadQuest.src.player.child.states;
 using DadQuest.src.scenes;
 using Microsoft.Xna.Framework.Graphics;
 using Dad.components;
+using DadQuest.Data;
 
 namespace DadQuest.src.cutscenes
 {

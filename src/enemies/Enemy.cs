@@ -17,6 +17,7 @@ using DadQuest.src.objects.pickups;
 using DadQuest.src.levelgeneration;
 using Newtonsoft.Json;
 using System.Linq;
+using DadQuest.Data;
 
 namespace DadQuest.src.enemies
 {

@@ -5,6 +5,7 @@ using DadQuest.src.player.child;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using System.Collections.Generic;
+using DadQuest.Data;
 
 namespace DadQuest.src.hud
 {

@@ -6,6 +6,7 @@ using DadQuest.src.player.child;
 using DadQuest.src.events;
 using Dad.tween;
 using Microsoft.Xna.Framework;
+using DadQuest.Data;
 
 namespace DadQuest.src.hud
 {

@@ -3,6 +3,7 @@ using Dad.components;
 using Dad.input;
 using DadQuest.src.events;
 using DadQuest.src.inventory;
+using DadQuest.Data;
 
 namespace DadQuest.src.hud
 {

@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DadQuest.Data;
 
 namespace DadQuest.src.menu
 {

@@ -4,6 +4,7 @@ using DadQuest.src.components;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;
+using DadQuest.Data;
 
 namespace DadQuest.src.menu
 {

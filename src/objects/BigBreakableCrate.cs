@@ -3,6 +3,7 @@ using Dad.components;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using DadQuest.src.particles;
+using DadQuest.Data;
 
 namespace DadQuest.src.objects
 {

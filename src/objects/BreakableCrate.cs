@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using DadQuest.src.particles;
 using DadQuest.src.levelgeneration;
+using DadQuest.Data;
 
 namespace DadQuest.src.objects
 {

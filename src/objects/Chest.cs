@@ -14,6 +14,7 @@ using DadQuest.src.inventory;
 using DadQuest.src.components;
 using System.Xml.Serialization;
 using DadQuest.src.cutscenes;
+using DadQuest.Data;
 
 namespace DadQuest.src.objects
 {

@@ -6,6 +6,7 @@ using Dad.components;
 using DadQuest.src.player;
 using DadQuest.src.components;
 using DadQuest.src.inventory;
+using DadQuest.Data;
 namespace DadQuest.src.objects
 {
     /// <summary>

@@ -5,6 +5,7 @@ using DadQuest.src.events;
 using DadQuest.src.player;
 using DadQuest.src.npc;
 using DadQuest.src.levelgeneration;
+using DadQuest.Data;
 
 namespace DadQuest.src.objects
 {

@@ -6,6 +6,7 @@ using DadQuest.src.events;
 using Dad;
 using Microsoft.Xna.Framework;
 using DadQuest.src.player;
+using DadQuest.Data;
 
 /// <summary>
 /// Pooled gravel that bounces around, then after a timer flies to the player and is collected.

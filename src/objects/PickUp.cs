@@ -11,6 +11,7 @@ using DadQuest.src.player;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.events;
 using DadQuest.src.components;
+using DadQuest.Data;
 
 namespace DadQuest.src.objects
 {

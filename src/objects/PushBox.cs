@@ -4,6 +4,7 @@ using Dad.tween;
 using DadQuest.src.components;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using DadQuest.Data;
 
 namespace DadQuest.src.objects
 {

@@ -5,6 +5,7 @@ using Dad.components;
 using Microsoft.Xna.Framework;
 
 using Dad;
+using DadQuest.Data;
 
 namespace DadQuest.src.objects
 {

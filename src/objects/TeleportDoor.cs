@@ -7,6 +7,7 @@ using Microsoft.Xna.Framework;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest.src.objects
 {

@@ -12,6 +12,7 @@ using DadQuest.src.menu;
 using DadQuest.src.inventory;
 using DadQuest.src.hud;
 using Dad.input;
+using DadQuest.Data;
 
 
 namespace DadQuest.src.scenes {

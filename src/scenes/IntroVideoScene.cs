@@ -13,6 +13,7 @@ using Dad.tween;
 using DadQuest.src.events;
 using DadQuest.src.components;
 using DadQuest.src.levelgeneration;
+using DadQuest.Data;
 
 namespace DadQuest.src.scenes
 {

@@ -15,6 +15,7 @@ using DadQuest.src.levelgeneration;
 using DadQuest.src.menu;
 using DadQuest.src.player;
 using DadQuest.src.player.child;
+using DadQuest.Data;
 
 namespace DadQuest.src.scenes
 {

@@ -5,6 +5,7 @@ using DadQuest.src.levelgeneration;
 using DadQuest.src.menu;
 using Microsoft.Xna.Framework;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest.src.scenes
 {

@@ -132,8 +132,15 @@ namespace DadQuest.Data
         UI_ItemFail,
         UI_ItemLetGoPlace,
         UI_ItemUse,
+        ENV_OpenGem_BaseAttack,
+        ENV_Whoosh,
+        MISC_NextStage,
+        MISC_Evolved,
+        MISC_WhatDoesItDo,
+        DAD_ChildSwingPower,
+        DAD_ChildSwing,
         /// <summary>
-        /// Must stay last: its value equals the number of sounds above it (122), so it can size
+        /// Must stay last: its value equals the number of sounds above it (128), so it can size
         /// arrays indexed by SfxEnum; it is not itself a playable sound.
         /// </summary>
         Sfx_Num,

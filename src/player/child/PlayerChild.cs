@@ -12,6 +12,7 @@ using DadQuest.src.hud;
 using Dad;
 using Dad.components;
 using Dad.tween;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.child
 {

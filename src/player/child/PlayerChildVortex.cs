@@ -9,6 +9,7 @@ using Dad;
 using Dad.components;
 
 using Microsoft.Xna.Framework;
+using DadQuest.Data;
 
 using Events = DadQuest.src.events;
 

@@ -1,5 +1,6 @@
 using System;
 using DadQuest.src.inventory;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.states
 {

@@ -5,6 +5,7 @@ using DadQuest.src.player.child;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.states
 {

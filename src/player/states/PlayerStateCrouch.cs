@@ -3,6 +3,7 @@ using Dad.components;
 using Dad.input;
 using Microsoft.Xna.Framework;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.states
 {

@@ -1,5 +1,6 @@
 using Dad;
 using Dad.components;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.states
 {

@@ -4,6 +4,7 @@ using DadQuest.src.events;
 using DadQuest.src.player.attack;
 using Microsoft.Xna.Framework;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.states
 {

@@ -1,6 +1,7 @@
 using Dad;
 using Dad.components;
 using Microsoft.Xna.Framework;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.states
 {

@@ -5,6 +5,7 @@ using Dad.tween;
 using DadQuest.src.events;
 using DadQuest.src.player.attack;
 using Microsoft.Xna.Framework;
+using DadQuest.Data;
 
 
 namespace DadQuest.src.player.states

@@ -4,6 +4,7 @@ using Dad.tween;
 using DadQuest.src.objects;
 using Microsoft.Xna.Framework;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.states
 {

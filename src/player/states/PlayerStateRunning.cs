@@ -1,6 +1,7 @@
 using Microsoft.Xna.Framework;
 using Dad.components;
 using Dad;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.states
 {

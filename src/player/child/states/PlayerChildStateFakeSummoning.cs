@@ -10,6 +10,7 @@ using Dad;
 using Dad.components;
 
 using Microsoft.Xna.Framework;
+using DadQuest.Data;
 
 #endregion //  using
 

@@ -6,6 +6,7 @@ using Dad.components;
 using DadQuest.src.events;
 using DadQuest.src.player.attack;
 using Newtonsoft.Json;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.child.states
 {

@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework;
 using Dad;
 using DadQuest.src.player;
 using DadQuest.src.objects;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.child.states
 {

@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework;
 using Dad;
 using DadQuest.src.player;
 using DadQuest.src.enemies;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.child.states
 {

@@ -1,5 +1,6 @@
 using Dad;
 using Microsoft.Xna.Framework;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.child.states
 {

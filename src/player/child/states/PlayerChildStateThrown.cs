@@ -4,6 +4,7 @@ using Dad.components;
 using DadQuest.src.enemies;
 using DadQuest.src.objects;
 using Microsoft.Xna.Framework;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.child.states
 {

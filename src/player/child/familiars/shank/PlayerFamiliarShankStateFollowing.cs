@@ -3,6 +3,7 @@ using DadQuest.src.components;
 using DadQuest.src.enemies;
 using Microsoft.Xna.Framework;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.child.familiars.shank
 {
