@@ -204,5 +204,8 @@ public static class ConversationTextClass
         "Assets\\json\\text\\conversation\\npc\\tutorial\\tutorialDialogue\\secretary\\NPC_IntroSecretarySequence_Robber_1.JSON",
         "Assets\\json\\text\\conversation\\npc\\tutorial\\tutorialDialogue\\secretary\\NPC_IntroSecretaryTeach.JSON",
         "Assets\\json\\text\\conversation\\npc\\tutorial\\tutorialDialogue\\secretary\\NPC_IntroSecretary_Introductions.JSON",
+        "Assets\\json\\text\\conversation\\npc\\chapter1\\desertChild\\NPC_DesertChild_BadEggReveal_1.JSON",
+        "Assets\\json\\text\\conversation\\npc\\chapter1\\shopkeeper\\NPC_Shopkeeper_NoToyBag.JSON",
+        "Assets\\json\\text\\conversation\\npc\\chapter1\\shopkeeper\\NPC_Shopkeeper_NoToyBag_Brother.JSON",
     };
 }

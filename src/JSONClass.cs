@@ -615,5 +615,8 @@ public static class JsonClass
 			@"Assets\json\text\conversation\npc\tutorial\tutorialDialogue\secretary\NPC_IntroSecretaryTeach.JSON",
 			@"Assets\json\text\conversation\npc\tutorial\tutorialDialogue\secretary\NPC_IntroSecretary_Introductions.JSON",
 			@"Assets\json\text\system\SystemTextDefines.JSON",
+			@"Assets\json\text\conversation\npc\chapter1\desertChild\NPC_DesertChild_BadEggReveal_1.JSON",
+			@"Assets\json\text\conversation\npc\chapter1\shopkeeper\NPC_Shopkeeper_NoToyBag.JSON",
+			@"Assets\json\text\conversation\npc\chapter1\shopkeeper\NPC_Shopkeeper_NoToyBag_Brother.JSON",
 		};
 }

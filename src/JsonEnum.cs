@@ -1,8 +1,8 @@
 /// <summary>
-/// Each name maps to one numbered data file. Values run from 0 to 603 with no gaps or repeats, so
+/// Each name maps to one numbered data file. Values run from 0 to 606 with no gaps or repeats, so
 /// the values 0..Json_Num-1 cover every entry exactly once. Because every value is written out by
 /// hand, inserting a name mid-list means renumbering everything after it and raising Json_Num. C#
-/// still lets any int be cast to this type, so casting an int outside 0..603 back to it gives an
+/// still lets any int be cast to this type, so casting an int outside 0..606 back to it gives an
 /// unnamed value.
 /// </summary>
 public enum JsonEnum
@@ -657,10 +657,13 @@ public enum JsonEnum
     NPC_IntroSecretaryTeach = 601,
     NPC_IntroSecretary_Introductions = 602,
     SystemTextDefines = 603,
+    NPC_DesertChild_BadEggReveal_1 = 604,
+    NPC_Shopkeeper_NoToyBag = 605,
+    NPC_Shopkeeper_NoToyBag_Brother = 606,
     /// <summary>
-    /// Json_Num is the entry count (604), not a file. It must stay last and equal the highest real
+    /// Json_Num is the entry count (607), not a file. It must stay last and equal the highest real
     /// value plus one. When a name is added, give the new name the old count and raise this entry
     /// by one.
     /// </summary>
-    Json_Num = 604,
+    Json_Num = 607,
 }

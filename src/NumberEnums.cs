@@ -350,6 +350,9 @@ public enum ConversationTextEnum
 	NPC_IntroSecretarySequence_Robber_1, 
 	NPC_IntroSecretaryTeach, 
 	NPC_IntroSecretary_Introductions, 
+	NPC_DesertChild_BadEggReveal_1, 
+	NPC_Shopkeeper_NoToyBag, 
+	NPC_Shopkeeper_NoToyBag_Brother, 
 	/// <summary>
 	/// Count entry for the conversation lines; keep it last.
 	/// </summary>

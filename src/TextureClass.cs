@@ -617,5 +617,7 @@ public static class TextureClass
 @"Assets\texture\worldmap\WorldMap_DownLeft.png",
 @"Assets\texture\worldmap\WorldMap_DownRight.png",
 @"Assets\texture\worldmap\WorldMap_UpLeft.png",
-@"Assets\texture\worldmap\WorldMap_UpRight.png"};
+@"Assets\texture\worldmap\WorldMap_UpRight.png",
+@"Assets\texture\object\Object_PushBox.png",
+@"Assets\texture\object\Object_PushBox_Tutorial.png"};
 }

@@ -656,6 +656,8 @@ WorldMap_DownLeft,
 WorldMap_DownRight,
 WorldMap_UpLeft,
 WorldMap_UpRight,
+Object_PushBox,
+Object_PushBox_Tutorial,
     /// <summary>
     /// Must stay the last member: its value equals the number of textures above it, which makes it
     /// usable as a count or an array length.

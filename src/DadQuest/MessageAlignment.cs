@@ -16,7 +16,8 @@ namespace DadQuest
         BottomRight,
         Center,
         TopCenter,
-        BottomCenter
+        BottomCenter,
+        CenterLeft
     }
 
     #endregion

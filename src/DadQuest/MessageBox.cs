@@ -440,6 +440,10 @@ namespace DadQuest
             {
                 LocalAnchorOffset = new Vector2((0 - MessageBoxSize.X - m_cornerSize) / 2, 0 - MessageBoxSize.Y - m_cornerSize);
             }
+            else if (m_boxAlignment == MessageAlignment.CenterLeft)
+            {
+                LocalAnchorOffset = new Vector2(0, (0 - MessageBoxSize.Y - m_cornerSize) / 2);
+            }
         }
         /// <summary>
         /// Gives the top-left corner the box will have once it reaches its target size. It uses the
@@ -477,6 +481,10 @@ namespace DadQuest
             else if (m_boxAlignment == MessageAlignment.BottomCenter)
             {
                 pos = new Vector2(m_centeredPos.X - TargetMessageRect.Width / 2, m_centeredPos.Y - TargetMessageRect.Height);
+            }
+            else if (m_boxAlignment == MessageAlignment.CenterLeft)
+            {
+                pos = new Vector2(m_centeredPos.X, m_centeredPos.Y - TargetMessageRect.Height / 2);
             }
 
             return pos;

@@ -216,7 +216,7 @@ namespace DadQuest {
         /// </summary>
         public static void LoadGenericDialogue() {
             m_genericDialogue = new Dictionary<RegionEnum, ShuffleBag<ConversationTextEnum>>();
-            int size = (int)RegionEnum.RegionNum;
+            int size = (int)RegionEnum.Region_Num;
             int totalDialogue = (int)ConversationTextEnum.ConversationText_Num;
 
             for (int i = 0; i < size; i++) {

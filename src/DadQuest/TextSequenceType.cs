@@ -6,7 +6,9 @@ namespace DadQuest
     public enum TextSequenceType
     {
         Regular,
-        Fullscreen
+        Fullscreen,
+        Overhead = Regular,
+        First = Regular
     }
     /// <summary>
     /// Active is 0, so a default TextSequencePriorityType value is Active.
@@ -14,6 +16,8 @@ namespace DadQuest
     public enum TextSequencePriorityType
     {
         Active,
-        Passive
+        Passive,
+        Normal = Active,
+        Default = Active
     }
 }

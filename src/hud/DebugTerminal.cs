@@ -97,7 +97,7 @@ namespace DadQuest.src.hud
             // Splitting on single spaces keeps empty tokens when there are repeated spaces.
             DebugParser.CommandResult result = DebugParser.ExecuteCommand(_newText.Split(deliminator));//Msg sent
             string output = _newText;
-            if(result == DebugParser.CommandResult.FAIL)
+            if(result == DebugParser.CommandResult.FAILURE)
             {
                 output += " FAIL";
             }

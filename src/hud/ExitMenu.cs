@@ -150,7 +150,7 @@ public class ExitMenu : HudMenu
 
     switch(_state)
     {
-      case global::MenuState.Opening:
+      case MenuState.Opening:
       {
         Pause.Set(true);
         Active = true;
@@ -191,7 +191,7 @@ public class ExitMenu : HudMenu
       }
       break;
 
-      case global::MenuState.Open:
+      case MenuState.Open:
       {
         foreach(GameObject g in m_menuElements.Keys)
         {

@@ -60,7 +60,7 @@ public class PauseMenu : HudMenu
 
     switch(_state)
     {
-      case global::MenuState.Opening:
+      case MenuState.Opening:
       {
         Pause.Set(true);
         Active = true;
@@ -132,7 +132,7 @@ public class PauseMenu : HudMenu
       }
       break;
 
-      case global::MenuState.Closing:
+      case MenuState.Closing:
       {
         // Only sub-menus that are open or still opening get closed, so a menu that is already
         // closed is not closed again.
@@ -150,7 +150,7 @@ public class PauseMenu : HudMenu
       }
       break;
 
-      case global::MenuState.Open:
+      case MenuState.Open:
       {
         foreach(GameObject g in m_menuElements.Keys)
         {

@@ -34,7 +34,7 @@ namespace DadQuest.src.leveleditor
             m_box = new Box(_size, Color.Black);
             AddComponent(m_box);
 
-            SubscribeToEvent(EventType.PrefabInstanceSelected);
+            SubscribeToEvent(EventType.LEWindowMinimized);
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace DadQuest.src.npc
 
         protected override void HandleInteraction()
         {
-            StartConversation(ConversationTextEnum.NPC_EricConversation, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+            StartConversation(ConversationTextEnum.NPC_EricConversation, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
             // Portraits are set up after the conversation starts because they are configured on
             // the m_conversation that call creates.
             m_conversation.InitCharacterPortraits(NPCEnum.NPC_PlayerDad, NPCEnum.NPC_Eric, 0.2f, true, events.PortraitSide.Right);

@@ -17,7 +17,7 @@ namespace DadQuest.src.npc
 
         protected override void HandleInteraction()
         {
-            StartConversation(ConversationTextEnum.NPC_LedgeGrabHinter, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+            StartConversation(ConversationTextEnum.NPC_LedgeGrabHinter, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
         }
 
         protected override void HandleConversationOverEvent(events.ConversationOverEvent _event)

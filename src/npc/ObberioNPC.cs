@@ -15,7 +15,7 @@ namespace DadQuest.src.npc
 
         protected override void HandleInteraction()
         {
-            StartConversation(ConversationTextEnum.NPC_ObberioConversation, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+            StartConversation(ConversationTextEnum.NPC_ObberioConversation, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
             // Portraits are set up after the conversation starts because they are configured on
             // the m_conversation that call creates.
             m_conversation.InitCharacterPortraits(NPCEnum.NPC_PlayerDad, NPCEnum.NPC_Obberio, 0.2f, true, events.PortraitSide.Right);

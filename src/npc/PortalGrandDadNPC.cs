@@ -28,7 +28,7 @@ namespace DadQuest.src.npc
         protected override void HandleInteraction()
         {
             // Every interaction replays the same tower conversation.
-            StartConversation(ConversationTextEnum.NPC_PortalGrandDad_Tower, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+            StartConversation(ConversationTextEnum.NPC_PortalGrandDad_Tower, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
         }
 
         protected override void HandleConversationOverEvent(events.ConversationOverEvent _event)

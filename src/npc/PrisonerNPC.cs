@@ -39,7 +39,7 @@ namespace DadQuest.src.npc
         {
             // Connections are deliberately not passed to the base.
             base.InitState(_stateName, _tags, null);
-            ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_TutorialPrisonerPassive, cutscenes.TextSequenceType.Regular, TextSequencePriorityType.Passive);
+            ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_TutorialPrisonerPassive, TextSequenceType.Regular, TextSequencePriorityType.Passive);
         }
 
         public override void PostInit()

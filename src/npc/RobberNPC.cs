@@ -17,7 +17,7 @@ namespace DadQuest.src.npc
         public override void InitState(string _stateName, string _tags = null, DQGameObject[] _connections = null)
         {
             base.InitState(_stateName, _tags, _connections);
-            ConversationInfo = new components.NPCConversationInfo(ConversationTextEnum.NPC_Robber_DadgeShrineEncounter_Full, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+            ConversationInfo = new components.NPCConversationInfo(ConversationTextEnum.NPC_Robber_DadgeShrineEncounter_Full, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
         }
 
         public override void PostInit()

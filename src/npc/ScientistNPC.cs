@@ -40,39 +40,39 @@ namespace DadQuest.src.npc
             {
                 if (_fireNodeEvent.Tag == "ScientistOne")
                 {
-                    StartConversation(ConversationTextEnum.NPC_ScientistConversation_MovementRoomEntrance, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+                    StartConversation(ConversationTextEnum.NPC_ScientistConversation_MovementRoomEntrance, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
                 }            
                 else if (_fireNodeEvent.Tag == "ScientistTwo")
                 {
-                    StartConversation(ConversationTextEnum.NPC_ScientistConversation_SadDads, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+                    StartConversation(ConversationTextEnum.NPC_ScientistConversation_SadDads, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
                 }
                 else if (_fireNodeEvent.Tag == "ScientistThree")
                 {
                     // Turns to the player before this intro starts.
                     TurnTowardsPlayer();
-                    StartConversation(ConversationTextEnum.NPC_CombatRoom_Intro, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+                    StartConversation(ConversationTextEnum.NPC_CombatRoom_Intro, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
                 }
                 else if (_fireNodeEvent.Tag == "ScientistFour")
                 {
-                    StartConversation(ConversationTextEnum.NPC_ScientistConversation_ZooRoomEntrance, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+                    StartConversation(ConversationTextEnum.NPC_ScientistConversation_ZooRoomEntrance, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
                 }
                 else if (_fireNodeEvent.Tag == "PassiveScience1")
                 {
-                    StartConversation(ConversationTextEnum.NPC_PassiveScience_1, cutscenes.TextSequenceType.Regular, TextSequencePriorityType.Passive, false, false, false);
+                    StartConversation(ConversationTextEnum.NPC_PassiveScience_1, TextSequenceType.Regular, TextSequencePriorityType.Passive, false, false, false);
                 }
                 else if (_fireNodeEvent.Tag == "PassiveScience2")
                 {
-                    StartConversation(ConversationTextEnum.NPC_PassiveScience_2, cutscenes.TextSequenceType.Regular, TextSequencePriorityType.Passive, false, false, false);
+                    StartConversation(ConversationTextEnum.NPC_PassiveScience_2, TextSequenceType.Regular, TextSequencePriorityType.Passive, false, false, false);
                 }
                 else if (_fireNodeEvent.Tag == "PassiveScience3")
                 {
-                    StartConversation(ConversationTextEnum.NPC_PassiveScience_3, cutscenes.TextSequenceType.Regular, TextSequencePriorityType.Passive, false, false, false);
+                    StartConversation(ConversationTextEnum.NPC_PassiveScience_3, TextSequenceType.Regular, TextSequencePriorityType.Passive, false, false, false);
                 }
                 else if (_fireNodeEvent.Tag == "Dadge")
                 {
-                    StartConversation(ConversationTextEnum.NPC_DadgeTutorial, cutscenes.TextSequenceType.Fullscreen, TextSequencePriorityType.Active, false, false);
+                    StartConversation(ConversationTextEnum.NPC_DadgeTutorial, TextSequenceType.Fullscreen, TextSequencePriorityType.Active, false, false);
                     // After the tutorial, later interactions show the passive tip.
-                    ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_DadgeTutorial_Passive, cutscenes.TextSequenceType.Regular, cutscenes.TextSequencePriorityType.Active);
+                    ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_DadgeTutorial_Passive, TextSequenceType.Regular, TextSequencePriorityType.Active);
                 }
 
                 // Cleared after any matching tag, including ones with no dialogue branch above.
@@ -87,15 +87,15 @@ namespace DadQuest.src.npc
             // The conversation is chosen by ID; an unlisted ID gets the busy line.
             if (ID == "ScientistTwo")
             {
-                ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_SadDads_Passive, cutscenes.TextSequenceType.Regular, cutscenes.TextSequencePriorityType.Active);
+                ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_SadDads_Passive, TextSequenceType.Regular, TextSequencePriorityType.Active);
             }
             else if (ID == "Dadge")
             {
-                ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_DadgeTutorial_PrePassive, cutscenes.TextSequenceType.Regular, cutscenes.TextSequencePriorityType.Active);
+                ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_DadgeTutorial_PrePassive, TextSequenceType.Regular, TextSequencePriorityType.Active);
             }
             else
             {
-                ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_ScientistBusy, cutscenes.TextSequenceType.Regular, cutscenes.TextSequencePriorityType.Active);
+                ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_ScientistBusy, TextSequenceType.Regular, TextSequencePriorityType.Active);
             }            
         }
     }

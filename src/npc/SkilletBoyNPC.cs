@@ -15,7 +15,7 @@ namespace DadQuest.src.npc
         {
             base.PostInit();
             // Set after base.PostInit so it overrides any conversation the base set.
-            ConversationInfo = new components.NPCConversationInfo(ConversationTextEnum.NPC_SkilletBoy_0, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+            ConversationInfo = new components.NPCConversationInfo(ConversationTextEnum.NPC_SkilletBoy_0, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
             m_canHit = false;
         }
     }

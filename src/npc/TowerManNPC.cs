@@ -22,7 +22,7 @@ namespace DadQuest.src.npc
         public override void InitState(string _stateName, string _tags = null, DQGameObject[] _connections = null)
         {
             base.InitState(_stateName, _tags, _connections);
-            ConversationInfo = new components.NPCConversationInfo(ConversationTextEnum.NPC_TowerMan_Entrance, cutscenes.TextSequenceType.Fullscreen, cutscenes.TextSequencePriorityType.Active);
+            ConversationInfo = new components.NPCConversationInfo(ConversationTextEnum.NPC_TowerMan_Entrance, TextSequenceType.Fullscreen, TextSequencePriorityType.Active);
             CanWander = false;
             DirectionDef = -1;
             UpdateFacingDirection();

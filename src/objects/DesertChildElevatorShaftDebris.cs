@@ -5,6 +5,7 @@ using DadQuest.src.player;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections;
+using DadQuest.src.events;
 using Math = Dad.DadMath;
 
 namespace DadQuest.src.objects

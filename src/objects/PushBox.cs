@@ -5,6 +5,7 @@ using DadQuest.src.components;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using DadQuest.Data;
+using DadQuest.src.levelgeneration;
 
 namespace DadQuest.src.objects
 {

@@ -69,6 +69,25 @@ namespace DadQuest.src.player
         SlowSummon,
         CutsceneCrouch,
         CutsceneHardHitFall,
-        CutsceneHardHitGetup
+        CutsceneHardHitGetup,
+        /// <summary>
+        /// Other names the states use for the states above; each equals the state it names.
+        /// </summary>
+        Duck = Crouch,
+        Ducking = Crouch,
+        LieDownSingleImage = Crouch,
+        Walk = Running,
+        RollLeft = StandRollLeft,
+        RollRight = StandRollRight,
+        FastRunLeft = RunRollLeft,
+        FastRunRight = RunRollRight,
+        Falling = FallingSlow,
+        Bounce = FallingSlow,
+        FallingSlowLeftWall = WallClingLeft,
+        FallingSlowRightWall = WallClingRight,
+        WallReleaseLeft = WallClingReleaseLeft,
+        WallReleaseRight = WallClingReleaseRight,
+        Climb = Climbing,
+        Shipwrecked = Fallen
     };
 }

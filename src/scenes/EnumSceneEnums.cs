@@ -4,5 +4,5 @@ namespace DadQuest.src.scenes
     /// Tileset textures the level editor can choose from.
     /// </summary>
     public enum LevelEditorTexture { TilesetForest, TilesetDesert, TilesetMountain, TilesetUnderworld };
-    public enum BridgeSequence { ToDadIsland, ToBridge}
+    public enum BridgeSequence { ToDadIsland, ToBridge, End, FLY, TAKE_OFF}
 }
