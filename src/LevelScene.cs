@@ -60,7 +60,7 @@ namespace DadQuest.src
         public Hud Hud { get { return m_hud; } }
         private Hud m_hud;
 
-        public LevelScene(LevelData _levelData , int _sceneIndex, Side _entrySide )
+        public LevelScene(LevelData _levelData , int _sceneIndex, Side _entrySide = Side.Left )
         {
             m_levelData = _levelData;
             m_sceneData = m_levelData.GetScene(_sceneIndex);
@@ -568,7 +568,7 @@ namespace DadQuest.src
             {
                 GameObject objSky = PoolManager.Create<GameObject>(Vector2.Zero);
 
-                Sprite skySprite = new Sprite(Assets.GetTexture2D(_parallaxInfo.Sky));
+                Sprite skySprite = new Sprite(Assets.GetTexture2D((TextureEnum)Enum.Parse(typeof(TextureEnum), _parallaxInfo.Sky)));
                 skySprite.Scale = new Vector2(Screen.Width, Screen.Height);
                 objSky.AddComponent(skySprite);
                 objSky.RenderLayer = _renderDepth;

@@ -11,7 +11,7 @@ namespace DadQuest.src.components
         public TextSequencePriorityType PriorityType;
         public bool CanMove;
 
-        public ConversationInfo(ConversationTextEnum _conversation, TextSequenceType _type, TextSequencePriorityType _priority, bool _canMove)
+        public ConversationInfo(ConversationTextEnum _conversation, TextSequenceType _type, TextSequencePriorityType _priority, bool _canMove = false)
         {
             this.Conversation = _conversation;
             this.SequenceType = _type;

@@ -16,9 +16,9 @@ namespace DadQuest.src.components
 
         public NPCConversationInfo(
             ConversationTextEnum _conversation, 
-            TextSequenceType _type, 
-            TextSequencePriorityType _priority, 
-            bool _canMove, 
+            TextSequenceType _type = TextSequenceType.Fullscreen, 
+            TextSequencePriorityType _priority = TextSequencePriorityType.Active, 
+            bool _canMove = false, 
             string _eventTriggerString = null, 
             float _triggerDelay = 0f, 
             bool _turnTowardsPlayer = true, 

@@ -87,7 +87,7 @@ namespace DadQuest.src.components
             set { m_solidLayer = value; }
         }
 
-        public PhysicsBody(Collider _collider, string _solidLayer)
+        public PhysicsBody(Collider _collider = null, string _solidLayer = null)
         {
             m_collider = _collider;
             m_solidLayer = _solidLayer;

@@ -46,7 +46,7 @@ namespace DadQuest.src.events
                     {
                         // Value must be a class name in the DadQuest.src.cutscenes namespace with
                         // a parameterless constructor; unknown names are ignored.
-                        Type type = Type.GetType("DadQuest.src.cutscenes." + tagValue);
+                        Type type = System.Type.GetType("DadQuest.src.cutscenes." + tagValue);
                         if (type != null)
                         {
                             Sequence.Start((Sequence)Activator.CreateInstance(type) );

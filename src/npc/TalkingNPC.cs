@@ -176,7 +176,7 @@ namespace DadQuest.src.npc
             }
         }
 
-        public AnchoredTextSequence StartConversation(ConversationTextEnum _textEnum, TextSequenceType _sequenceType, TextSequencePriorityType _priorityType, bool _canMove, bool _fullscreenFade = true, bool _turnTowardsPlayer = true, Vector2? _anchorOffset = null, float _volume = 1f)
+        public AnchoredTextSequence StartConversation(ConversationTextEnum _textEnum, TextSequenceType _sequenceType = TextSequenceType.Regular, TextSequencePriorityType _priorityType = TextSequencePriorityType.Passive, bool _canMove = false, bool _fullscreenFade = true, bool _turnTowardsPlayer = true, Vector2? _anchorOffset = null, float _volume = 1f)
         {
             // A call made while the NPC is already talking returns the current sequence and starts
             // nothing new.

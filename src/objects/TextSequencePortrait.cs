@@ -24,7 +24,7 @@ namespace DadQuest.src.objects
         /// Scales the portrait so its trimmed, non-transparent width fills the given fraction of
         /// the screen width, e.g. 0.25 of 1280 pixels over a 160-pixel trim gives a scale of 2.
         /// </summary>
-        public void Init(NPCEnum _npcEnum, Vector2 _targetPosition, float _targetScreenWidthFactor, bool _facingRight, float _spawnInDuration = 0.5f)
+        public void Init(NPCEnum _npcEnum, Vector2 _targetPosition, float _targetScreenWidthFactor, bool _facingRight = true, float _spawnInDuration = 0.5f)
         {
             Texture2D portraitTexture = Assets.GetNPCTexture2D(_npcEnum);
             Rectangle trimmedWidthRect = portraitTexture.CalculateTrimmedWidthRectangle();

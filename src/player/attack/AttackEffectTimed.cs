@@ -9,7 +9,7 @@ namespace DadQuest.src.player.attack
         public float Time;
         public int BleedDamage;
 
-        public AttackEffectTimed(AttackEffectType _type, float _time, int _bleedDamage)
+        public AttackEffectTimed(AttackEffectType _type, float _time, int _bleedDamage = 0)
             : base(_type)
         {
             Time = _time;

@@ -12,7 +12,7 @@ namespace DadQuest.src.player.attack
         public PlayerAttackType Type;
 
         public PlayerAttackInstance(PlayerAttackName _name, PlayerAttackType _type,
-                                    Collider _collider, int _damage, float _critChance,
+                                    Collider _collider, int _damage, float _critChance = 0,
                                     KnockBack _knockBack = null, AttackEffect _effect = null, bool _alwaysHit = false)
             : base(_collider, _damage, _critChance, _knockBack, _effect, _alwaysHit)
         {

@@ -49,7 +49,7 @@ namespace DadQuest.src.player.states
                 m_player.RenderLayer = -10001;
                 GameObject fade = new GameObject();
                 fade.RenderSetting.Type = RenderSettingType.Temporary;
-                fade.AddComponent(m_fadeBox = new Box(Screen.Dimensions.ToPoint(), Color.TransparentBlack));
+                fade.AddComponent(m_fadeBox = new Box(Screen.Dimensions.ToPoint(), Color.Transparent));
                 fade.RenderLayer = -10000;
 
                 m_player.Scene.AddGameObject(fade);

@@ -75,7 +75,7 @@ namespace DadQuest.src.player.child.familiars.shank
 
         private void FollowBehavior()
         {
-            var child = m_familiar.Child;
+            DQGameObject child = m_familiar.Child;
 
             var enemies = m_familiar.Scene.FindAllGameObjects("Enemy");
 
