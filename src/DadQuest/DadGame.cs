@@ -160,7 +160,7 @@ namespace DadQuest
 			foreach (string json in Files.GetFileHierarchy("Content\\Assets\\json\\", "*.*"))
 			{
 				// For example "Content\Assets\json\levels\a.JSON" becomes "a".
-				string[] tmp = json.Split('.')[0].Split('\\');
+				string[] tmp = json.Split('.')[0].Split('\\', '/');
 				string name = tmp[tmp.Length -1];
 				using (StreamReader reader = new StreamReader(json))
 				{
@@ -178,6 +178,7 @@ namespace DadQuest
 		/// </summary>
 		public static object LoadFromJSON(string _fileName, System.Type _type)
 		{
+			_fileName = Files.SystemPath(_fileName);
 			if (!File.Exists(_fileName))
 			{
 				Console.WriteLine("Failed to find file " + _fileName);
@@ -198,6 +199,7 @@ namespace DadQuest
 		/// </summary>
 		public static T LoadFromJSON<T>(string _fileName)
 		{
+			_fileName = Files.SystemPath(_fileName);
 			if(!File.Exists(_fileName)) {
 				Console.WriteLine("Failed to find file " + _fileName);
 				return default(T);
@@ -219,6 +221,7 @@ namespace DadQuest
 		/// </summary>
 		public static void SaveToJSON(object _object, string _fileName)
 		{
+			_fileName = Files.SystemPath(_fileName);
 			using (var stream = File.Open(_fileName, FileMode.Create))
 			{
 				using (var sw = new StreamWriter(stream))
@@ -288,7 +291,7 @@ namespace DadQuest
 
 			// OpenOrCreate does not truncate, but the GUID in the name makes each file new. The
 			// relative folder must already exist, or this throws.
-			using (FileStream s = new FileStream(ScreenShotDirectory + fileName, FileMode.OpenOrCreate)) {
+			using (FileStream s = new FileStream(Files.SystemPath(ScreenShotDirectory + fileName), FileMode.OpenOrCreate)) {
 				Screen.ScreenBuffer.SaveAsPng(s, Screen.ScreenBuffer.Width, Screen.ScreenBuffer.Height);
 			}
 		}

@@ -128,7 +128,7 @@ namespace DadQuest.src.levelgeneration
                 // Takes the text before the first dot, then the last backslash segment, e.g.
                 // "a\\b\\Cave1.json" gives "Cave1". A dot in a folder name would cut the path
                 // early.
-                string[] fileParts = searchPath.Split(new char[] { '.' })[0].Split(new char[] { '\\' });
+                string[] fileParts = searchPath.Split(new char[] { '.' })[0].Split(new char[] { '\\', '/' });
                 string fileName = fileParts[fileParts.Length - 1];
                 if(fileName == _chunkData.Properties.Name)
                 {

@@ -731,6 +731,7 @@ namespace DadQuest.src.player
 
         public void LoadStats(string _fileName)
         {
+            _fileName = Files.SystemPath(_fileName);
             using (StreamReader reader = File.OpenText(_fileName))
             {
                 if (reader == null)

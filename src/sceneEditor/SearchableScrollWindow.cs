@@ -21,6 +21,7 @@ namespace DadQuest.src.sceneEditor
 
         public void LoadDirectory(string _path, string _searchPattern)
         {
+            _path = Files.SystemPath(_path);
             List<string> list = new List<string>();
 
             string[] files = Directory.GetFiles(_path, _searchPattern, SearchOption.AllDirectories);

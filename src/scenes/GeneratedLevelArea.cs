@@ -24,6 +24,7 @@ namespace DadQuest.src.scenes {
         }
 
         public GeneratedLevelArea(string _chunkPath) {
+            _chunkPath = Files.SystemPath(_chunkPath);
             // File.OpenText throws when the file is missing, so the null check below never fires;
             // a bad path surfaces as the framework's exception.
             using (StreamReader st = File.OpenText(_chunkPath)) {

@@ -427,7 +427,7 @@ namespace DadQuest.src.scenes
                 {
                     // Refuses to save when the folder does not exist. Save is skipped and the rest
                     // of this frame's Update returns early.
-                    if(!Directory.Exists("Content\\Assets\\json\\levelchunks\\" + m_mapPropertyWindow.GetDirectory()))
+                    if(!Directory.Exists(Files.SystemPath("Content\\Assets\\json\\levelchunks\\" + m_mapPropertyWindow.GetDirectory())))
                     {
                         Console.WriteLine("Level Editor : Failed to save to specified directory \"" + m_mapPropertyWindow.GetDirectory() + "\".Did not save.");
                         return;
@@ -459,6 +459,7 @@ namespace DadQuest.src.scenes
         /// </summary>
         public void LoadScene(string _fileName)
         {
+            _fileName = Files.SystemPath(_fileName);
             // Add file extension
             string filePath = _fileName + ".JSON";
             string searchName = Path.GetFileName(filePath);
@@ -473,7 +474,7 @@ namespace DadQuest.src.scenes
                 Console.WriteLine("Performing secondary chunk search");
 
                 // If it's not an exact match - perform a secondary search for the chunk name given
-                string[] chunkPaths = Directory.GetFiles("Content\\Assets\\json\\levelchunks\\chunks\\", "*.json", SearchOption.AllDirectories);
+                string[] chunkPaths = Directory.GetFiles(Files.SystemPath("Content\\Assets\\json\\levelchunks\\chunks\\"), "*.json", SearchOption.AllDirectories);
 
                 // Iterate over each chunk path found
                 for(int i = 0; i <chunkPaths.Length; ++i)
@@ -520,7 +521,7 @@ namespace DadQuest.src.scenes
                 // file in the root gives "".
                 folder = folder.Remove(0, "Content\\Assets\\json\\levelchunks\\".Length);
 
-                string[] folders = folder.Split('\\');
+                string[] folders = folder.Split('\\', '/');
 
                 folder = "";
 
@@ -542,6 +543,7 @@ namespace DadQuest.src.scenes
 
         public void SaveScene(string _fileName)
         {
+            _fileName = Files.SystemPath(_fileName);
             
             // FileMode.Create overwrites any existing file. Output is indented JSON.
             using (FileStream fileStream = File.Open(_fileName, FileMode.Create))
