@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Linq;
 using DadQuest.src.levelgeneration;
 using Dad;
+using DadQuest.Data;
 
 namespace DadQuest {
     /// <summary>
@@ -215,7 +216,7 @@ namespace DadQuest {
         /// </summary>
         public static void LoadGenericDialogue() {
             m_genericDialogue = new Dictionary<RegionEnum, ShuffleBag<ConversationTextEnum>>();
-            int size = (int)RegionEnum.RegionNum;
+            int size = (int)RegionEnum.Region_Num;
             int totalDialogue = (int)ConversationTextEnum.ConversationText_Num;
 
             for (int i = 0; i < size; i++) {

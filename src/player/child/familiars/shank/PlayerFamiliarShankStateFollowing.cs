@@ -3,6 +3,7 @@ using DadQuest.src.components;
 using DadQuest.src.enemies;
 using Microsoft.Xna.Framework;
 using System;
+using DadQuest.Data;
 
 namespace DadQuest.src.player.child.familiars.shank
 {
@@ -74,7 +75,7 @@ namespace DadQuest.src.player.child.familiars.shank
 
         private void FollowBehavior()
         {
-            var child = m_familiar.Child;
+            DQGameObject child = m_familiar.Child;
 
             var enemies = m_familiar.Scene.FindAllGameObjects("Enemy");
 
