@@ -28,6 +28,11 @@ namespace Dad
         {
         }
 
+        /// <summary>Called after every object of the scene has updated.</summary>
+        public virtual void LateUpdate()
+        {
+        }
+
         public virtual void Render(SpriteBatch _spriteBatch)
         {
         }

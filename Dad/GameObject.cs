@@ -198,6 +198,11 @@ namespace Dad
 
         public virtual void LateUpdate()
         {
+            foreach (Component component in m_components.ToArray())
+            {
+                if (component.Active && component.GameObject == this)
+                    component.LateUpdate();
+            }
         }
 
         internal void UpdateCoroutines()
