@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -39,6 +40,8 @@ namespace Dad
         public Vector2 Parallax = Vector2.One;
         /// <summary>Effect the object is drawn with, or null.</summary>
         public Effect Effect;
+        /// <summary>Where Effect is null, the object is drawn once through each of these.</summary>
+        public List<Effect> Effects { get; } = new List<Effect>();
 
         /// <summary>The part of the screen the object is drawn into; the whole screen by default.</summary>
         public Viewport Viewport

@@ -98,18 +98,21 @@ namespace Dad
                 }
                 Viewport viewport = setting.HasViewport ? setting.Viewport : screenViewport;
 
-                if (!open || matrix != currentMatrix || setting.Effect != currentEffect || !SameViewport(viewport, currentViewport))
+                foreach (Effect effect in setting.Effect == null && setting.Effects.Count > 0 ? setting.Effects.ToArray() : new[] { setting.Effect })
                 {
-                    if (open)
-                        _spriteBatch.End();
-                    device.Viewport = viewport;
-                    _spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, RasterizerState.CullNone, setting.Effect, matrix);
-                    open = true;
-                    currentMatrix = matrix;
-                    currentEffect = setting.Effect;
-                    currentViewport = viewport;
+                    if (!open || matrix != currentMatrix || effect != currentEffect || !SameViewport(viewport, currentViewport))
+                    {
+                        if (open)
+                            _spriteBatch.End();
+                        device.Viewport = viewport;
+                        _spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, RasterizerState.CullNone, effect, matrix);
+                        open = true;
+                        currentMatrix = matrix;
+                        currentEffect = effect;
+                        currentViewport = viewport;
+                    }
+                    gameObject.Render(_spriteBatch);
                 }
-                gameObject.Render(_spriteBatch);
             }
             if (open)
                 _spriteBatch.End();
