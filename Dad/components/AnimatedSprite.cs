@@ -33,6 +33,9 @@ namespace Dad.components
         private uint m_frame;
         protected Action<string> m_animationEnd;
 
+        /// <summary>Raised as playback moves on: the animation's name and its new frame index.</summary>
+        public event Action<string, uint> FrameChanged;
+
         public AnimatedSprite(Texture2D _texture, int _frameWidth, int _frameHeight, Action<string> _animationEnd = null)
             : base(_texture, new Rectangle(0, 0, _frameWidth, _frameHeight))
         {
@@ -65,6 +68,12 @@ namespace Dad.components
         public void AddAnimation(string _name, int[] _frames, float _rate = 0f, bool _loop = true)
         {
             m_animations[_name] = new Animation { Name = _name, Frames = _frames, Rate = _rate, Loop = _loop };
+        }
+
+        /// <summary>An animation that shows one frame.</summary>
+        public void AddAnimation(string _name, int _frame)
+        {
+            AddAnimation(_name, new[] { _frame });
         }
 
         /// <summary>
@@ -112,6 +121,7 @@ namespace Dad.components
                 {
                     m_index++;
                     m_frame = (uint)animation.Frames[m_index];
+                    FrameChanged?.Invoke(animation.Name, (uint)m_index);
                     continue;
                 }
 
@@ -119,6 +129,7 @@ namespace Dad.components
                 {
                     m_index = 0;
                     m_frame = (uint)animation.Frames[0];
+                    FrameChanged?.Invoke(animation.Name, 0u);
                 }
                 else
                 {
