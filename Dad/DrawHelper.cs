@@ -25,7 +25,7 @@ namespace Dad
         }
 
         /// <summary>A straight-alpha colour, faded by _alpha, in the premultiplied form SpriteBatch blends.</summary>
-        public static Color Premultiply(Color _color, float _alpha = 1f)
+        internal static Color Premultiply(Color _color, float _alpha = 1f)
         {
             float a = _color.A / 255f * MathHelper.Clamp(_alpha, 0f, 1f);
             return new Color(_color.R / 255f * a, _color.G / 255f * a, _color.B / 255f * a, a);

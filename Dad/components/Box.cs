@@ -28,20 +28,20 @@ namespace Dad.components
     }
 
     /// <summary>
-    /// A box of Size pixels drawn from a texture cut in nine: the four corners of CornerSize are
+    /// A box of Size pixels drawn from a texture cut in nine: the four corners of the corner size are
     /// drawn as they are, the edges are stretched along the box and the middle fills the rest.
     /// </summary>
     public class BorderBox : Graphic
     {
         public Point Size;
         public Texture2D SourceTexture;
-        public Point CornerSize;
+        private readonly Point m_cornerSize;
 
         public BorderBox(Point size, Texture2D texture, Point cornerSize, Color color)
         {
             Size = size;
             SourceTexture = texture;
-            CornerSize = cornerSize;
+            m_cornerSize = cornerSize;
             Color = color;
         }
 
@@ -60,10 +60,10 @@ namespace Dad.components
                 return;
 
             Point position = WorldPos.ToPoint();
-            int[] sourceX = { 0, CornerSize.X, SourceTexture.Width - CornerSize.X, SourceTexture.Width };
-            int[] sourceY = { 0, CornerSize.Y, SourceTexture.Height - CornerSize.Y, SourceTexture.Height };
-            int[] destX = { 0, CornerSize.X, Size.X - CornerSize.X, Size.X };
-            int[] destY = { 0, CornerSize.Y, Size.Y - CornerSize.Y, Size.Y };
+            int[] sourceX = { 0, m_cornerSize.X, SourceTexture.Width - m_cornerSize.X, SourceTexture.Width };
+            int[] sourceY = { 0, m_cornerSize.Y, SourceTexture.Height - m_cornerSize.Y, SourceTexture.Height };
+            int[] destX = { 0, m_cornerSize.X, Size.X - m_cornerSize.X, Size.X };
+            int[] destY = { 0, m_cornerSize.Y, Size.Y - m_cornerSize.Y, Size.Y };
             Color color = DrawColor(Color);
 
             for (int row = 0; row < 3; row++)

@@ -9,9 +9,9 @@ namespace Dad.components
     /// <summary>What a particle looks like: a texture, the part of it shown, and the point it turns about.</summary>
     public class ParticleDefinition
     {
-        public Texture2D Texture;
-        public Rectangle SourceRect;
-        public Vector2 Origin;
+        internal Texture2D Texture;
+        internal Rectangle SourceRect;
+        internal Vector2 Origin;
 
         /// <summary>The whole texture, turning about its middle.</summary>
         public ParticleDefinition(Texture2D tex2D)
@@ -35,8 +35,8 @@ namespace Dad.components
     /// <summary>A sheet cut into frames of FrameSize; the particle plays Frames in turn.</summary>
     public class AnimatedParticleDefinition : ParticleDefinition
     {
-        public Point FrameSize;
-        public int[] Frames;
+        internal Point FrameSize;
+        internal int[] Frames;
 
         public AnimatedParticleDefinition(Texture2D _texture, Point _frameSize, int[] _frames)
             : base(_texture, new Rectangle(Point.Zero, _frameSize), _frameSize.ToVector2() / 2f)
@@ -59,11 +59,11 @@ namespace Dad.components
     /// </summary>
     public class ParticleInitInfo
     {
-        public float LifeTime;
-        public Vector2 Velocity;
-        public Vector2 Acceleration;
+        internal float LifeTime;
+        internal Vector2 Velocity;
+        internal Vector2 Acceleration;
         public float StartRotation;
-        public float RotationSpeed;
+        internal float RotationSpeed;
         public Vector2 StartScale = Vector2.One;
         public Color StartColor = Color.White;
 
@@ -120,9 +120,9 @@ namespace Dad.components
     /// </summary>
     public class AnimatedParticleInitInfo : ParticleInitInfo
     {
-        public float FrameRate;
-        public bool Loop;
-        public bool EndOnAnimationEnd;
+        internal float FrameRate;
+        internal bool Loop;
+        internal bool EndOnAnimationEnd;
         public SpriteEffects Flippage = SpriteEffects.None;
 
         public AnimatedParticleInitInfo(float _lifeTime, float _frameRate, bool _loop = false, bool _endOnAnimationEnd = false)
@@ -142,11 +142,11 @@ namespace Dad.components
         protected float m_age;
 
         public Vector2 Position;
-        public Vector2 Velocity;
-        public float Rotation;
-        public Vector2 Scale;
-        public Color Color;
-        public SpriteEffects Flippage;
+        internal Vector2 Velocity;
+        internal float Rotation;
+        internal Vector2 Scale;
+        internal Color Color;
+        internal SpriteEffects Flippage;
         public bool Alive { get; protected set; }
 
         internal virtual void Init(ParticleDefinition _definition, Vector2 _position, ParticleInitInfo _info)
