@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+// The ease a particle tween takes (progress 0..1 to 0..1); Dad.tween's EaseFunc where that exists.
+using EaseFn = System.Func<float, float>;
 
 namespace Dad.components
 {
@@ -71,13 +73,13 @@ namespace Dad.components
         internal Vector2 ScaleFrom;
         internal Vector2 ScaleTo;
         internal float ScaleDuration;
-        internal Func<float, float> ScaleEase;
+        internal EaseFn ScaleEase;
 
         internal bool ColorTweened;
         internal Color ColorFrom;
         internal Color ColorTo;
         internal float ColorDuration;
-        internal Func<float, float> ColorEase;
+        internal EaseFn ColorEase;
 
         public ParticleInitInfo(float _lifeTime)
         {
@@ -93,7 +95,7 @@ namespace Dad.components
         }
 
         /// <summary>Scale goes from _from to _to over _duration seconds, eased by _ease (0..1 to 0..1).</summary>
-        public void SetScaleTween(Vector2 _from, Vector2 _to, float _duration, Func<float, float> _ease)
+        public void SetScaleTween(Vector2 _from, Vector2 _to, float _duration, EaseFn _ease)
         {
             ScaleTweened = true;
             ScaleFrom = _from;
@@ -103,7 +105,7 @@ namespace Dad.components
         }
 
         /// <summary>Colour goes from _from to _to over _duration seconds, eased by _ease (0..1 to 0..1).</summary>
-        public void SetColorTween(Color _from, Color _to, float _duration, Func<float, float> _ease)
+        public void SetColorTween(Color _from, Color _to, float _duration, EaseFn _ease)
         {
             ColorTweened = true;
             ColorFrom = _from;
@@ -177,7 +179,7 @@ namespace Dad.components
                 Alive = false;
         }
 
-        private float Progress(float _duration, Func<float, float> _ease)
+        private float Progress(float _duration, EaseFn _ease)
         {
             float t = _duration <= 0f ? 1f : MathHelper.Clamp(m_age / _duration, 0f, 1f);
             return _ease == null ? t : _ease(t);
