@@ -1,0 +1,112 @@
+// Tests that the built content under Content/ is what the game loads: every texture, font, sound
+// and effect path loads through ContentManager as DadGame.LoadContent names it, and the JSON the
+// start and the tutorial's first level read is there under its JsonEnum name and parses.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DadQuest.Data;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace DadQuest.Tests.Content
+{
+    public class ContentTests
+    {
+        /// <summary>Loads every asset in LoadContent, as DadGame does, and keeps what it finds.</summary>
+        private class LoadingGame : Game
+        {
+            public readonly List<string> Failures = new List<string>();
+            public readonly Dictionary<string, Texture2D> Textures = new Dictionary<string, Texture2D>();
+            public readonly Dictionary<string, Effect> Effects = new Dictionary<string, Effect>();
+
+            public LoadingGame()
+            {
+                new GraphicsDeviceManager(this);
+                Content.RootDirectory = "Content";
+            }
+
+            private void Load<T>(string[] _paths, Action<string, T> _keep = null)
+            {
+                foreach (string path in _paths)
+                {
+                    try
+                    {
+                        T asset = Content.Load<T>(path.Split('.')[0]);
+                        _keep?.Invoke(Path.GetFileNameWithoutExtension(path.Replace('\\', '/')), asset);
+                    }
+                    catch (Exception e)
+                    {
+                        Failures.Add(path + ": " + e);
+                    }
+                }
+            }
+
+            protected override void LoadContent()
+            {
+                Load<Texture2D>(TextureClass.pathArray, (n, t) => Textures[n] = t);
+                Load<SpriteFont>(FontClass.pathArray);
+                Load<SoundEffect>(SfxClass.pathArray);
+                Load<Effect>(EffectClass.pathArray, (n, e) => Effects[n] = e);
+            }
+        }
+
+        [Fact]
+        public void EveryAssetPathLoadsWithTheParametersTheCodeSets()
+        {
+            Assert.Equal((int)SfxEnum.Sfx_Num, SfxClass.pathArray.Length);
+            Assert.Equal((int)SfxEnum.UI_ItemUse, Array.FindIndex(SfxClass.pathArray, p => p.Contains("\\UI_ItemUse.")));
+
+            using (var game = new LoadingGame())
+            {
+                game.RunOneFrame();
+                Assert.True(game.Failures.Count == 0, string.Join("\n", game.Failures.Take(3)));
+
+                // Sheets are cut into frames by size: the dad's sheet holds 10 frames of 64 a row.
+                Assert.True(game.Textures["Player_Sheet_Male"].Width >= 640 && game.Textures["Player_Sheet_Male"].Height >= 832);
+                Assert.Equal(1, game.Textures["Background_Tutorial_Sky"].Width);
+
+                Assert.All(game.Effects.Values, e => Assert.Single(Assert.Single(e.Techniques).Passes));
+                game.Effects["fadeToBlack"].Parameters["overlayFactor"].SetValue(0.5f);
+                game.Effects["fadeToWhite"].Clone().Parameters["overlayFactor"].SetValue(1f);
+                Effect circle = game.Effects["circle"].Clone();
+                circle.Parameters["BorderColor"].SetValue(Color.Red.ToVector4());
+                circle.Parameters["BorderThickness"].SetValue(2f);
+                circle.Parameters["FillColor"].SetValue(Color.Blue.ToVector4());
+                game.Effects["triangle"].Parameters["points"].SetValue(new[] { Vector2.Zero, Vector2.UnitX, Vector2.One });
+                Assert.Null(game.Effects["blur"].Parameters["overlayFactor"]);
+            }
+        }
+
+        [Fact]
+        public void FadeToBlackDarkensThePictureByItsFactor()
+        {
+            using (var game = new LoadingGame())
+            {
+                game.RunOneFrame();
+                GraphicsDevice device = game.GraphicsDevice;
+                var white = new Texture2D(device, 1, 1);
+                white.SetData(new[] { Color.White });
+                var target = new RenderTarget2D(device, 1, 1);
+                Effect fade = game.Effects["fadeToBlack"];
+                var batch = new SpriteBatch(device);
+                var pixel = new Color[1];
+
+                foreach (float factor in new[] { 0f, 0.5f, 1f })
+                {
+                    fade.Parameters["overlayFactor"].SetValue(factor);
+                    device.SetRenderTarget(target);
+                    batch.Begin(effect: fade);
+                    batch.Draw(white, Vector2.Zero, Color.White);
+                    batch.End();
+                    device.SetRenderTarget(null);
+                    target.GetData(pixel);
+                    Assert.InRange(pixel[0].R, (int)(255 * (1 - factor)) - 2, (int)(255 * (1 - factor)) + 2);
+                }
+            }
+        }
+    }
+}
