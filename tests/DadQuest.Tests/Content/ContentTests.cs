@@ -40,7 +40,7 @@ namespace DadQuest.Tests.Content
                     }
                     catch (Exception e)
                     {
-                        Failures.Add(path + ": " + e);
+                        Failures.Add(path + ": " + e.Message);
                     }
                 }
             }
