@@ -129,5 +129,12 @@ public static class SfxClass
 @"Assets\sound\sfx\UI_ItemFail.wav",
 @"Assets\sound\sfx\UI_ItemLetGoPlace.wav",
 @"Assets\sound\sfx\UI_ItemUse.wav",
+@"Assets\sound\sfx\ENV_OpenGem_BaseAttack.wav",
+@"Assets\sound\sfx\ENV_Whoosh.wav",
+@"Assets\sound\sfx\MISC_NextStage.wav",
+@"Assets\sound\sfx\MISC_Evolved.wav",
+@"Assets\sound\sfx\MISC_WhatDoesItDo.wav",
+@"Assets\sound\sfx\DAD_ChildSwingPower.wav",
+@"Assets\sound\sfx\DAD_ChildSwing.wav",
 };
 }

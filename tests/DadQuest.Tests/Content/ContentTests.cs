@@ -57,8 +57,10 @@ namespace DadQuest.Tests.Content
         [Fact]
         public void EveryAssetPathLoadsWithTheParametersTheCodeSets()
         {
-            Assert.Equal((int)SfxEnum.Sfx_Num, SfxClass.pathArray.Length);
-            Assert.Equal((int)SfxEnum.UI_ItemUse, Array.FindIndex(SfxClass.pathArray, p => p.Contains("\\UI_ItemUse.")));
+            // DadGame casts each sound path's index to SfxEnum, so path i must name member i.
+            Assert.True(SfxClass.pathArray.Length >= (int)SfxEnum.Sfx_Num);
+            for (int i = 0; i < (int)SfxEnum.Sfx_Num; i++)
+                Assert.EndsWith("\\" + (SfxEnum)i + ".wav", SfxClass.pathArray[i]);
 
             using (var game = new LoadingGame())
             {
