@@ -84,30 +84,38 @@ namespace DadQuest.Tests.Content
         }
 
         [Fact]
-        public void FadeToBlackDarkensThePictureByItsFactor()
+        public void EveryEffectDrawsTheFadesFadeAndTheRestPassThePictureThrough()
         {
             using (var game = new LoadingGame())
             {
                 game.RunOneFrame();
                 GraphicsDevice device = game.GraphicsDevice;
-                var white = new Texture2D(device, 1, 1);
-                white.SetData(new[] { Color.White });
                 var target = new RenderTarget2D(device, 1, 1);
-                Effect fade = game.Effects["fadeToBlack"];
                 var batch = new SpriteBatch(device);
-                var pixel = new Color[1];
+
+                byte Draw(Effect _effect, Color _color)
+                {
+                    var texture = new Texture2D(device, 1, 1);
+                    texture.SetData(new[] { _color });
+                    device.SetRenderTarget(target);
+                    batch.Begin(effect: _effect);
+                    batch.Draw(texture, Vector2.Zero, Color.White);
+                    batch.End();
+                    device.SetRenderTarget(null);
+                    var pixel = new Color[1];
+                    target.GetData(pixel);
+                    return pixel[0].R;
+                }
 
                 foreach (float factor in new[] { 0f, 0.5f, 1f })
                 {
-                    fade.Parameters["overlayFactor"].SetValue(factor);
-                    device.SetRenderTarget(target);
-                    batch.Begin(effect: fade);
-                    batch.Draw(white, Vector2.Zero, Color.White);
-                    batch.End();
-                    device.SetRenderTarget(null);
-                    target.GetData(pixel);
-                    Assert.InRange(pixel[0].R, (int)(255 * (1 - factor)) - 2, (int)(255 * (1 - factor)) + 2);
+                    game.Effects["fadeToBlack"].Parameters["overlayFactor"].SetValue(factor);
+                    game.Effects["fadeToWhite"].Parameters["overlayFactor"].SetValue(factor);
+                    Assert.InRange(Draw(game.Effects["fadeToBlack"], Color.White), 253 - 255 * factor, 257 - 255 * factor);
+                    Assert.InRange(Draw(game.Effects["fadeToWhite"], Color.Black), 255 * factor - 2, 255 * factor + 2);
                 }
+                foreach (var effect in game.Effects.Where(_e => !_e.Key.StartsWith("fade")))
+                    Assert.Equal(200, Draw(effect.Value, new Color(200, 200, 200)));
             }
         }
     }

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using DadQuest.Data;
 using DadQuest.src;
+using DadQuest.src.leveleditor;
 using DadQuest.src.player;
 using DadQuest.src.player.child;
 using Newtonsoft.Json;
@@ -108,8 +109,10 @@ namespace DadQuest.Tests.Content
                     Assert.NotNull(chunk["DecoratorLayers"]);
                     foreach (JToken layer in chunk["TileLayers"])
                     {
-                        AssertNames<TextureEnum>(new[] { layer["ImageSource"] });
-                        string[] rows = ((string)layer["TileData"]).Split('\n');
+                        TileLayerData tiles = layer.ToObject<TileLayerData>();
+                        AssertNames<TextureEnum>(new[] { (JToken)tiles.ImageSource });
+                        Assert.Equal("solid", tiles.CollisionLayer);
+                        string[] rows = tiles.TileData.Split('\n');
                         Assert.Equal((int)p["NumRows"], rows.Length);
                         Assert.All(rows, _r => Assert.Equal((int)p["NumColumns"], _r.Split(',').Length));
                     }
