@@ -95,7 +95,7 @@ namespace DadQuest.src.enemies.enemies.eggchef
 			m_sprite.PlayAnimation("fall", true, 0);
 			m_physicsBody.Velocity = _velocity;
 			m_lethal = true;
-			ys = _damage;
+			Damage = _damage;
 		}
 		public override void Update()
 		{
@@ -118,7 +118,7 @@ namespace DadQuest.src.enemies.enemies.eggchef
 						EnemyAttackName.EggChefEgg,
 						EnemyAttackType.Projectile,
 						m_hitBox,
-						ys, 0,
+						Damage, 0,
 						new KnockBackAbsolute(player.Collider.WorldPos.X > Position.X ? 60 : -60, -200),
 						null, false);
 					EventManager.FireEvent(new AttackEvent(EventType.EnemyAttack, attackInstance));
