@@ -566,5 +566,11 @@ namespace DadQuest.src.enemies.bosses.badegg.states
                 EmitParticle();
             }
         }
+
+        /// <summary>One of the feathers the boss sheds while it dies this way.</summary>
+        private void EmitParticle()
+        {
+            m_eggman.EmitFeather();
+        }
     }
 }
