@@ -61,7 +61,7 @@ namespace DadQuest.src.enemies
 
             //Burst
             {
-                AnimatedParticleDefinition burst_particle = new AnimatedParticleDefinition(Assets.GetTexture2D(TextureEnum.Particle_Smoke_Burst), new Point(96, 96), new int[] { 0, 1, 2, 3, 4 });
+                AnimatedParticleDefinition burst_particle = new AnimatedParticleDefinition(global::DadQuest.Assets.GetTexture2D(TextureEnum.Particle_Smoke_Burst), new Point(96, 96), new int[] { 0, 1, 2, 3, 4 });
                 // Pool of 10 bursts; how emitting past 10 at once behaves is left to the emitter.
                 m_particleEmitter.CreatePool("smokeBurst", burst_particle, 10);
             }
