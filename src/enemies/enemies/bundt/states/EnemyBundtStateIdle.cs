@@ -26,7 +26,8 @@ namespace DadQuest.src.enemies.enemies.bundt.states
         {
             base.Enter();
             m_bundt.Physics.Gravity = PhysicsBody.DefaultGravity;
-            m_bundt.Sprite.PlayAnimation(m_bundt.OnGround ? "walk" : "endFly");
+            // Back from an attack it first folds away its wings.
+            m_bundt.Sprite.PlayAnimation(m_bundt.StateMachine.PreviousState is EnemyBundtStateAttackCharge ? "endFly" : "walk");
         }
 
         public override void AnimationEnd(string _anim)
