@@ -8,6 +8,7 @@ using System.Linq;
 using DadQuest.Data;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -16,17 +17,23 @@ namespace DadQuest.Tests.Content
 {
     public class ContentTests
     {
-        /// <summary>Loads every asset in LoadContent, as DadGame does, and keeps what it finds.</summary>
-        private class LoadingGame : Game
+        /// <summary>
+        /// Loads every asset as DadGame.LoadContent does, and keeps what it finds. It uses the
+        /// tests' one engine, since disposing a second game would also close the audio device.
+        /// </summary>
+        private class LoadedContent
         {
+            private readonly ContentManager Content = new ContentManager(Graphics.TestGraphics.Services, "Content");
             public readonly List<string> Failures = new List<string>();
             public readonly Dictionary<string, Texture2D> Textures = new Dictionary<string, Texture2D>();
             public readonly Dictionary<string, Effect> Effects = new Dictionary<string, Effect>();
 
-            public LoadingGame()
+            public LoadedContent()
             {
-                new GraphicsDeviceManager(this);
-                Content.RootDirectory = "Content";
+                Load<Texture2D>(TextureClass.pathArray, (n, t) => Textures[n] = t);
+                Load<SpriteFont>(FontClass.pathArray);
+                Load<SoundEffect>(SfxClass.pathArray);
+                Load<Effect>(EffectClass.pathArray, (n, e) => Effects[n] = e);
             }
 
             private void Load<T>(string[] _paths, Action<string, T> _keep = null)
@@ -44,14 +51,6 @@ namespace DadQuest.Tests.Content
                     }
                 }
             }
-
-            protected override void LoadContent()
-            {
-                Load<Texture2D>(TextureClass.pathArray, (n, t) => Textures[n] = t);
-                Load<SpriteFont>(FontClass.pathArray);
-                Load<SoundEffect>(SfxClass.pathArray);
-                Load<Effect>(EffectClass.pathArray, (n, e) => Effects[n] = e);
-            }
         }
 
         [Fact]
@@ -62,9 +61,8 @@ namespace DadQuest.Tests.Content
             for (int i = 0; i < (int)SfxEnum.Sfx_Num; i++)
                 Assert.EndsWith("\\" + (SfxEnum)i + ".wav", SfxClass.pathArray[i]);
 
-            using (var game = new LoadingGame())
+            var game = new LoadedContent();
             {
-                game.RunOneFrame();
                 Assert.True(game.Failures.Count == 0, string.Join("\n", game.Failures.Take(3)));
 
                 // Sheets are cut into frames by size: the dad's sheet holds 10 frames of 64 a row.
@@ -86,10 +84,9 @@ namespace DadQuest.Tests.Content
         [Fact]
         public void EveryEffectDrawsTheFadesFadeAndTheRestPassThePictureThrough()
         {
-            using (var game = new LoadingGame())
+            var game = new LoadedContent();
             {
-                game.RunOneFrame();
-                GraphicsDevice device = game.GraphicsDevice;
+                GraphicsDevice device = Graphics.TestGraphics.Device;
                 var target = new RenderTarget2D(device, 1, 1);
                 var batch = new SpriteBatch(device);
 

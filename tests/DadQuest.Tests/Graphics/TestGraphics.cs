@@ -24,6 +24,15 @@ namespace DadQuest.Tests.Graphics
             }
         }
 
+        public static GameServiceContainer Services
+        {
+            get
+            {
+                GraphicsDevice device = Device;
+                return s_engine.Services;
+            }
+        }
+
         public static Texture2D Texture(int _width, int _height, Func<int, int, Color> _pixel)
         {
             Color[] pixels = new Color[_width * _height];
