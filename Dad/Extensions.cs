@@ -11,6 +11,12 @@ namespace Dad
             return _type == _other || _type.IsSubclassOf(_other);
         }
 
+        /// <summary>True when the reference is set; safe to call on null.</summary>
+        public static bool IsNotNull(this GameObject _gameObject)
+        {
+            return _gameObject != null;
+        }
+
         public static Vector2 TopLeft(this Rectangle _rectangle)
         {
             return new Vector2(_rectangle.Left, _rectangle.Top);

@@ -984,6 +984,14 @@ namespace DadQuest.src
             }
         }
 
+        public void SetTilesetLayerActive(string _layerName, bool _active)
+        {
+            for (int i = 0, c = m_chunkList.Count; i < c; ++i)
+            {
+                m_chunkList[i].SetTilesetLayerActive(_layerName, _active);
+            }
+        }
+
         /// <summary>
         /// This returns the chunk whose bounds contain the player's position, or null if none do.
         /// Callers in DebugInput do not check for null.

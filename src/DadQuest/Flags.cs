@@ -125,6 +125,7 @@ namespace DadQuest
             DadQuest.src.player.DadStats.Dad.SaveToFlags();
             DadQuest.src.player.child.ChildStats.Child.SaveToFlags();
             DadQuest.src.player.PlayerManager.SaveToFlags();
+            DadQuest.src.levelgeneration.LevelManager.SaveToFlags();
 
             // Create a list to hold only the flags that need saving!
             m_FlagInstances.Clear();

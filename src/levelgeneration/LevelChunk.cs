@@ -707,6 +707,37 @@ namespace DadQuest.src.levelgeneration
                 }
             }
         }
+        /// <summary>
+        /// Like ToggleTilesetLayerActive, but turns the named layers' tilemaps and collider on or
+        /// off instead of flipping them.
+        /// </summary>
+        public void SetTilesetLayerActive(string _layerName, bool _active)
+        {
+            int length = m_tilesetLayers.Count;
+            for (int i = 0; i < length; i++)
+            {
+                if (m_chunkData.TileLayers[i].Name != _layerName)
+                {
+                    continue;
+                }
+
+                List<StaticTilemap> tilemaps = m_tilesetLayers[i].GetComponents<StaticTilemap>();
+                if (tilemaps != null)
+                {
+                    for (int j = 0; j < tilemaps.Count; j++)
+                    {
+                        tilemaps[j].Active = _active;
+                        tilemaps[j].Visible = _active;
+                    }
+                }
+
+                GridCollider gridCollider = m_tilesetLayers[i].GetComponent<GridCollider>();
+                if (gridCollider != null)
+                {
+                    gridCollider.Active = _active;
+                }
+            }
+        }
         public GameObject GetTilesetLayer(string _layerName)
         {
             int length = m_tilesetLayers.Count;

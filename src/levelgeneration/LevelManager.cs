@@ -292,6 +292,19 @@ namespace DadQuest.src.levelgeneration
             Flags.SetBool(visitedRegionFlag, true);
         }
 
+        /// <summary>
+        /// Records where the player is for Continue: the SavePoint flag's string holds the region's
+        /// name and its int the scene index. Outside a level the last recorded place is kept.
+        /// </summary>
+        public static void SaveToFlags()
+        {
+            if (m_currentRegion != null)
+            {
+                Flags.SetString(FlagType.SavePoint, m_currentRegion.Region.ToString());
+                Flags.SetInt(FlagType.SavePoint, SceneIndex);
+            }
+        }
+
         public static LevelSceneData FindSceneWithTaggedObject(RegionEnum _region, string _tag)
         {
             LevelData region = GetLevelData(_region);
