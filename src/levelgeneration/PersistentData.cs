@@ -14,12 +14,4 @@ namespace DadQuest.src.levelgeneration
         {
         }
     }
-
-    /// <summary>
-    /// The part of a chunk's spawn data meant for the save file. It holds nothing yet: the save
-    /// file keeps flags, stats and inventory, not the state of the chunks' objects.
-    /// </summary>
-    public class PersistentSaveData
-    {
-    }
 }
