@@ -43,6 +43,12 @@ namespace Dad
             yield return null;
         }
 
+        /// <summary>Stops every routine started here (tests use it, since they share the engine's state).</summary>
+        internal static void StopAll()
+        {
+            s_runner.StopAll();
+        }
+
         internal static void UpdateAll()
         {
             s_runner.Update();

@@ -71,6 +71,14 @@ namespace Dad
             return DadMath.RandomRange(_min, _max);
         }
 
+        /// <summary>Stops every running sequence (tests use it, since they share the engine's state).</summary>
+        internal static void StopAll()
+        {
+            foreach (Sequence sequence in s_running)
+                sequence.m_coroutines.StopAll();
+            s_running.Clear();
+        }
+
         internal static void UpdateAll()
         {
             foreach (Sequence sequence in s_running.ToArray())
