@@ -42,6 +42,17 @@ namespace DadQuest.src.menu
 			}
 		}
 
+		/// <summary>
+		/// A selected sign grows to 1.2 times its size over a tenth of a second and shows its text
+		/// in the on colour; an unselected one shrinks back and shows the off colour.
+		/// </summary>
+		public void SetSelected(bool _selected) {
+			m_selected = _selected;
+			m_textSprite.Color = m_selected ? m_textColorOn : m_textColorOff;
+			m_scaleTween = new TweenInstance<Vector2>(m_signSprite.Scale, Vector2.One * (m_selected ? 1.2f : 1f), 0.1f);
+			Tween.StartVector2(m_scaleTween, 0f);
+		}
+
 		public delegate void ConfirmHandler(object _sender, EventArgs e);
 		public event ConfirmHandler Confirmed;
 		public void Confirm() {
