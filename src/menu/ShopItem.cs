@@ -34,6 +34,37 @@ namespace DadQuest.src.menu
 
         private src.inventory.ItemData m_itemData;
 
+        /// <summary>
+        /// The item's art, twice its size, standing over an oval shadow; a null item is a sold-out
+        /// slot and shows the empty-item art. Selected, it bounces 16 pixels up and back.
+        /// </summary>
+        public ShopItem(src.inventory.ItemData _itemData)
+        {
+            m_itemData = _itemData;
+            BounceAnimHeight = -16;
+
+            m_itemSprite = new Dad.components.Sprite(_itemData != null ? _itemData.GetTexture2D() : Assets.GetTexture2D(TextureEnum.ToyShop_EmptyItem));
+            m_itemSprite.CenterOrigin();
+            m_itemSprite.Scale = Vector2.One * 2;
+
+            // The shadow lies at the item's feet, in the resting pose DownTween_OnEnd gives it.
+            m_shadowSprite = new Dad.components.Sprite(Assets.GetTexture2D(TextureEnum.Particle_Circle_24x24));
+            m_shadowSprite.CenterOrigin();
+            m_shadowSprite.Offset = new Vector2(0, m_itemSprite.ScaledHeight / 2);
+            m_shadowSprite.Scale = new Vector2(2, .5f);
+            m_shadowSprite.Color = new Color(Color.Black, .5f);
+
+            // Drawn in the order added, so the item stands over its shadow.
+            AddComponent(m_shadowSprite);
+            AddComponent(m_itemSprite);
+
+            TweenInstance<float> upTween = new TweenInstance<float>(0f, BounceAnimHeight, 0.25f, Ease.QuadOut);
+            upTween.OnEnd += UpTween_OnEnd;
+            TweenInstance<float> downTween = new TweenInstance<float>(BounceAnimHeight, 0f, 0.25f, _t => _t * _t);
+            downTween.OnEnd += DownTween_OnEnd;
+            m_bounceTweens = new List<TweenInstance<float>> { upTween, downTween };
+        }
+
         public override Rectangle GetBounds()
         {
             Vector2 topLeft = Position - m_itemSprite.ScaledSize / 2;
