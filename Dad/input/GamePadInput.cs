@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
@@ -9,6 +10,9 @@ namespace Dad.input
         private readonly PlayerIndex m_index;
         private GamePadState m_state;
         private GamePadState m_stateOld;
+
+        /// <summary>Raised when the pad is plugged in (true) or pulled out (false).</summary>
+        public event Action<GamePadInput, bool> ConnectionChanged;
 
         public GamePadInput(PlayerIndex _index)
         {
@@ -51,6 +55,8 @@ namespace Dad.input
         {
             m_stateOld = m_state;
             m_state = _read ? GamePad.GetState(m_index) : GamePadState.Default;
+            if (m_state.IsConnected != m_stateOld.IsConnected)
+                ConnectionChanged?.Invoke(this, m_state.IsConnected);
         }
     }
 }

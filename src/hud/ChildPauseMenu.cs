@@ -37,6 +37,53 @@ namespace DadQuest.src.hud
 
         private DraggableItemIcon m_draggingItem = null;
 
+        /// <summary>
+        /// A panel that slides in from the right: the child's name, portrait, level, experience
+        /// bar and toy equip slots on the left, and the toy bag on the right.
+        /// </summary>
+        public ChildPauseMenu() : base("childPauseMenu")
+        {
+            m_backBox = new BorderBox(new Point(560, 290), Assets.GetTexture2D(TextureEnum.Border_HeirloomBox), new Point(8, 8));
+            AddComponent(m_backBox);
+
+            m_nameBox = new BorderBox(new Point(240, 40), Assets.GetTexture2D(TextureEnum.Border_Black_0), new Point(16, 16));
+            m_nameBox.Offset = new Vector2(16, 16);
+            AddComponent(m_nameBox);
+            m_name = new TextBox(Assets.GetSpriteFont(FontEnum.Default_Bold), Flags.GetString(FlagType.PlayerChildName), Color.Black);
+            m_name.Size = m_nameBox.Size.ToVector2();
+            m_name.Offset = m_nameBox.Offset;
+            m_name.Alignment = Alignment.Center;
+            AddComponent(m_name);
+
+            m_childSprite = new Sprite(ChildStats.Child.GetTexture());
+            m_childSprite.CenterOrigin();
+            m_childSprite.Scale = Vector2.One * 2;
+            m_childSprite.Offset = new Vector2(110, 100);
+            AddComponent(m_childSprite);
+
+            m_level = new TextBox(Assets.GetSpriteFont(FontEnum.Default_Bold), "", Color.Black);
+            m_level.Size = new Vector2(64, 32);
+            m_level.Offset = new Vector2(192, 84);
+            m_level.Alignment = Alignment.Center;
+            AddComponent(m_level);
+
+            m_expBarBack = new Box(new Point(220, 10), new Color(40, 40, 40), new Vector2(26, 250));
+            AddComponent(m_expBarBack);
+            m_expBarFront = new Box(new Point(0, 10), new Color(255, 214, 64), new Vector2(26, 250));
+            AddComponent(m_expBarFront);
+
+            CreateToyTab(new Vector2(290, 24));
+            // Built on each opening from the number of equip slots (UpdateToyBoxes).
+            m_toyEquipSlots = new List<ItemIconBox>();
+
+            m_selectBox = new DQGameObject();
+            m_selectBox.AddComponent(new BorderBox(new Point(70, 70), Assets.GetTexture2D(TextureEnum.Border_Select_0), new Point(8, 8)));
+            m_menuElements.Add(m_selectBox, Vector2.Zero);
+
+            Position = new Vector2(Screen.Width + 16, 80);
+            SetOpenPosition(new Vector2(200, 80));
+        }
+
         private void ChildButtonPressed()
         {
 
@@ -69,7 +116,7 @@ namespace DadQuest.src.hud
         {
             base.Update();
 
-            if (m_menuControl.CurrentState == MenuState.Open)
+            if ((MenuState)m_menuControl.CurrentState == MenuState.Open)
             {
                 // Equip slots come first, then bag slots, so indices below NumToyEquipSlots are
                 // equip slots and the rest are bag slot (index - NumToyEquipSlots); SetSelectIndex

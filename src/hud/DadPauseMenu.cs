@@ -31,6 +31,48 @@ namespace DadQuest.src.hud
 		private int m_selectIndex;
 
 		/// <summary>
+		/// A panel that slides in from the right: the hero's name, portrait and level on the left,
+		/// and the heirloom tab (4 by 2 slots, health and gravel) on the right.
+		/// </summary>
+		public DadPauseMenu() : base("dadPauseMenu")
+		{
+			m_backBox = new BorderBox(new Point(560, 290), Assets.GetTexture2D(TextureEnum.Border_HeirloomBox), new Point(8, 8));
+			AddComponent(m_backBox);
+
+			m_nameBox = new BorderBox(new Point(240, 40), Assets.GetTexture2D(TextureEnum.Border_Black_0), new Point(16, 16));
+			m_nameBox.Offset = new Vector2(16, 16);
+			AddComponent(m_nameBox);
+			m_name = new TextBox(Assets.GetSpriteFont(FontEnum.Default_Bold), "", Color.Black);
+			m_name.Size = m_nameBox.Size.ToVector2();
+			m_name.Offset = m_nameBox.Offset;
+			m_name.Alignment = Alignment.Center;
+			AddComponent(m_name);
+
+			m_dadSprite = new Sprite(DadStats.Dad.GetPlayerTexture(), new Rectangle(0, 0, 64, 64));
+			m_dadSprite.CenterOrigin();
+			m_dadSprite.Scale = Vector2.One * 2;
+			m_dadSprite.Offset = new Vector2(136, 150);
+			AddComponent(m_dadSprite);
+
+			m_level = new TextBox(Assets.GetSpriteFont(FontEnum.Default_Bold), "", Color.Black);
+			m_level.Size = new Vector2(240, 32);
+			m_level.Offset = new Vector2(16, 236);
+			m_level.Alignment = Alignment.Center;
+			AddComponent(m_level);
+
+			m_heirloomColumns = 4;
+			m_heirloomRows = 2;
+			CreateItemTab(new Vector2(272, 24));
+
+			m_selectBox = new DQGameObject();
+			m_selectBox.AddComponent(new BorderBox(new Point(70, 70), Assets.GetTexture2D(TextureEnum.Border_Select_0), new Point(8, 8)));
+			m_menuElements.Add(m_selectBox, Vector2.Zero);
+
+			Position = new Vector2(Screen.Width + 16, 80);
+			SetOpenPosition(new Vector2(200, 80));
+		}
+
+		/// <summary>
 		/// Enlarges an icon's idle and selected scales to 1 and 1.5, above the 0.75 and 1 used for
 		/// slot items.
 		/// </summary>
@@ -59,7 +101,7 @@ namespace DadQuest.src.hud
 		public override void Update()
 		{
 			base.Update();
-			if (m_menuControl.CurrentState == MenuState.Open)
+			if ((MenuState)m_menuControl.CurrentState == MenuState.Open)
 			{
 				if (Input.Mouse.PositionDelta != Vector2.Zero)
 				{

@@ -7,6 +7,7 @@ using Dad.components;
 using System.Collections.Generic;
 using Dad;
 using Microsoft.Xna.Framework;
+using Assets = DadQuest.Assets;
 
 /// <summary>
 /// Exit menu with two views: the button list and a controls display.
@@ -32,6 +33,51 @@ public class ExitMenu : HudMenu
   Vector2 m_buttonSize;
   float m_buttonSpacing;
   
+  /// <summary>
+  /// A dark backdrop that slides up over the level with three buttons down its middle (Back,
+  /// Controls, Exit to Title), and a card of the controls shown in place of them.
+  /// </summary>
+  public ExitMenu() : base("exitMenu")
+  {
+    m_backBox = new Box(Screen.Dimensions.ToPoint(), new Color(Color.Black, 0.6f));
+    AddComponent(m_backBox);
+
+    m_buttonSize = new Vector2(200, 44);
+    m_buttonSpacing = 60;
+
+    m_backButton = CreateButton("Back");
+    m_backButton.GetComponent<MouseClickListener>().Clicked = BackButtonClicked;
+    m_controlsButton = CreateButton("Controls");
+    m_controlsButton.GetComponent<MouseClickListener>().Clicked = ControlsButtonClicked;
+    m_exitButton = CreateButton("Exit to Title");
+    m_exitButton.GetComponent<MouseClickListener>().Clicked = ExitButtonClicked;
+
+    m_buttons = new List<DQGameObject> { m_backButton, m_controlsButton, m_exitButton };
+    for(int i = 0; i < m_buttons.Count; i++)
+    {
+      m_menuElements.Add(m_buttons[i], new Vector2(Screen.Width / 2, Screen.Height / 2 + (i - 1) * m_buttonSpacing));
+    }
+
+    m_controlDisplay = new DQGameObject(null, null);
+    Point cardSize = new Point(420, 300);
+    BorderBox card = new BorderBox(cardSize, Assets.GetTexture2D(TextureEnum.Border_HeirloomBox), new Point(8, 8));
+    card.Offset = -cardSize.ToVector2() / 2;
+    m_controlDisplay.AddComponent(card);
+    TextBox controls = new TextBox(Assets.GetSpriteFont(FontEnum.Default), 
+      "Move: A / D\nJump: Space\nThrow: Left Mouse\nMelee: Right Mouse\nInteract: E\nInventory: Tab\nToggle HUD: Q\nPause: Escape", Color.Black);
+    controls.Size = cardSize.ToVector2();
+    controls.Offset = card.Offset;
+    controls.Alignment = Alignment.Center;
+    m_controlDisplay.AddComponent(controls);
+    m_controlDisplay.Visible = false;
+    m_menuElements.Add(m_controlDisplay, Screen.Dimensions / 2);
+
+    SubscribeToEvent(EventType.OpenExitMenu);
+
+    Position = new Vector2(0, Screen.Height);
+    SetOpenPosition(Vector2.Zero);
+  }
+
   public override void Added()
   {
     base.Added();

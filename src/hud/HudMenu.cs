@@ -48,6 +48,16 @@ namespace DadQuest.src.hud
             }
         }
 
+        /// <summary>
+        /// Sets where the menu slides to while opening; while closing it slides back to where it
+        /// stands now, its closed position. Call it while the menu is closed.
+        /// </summary>
+        protected void SetOpenPosition(Vector2 _position)
+        {
+            m_menuControl.AddElement(this, (int)MenuState.Opening, _position);
+            m_menuControl.AddElement(this, (int)MenuState.Closing, Position);
+        }
+
         public MenuState GetMenuState()
         {
             return (MenuState)m_menuControl.CurrentState;

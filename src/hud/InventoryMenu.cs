@@ -42,6 +42,80 @@ namespace DadQuest.src.hud {
         #endregion Item Slots
 
         /// <summary>
+        /// A panel rising from below: the dad with his heirloom slots, the child with its name and
+        /// toy slots, and the toy bag grid with the gravel count.
+        /// </summary>
+        public InventoryMenu() : base("inventoryMenu") {
+            Texture2D border = Assets.GetTexture2D(TextureEnum.Border_HeirloomBox);
+            Point corner = new Point(8, 8);
+            m_backBox = new BorderBox(new Point(736, 410), border, corner);
+            m_dadBox = new BorderBox(new Point(160, 378), border, corner) { Offset = new Vector2(16, 16) };
+            m_childBox = new BorderBox(new Point(160, 378), border, corner) { Offset = new Vector2(184, 16) };
+            m_inventoryBox = new BorderBox(new Point(360, 378), border, corner) { Offset = new Vector2(360, 16) };
+            AddComponent(m_backBox);
+            AddComponent(m_dadBox);
+            AddComponent(m_childBox);
+            AddComponent(m_inventoryBox);
+
+            m_dadPortrait = new AnimatedSprite(DadStats.Dad.GetPlayerTexture(), 64, 64);
+            m_dadPortrait.CenterOrigin();
+            m_dadPortrait.Scale = Vector2.One * 2;
+            m_dadPortrait.Offset = new Vector2(96, 120);
+            AddComponent(m_dadPortrait);
+
+            // Its texture is set each time the menu's elements join the scene.
+            m_childPortrait = new Sprite(null);
+            m_childPortrait.Scale = Vector2.One * 2;
+            m_childPortrait.Offset = new Vector2(264, 170);
+            AddComponent(m_childPortrait);
+
+            m_childName = new TextBox(Assets.GetSpriteFont(FontEnum.Default_Bold), "", Color.Black);
+            m_childName.Size = new Vector2(160, 32);
+            m_childName.Offset = new Vector2(184, 184);
+            m_childName.Alignment = Alignment.Center;
+            AddComponent(m_childName);
+
+            Point slotSize = new Point(64, 64);
+            m_heirloomEquipSlots = new List<ItemIconBox>();
+            int heirloomSlots = Inventory.MyEquippedHeirlooms != null ? Inventory.MyEquippedHeirlooms.Length : 0;
+            for (int i = 0; i < heirloomSlots; i++) {
+                ItemIconBox slot = new ItemIconBox(slotSize, ItemType.Heirloom);
+                m_menuElements.Add(slot, new Vector2(96 + (i - (heirloomSlots - 1) / 2f) * 72, 270));
+                m_heirloomEquipSlots.Add(slot);
+            }
+
+            m_toyEquipSlots = new List<ItemIconBox>();
+            int toySlots = Inventory.MyEquippedToys != null ? Inventory.MyEquippedToys.Length : 0;
+            for (int i = 0; i < toySlots; i++) {
+                ItemIconBox slot = new ItemIconBox(slotSize, ItemType.Toy);
+                m_menuElements.Add(slot, new Vector2(264 + (i - (toySlots - 1) / 2f) * 72, 270));
+                m_toyEquipSlots.Add(slot);
+            }
+
+            // The bag fills a grid five slots wide.
+            m_toyBagSlots = new List<ItemIconBox>();
+            int bagSlots = Inventory.MyToyBag != null ? Inventory.MyToyBag.Length : 0;
+            for (int i = 0; i < bagSlots; i++) {
+                ItemIconBox slot = new ItemIconBox(slotSize, ItemType.Toy);
+                m_menuElements.Add(slot, new Vector2(360 + 44 + (i % 5) * 68, 16 + 44 + (i / 5) * 68));
+                m_toyBagSlots.Add(slot);
+            }
+
+            m_allItemSlots = new List<ItemIconBox>(m_heirloomEquipSlots);
+            m_allItemSlots.AddRange(m_toyEquipSlots);
+            m_allItemSlots.AddRange(m_toyBagSlots);
+
+            m_gravelDisplay = new GravelDisplay();
+            m_menuElements.Add(m_gravelDisplay, new Vector2(380, 340));
+
+            m_selectBox = new BorderBox(new Point(80, 80), Assets.GetTexture2D(TextureEnum.Border_Select_0), corner);
+            AddComponent(m_selectBox);
+
+            Position = new Vector2(32, Screen.Height);
+            SetOpenPosition(new Vector2(32, 20));
+        }
+
+        /// <summary>
         /// Builds a new list each call of the heirloom equip slots that hold no item; the list is
         /// empty when every slot is filled.
         /// </summary>

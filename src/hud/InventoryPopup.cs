@@ -34,6 +34,41 @@ namespace DadQuest.src.hud
 
         private ItemInfoCard m_itemInfoCard;
         
+        /// <summary>
+        /// A 4 by 2 grid of heirloom slots on a panel that rises into the middle of the screen, with
+        /// the selected heirloom's card under it.
+        /// </summary>
+        public InventoryPopup() : base("inventoryPopup")
+        {
+            m_gridDimensions = new Point(4, 2);
+            int cell = 80;
+            m_backBox = new BorderBox(new Point(m_gridDimensions.X * cell + 16, m_gridDimensions.Y * cell + 16), Assets.GetTexture2D(TextureEnum.Border_HeirloomBox), new Point(8, 8));
+            AddComponent(m_backBox);
+
+            // Slot positions are their centres.
+            m_itemBoxes = new List<ItemIconBox>();
+            for (int y = 0; y < m_gridDimensions.Y; y++)
+            {
+                for (int x = 0; x < m_gridDimensions.X; x++)
+                {
+                    ItemIconBox box = new ItemIconBox(new Point(72, 72), ItemType.Heirloom);
+                    m_itemBoxes.Add(box);
+                    m_menuElements.Add(box, new Vector2(8 + cell / 2 + x * cell, 8 + cell / 2 + y * cell));
+                }
+            }
+
+            m_selectBox = new BorderBox(new Point(80, 80), Assets.GetTexture2D(TextureEnum.Border_Select_0), new Point(8, 8));
+            AddComponent(m_selectBox);
+
+            m_itemInfoCard = new ItemInfoCard();
+            m_menuElements.Add(m_itemInfoCard, Vector2.Zero);
+
+            SubscribeToEvent(EventType.HeirloomRequest);
+
+            // Waits below the screen; Open sets where it rises to.
+            Position = new Vector2(Screen.Width / 2f - m_backBox.Size.X / 2f, Screen.Height);
+        }
+
         public override void GoToState(MenuState _state)
         {
             base.GoToState(_state);

@@ -14,6 +14,19 @@ namespace DadQuest.src.hud
 		protected Point m_gridDimensions;
 		protected BorderBox m_backBox;
 
+		/// <summary>
+		/// A panel nearly the size of the screen that rises from below; subclasses lay their slots
+		/// out on it.
+		/// </summary>
+		protected ItemManagementMenu() : base()
+		{
+			m_backBox = new BorderBox(new Point(Screen.Width - 64, Screen.Height - 32), Assets.GetTexture2D(TextureEnum.Border_HeirloomBox), new Point(8, 8));
+			AddComponent(m_backBox);
+
+			Position = new Vector2(32, Screen.Height);
+			SetOpenPosition(new Vector2(32, 16));
+		}
+
 		public abstract void ConfirmItemPositions();
 		public abstract void PopulateItemSlots();
 		public abstract void RemoveAllItemIcons();

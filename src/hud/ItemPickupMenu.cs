@@ -21,6 +21,45 @@ namespace DadQuest.src.hud
         private ItemData m_item;
         private PickUpType m_itemType;
 
+        /// <summary>
+        /// A card that rises into the middle of the screen: what kind of item it is, the item's
+        /// picture, its name and its description.
+        /// </summary>
+        public ItemPickupMenu() : base("itemPickupMenu")
+        {
+            Microsoft.Xna.Framework.Point size = new Microsoft.Xna.Framework.Point(360, 220);
+            m_backBox = new BorderBox(size, Assets.GetTexture2D(TextureEnum.Border_HeirloomBox), new Microsoft.Xna.Framework.Point(8, 8));
+            AddComponent(m_backBox);
+
+            m_topText = new TextBox(Assets.GetSpriteFont(FontEnum.Default_Bold), "", Microsoft.Xna.Framework.Color.Black);
+            m_topText.Size = new Microsoft.Xna.Framework.Vector2(size.X, 36);
+            m_topText.Offset = new Microsoft.Xna.Framework.Vector2(0, 8);
+            m_topText.Alignment = Alignment.Center;
+            AddComponent(m_topText);
+
+            m_itemIcon = new Sprite(null);
+            m_itemIcon.Scale = Microsoft.Xna.Framework.Vector2.One * 2;
+            m_itemIcon.Offset = new Microsoft.Xna.Framework.Vector2(size.X / 2, 80);
+            AddComponent(m_itemIcon);
+
+            m_title = new TextBox(Assets.GetSpriteFont(FontEnum.Default_Bold), "", Microsoft.Xna.Framework.Color.Black);
+            m_title.Size = new Microsoft.Xna.Framework.Vector2(size.X, 28);
+            m_title.Offset = new Microsoft.Xna.Framework.Vector2(0, 116);
+            m_title.Alignment = Alignment.Center;
+            AddComponent(m_title);
+
+            m_description = new TextBox(Assets.GetSpriteFont(FontEnum.Default), "", Microsoft.Xna.Framework.Color.Black);
+            m_description.Size = new Microsoft.Xna.Framework.Vector2(size.X - 32, 64);
+            m_description.Offset = new Microsoft.Xna.Framework.Vector2(16, 146);
+            m_description.Alignment = Alignment.Center;
+            AddComponent(m_description);
+
+            SubscribeToEvent(EventType.OpenItemPickUpMenu);
+
+            Position = new Microsoft.Xna.Framework.Vector2((Screen.Width - size.X) / 2, Screen.Height);
+            SetOpenPosition(new Microsoft.Xna.Framework.Vector2((Screen.Width - size.X) / 2, (Screen.Height - size.Y) / 2));
+        }
+
         protected override void HandleEvent(GameEvent _gameEvent)
         {
             base.HandleEvent(_gameEvent); 

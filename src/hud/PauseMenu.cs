@@ -10,6 +10,7 @@ using DadQuest.src.player;
 using Dad;
 using DadQuest.src.events;
 using System;
+using Assets = DadQuest.Assets;
 
 /// <summary>
 /// Pause menu with a dad tab and a child tab; the child tab only becomes usable once the
@@ -38,6 +39,60 @@ public class PauseMenu : HudMenu
   DQGameObject m_triangle;
   TextBox m_controlTip;
   
+  /// <summary>
+  /// A dark backdrop that slides up over the level, with the dad's and the child's tabs down its
+  /// left side; each tab's page slides in from the right, and a triangle joins the open tab to its
+  /// page.
+  /// </summary>
+  public PauseMenu() : base("pauseMenu")
+  {
+    m_backBox = new Box(Screen.Dimensions.ToPoint(), new Color(Color.Black, 0.6f));
+    AddComponent(m_backBox);
+
+    m_dadMenu = new DadPauseMenu();
+    m_childMenu = new ChildPauseMenu();
+
+    Sprite dadSprite = new Sprite(DadStats.Dad.GetPlayerTexture(), new Rectangle(0, 0, 64, 64));
+    m_dadTab = CreateTab(dadSprite);
+    m_dadTab.GetComponent<MouseClickListener>().Clicked = DadTabClicked;
+    m_menuElements.Add(m_dadTab, new Vector2(100, 150));
+
+    m_childTab = CreateTab(new Sprite(ChildStats.Child.GetTexture()));
+    m_childTab.GetComponent<MouseClickListener>().Clicked = ChildTabClicked;
+    m_childTab.GetComponent<BorderBox>().Color = Color.LightGray;
+    m_menuElements.Add(m_childTab, new Vector2(100, 250));
+
+    // The triangle is drawn by its effect over a screen-sized box, between the points DrawTriangle
+    // gives it.
+    m_triangle = new DQGameObject("pauseMenuTriangle", null);
+    m_triangle.RenderLayer = RenderLayer;
+    m_triangle.RenderSetting.Type = RenderSetting.Type;
+    m_triangle.RenderSetting.Effect = Assets.GetEffectCopy(EffectEnum.triangle);
+    m_triangle.AddComponent(new Box(Screen.Dimensions.ToPoint(), new Color(232, 220, 190)));
+    m_triangle.Visible = false;
+
+    m_controlTip = new TextBox(Assets.GetSpriteFont(FontEnum.Default), "LB / RB: switch tabs", Color.White);
+    m_controlTip.Size = new Vector2(Screen.Width, 32);
+    m_controlTip.Offset = new Vector2(0, Screen.Height - 40);
+    m_controlTip.Alignment = Alignment.Center;
+    m_controlTip.Visible = false;
+    AddComponent(m_controlTip);
+    GameInput.GP.ConnectionChanged += GP_ConnectionChanged;
+
+    // Reopens on the tab that was open last.
+    m_openState = (OpenState)Flags.GetInt(FlagType.PauseMenuState);
+    if(m_openState == OpenState.Child)
+    {
+      m_dadTab.GetComponent<BorderBox>().Color = Color.LightGray;
+      m_childTab.GetComponent<BorderBox>().Color = Color.White;
+    }
+
+    SubscribeToEvent(EventType.OpenHeirloomInventory);
+
+    Position = new Vector2(0, Screen.Height);
+    SetOpenPosition(Vector2.Zero);
+  }
+
   public override void Added()
   {
     base.Added();

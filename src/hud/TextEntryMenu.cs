@@ -24,6 +24,42 @@ namespace DadQuest.src.hud
         private GameObject m_sender;
 
         /// <summary>
+        /// A labelled text field over an on-screen keyboard, rising from below while the screen
+        /// behind darkens.
+        /// </summary>
+        public TextEntryMenu() : base("textEntryMenu")
+        {
+            m_fadeOpacity = 0.6f;
+            m_openTime = 0.2f;
+            m_closeTime = 0.2f;
+
+            // The backdrop covers the screen wherever the menu is.
+            m_fadeBox = new Dad.components.Box(Screen.Dimensions.ToPoint(), new Microsoft.Xna.Framework.Color(Microsoft.Xna.Framework.Color.Black, 0f));
+            m_fadeBox.Relative = false;
+            AddComponent(m_fadeBox);
+
+            Microsoft.Xna.Framework.Vector2 fieldSize = new Microsoft.Xna.Framework.Vector2(320, 32);
+            m_textField = new LabeledTextField(Assets.GetSpriteFont(FontEnum.Default_Bold), "Text Entry", "", fieldSize);
+            m_textField.Label.TextColor = Microsoft.Xna.Framework.Color.White;
+            m_textField.EntryField.MaxLength = 24;
+            m_textField.EntryField.InFocus = true;
+            m_textField.EntryField.EntryConfirmed = TextConfirmed;
+
+            m_keyboard = new VirtualKeyboard();
+            m_keyboard.TextField = m_textField.EntryField;
+            m_keyboard.InputEnabled = true;
+
+            m_textField.Visible = m_keyboard.Visible = false;
+            m_menuElements.Add(m_textField, new Microsoft.Xna.Framework.Vector2((Screen.Width - fieldSize.X) / 2, 24));
+            m_menuElements.Add(m_keyboard, new Microsoft.Xna.Framework.Vector2((Screen.Width - m_keyboard.Size.X) / 2, 24 + m_textField.TotalSize.Y + 16));
+
+            SubscribeToEvent(EventType.TextEntryMenuOpen);
+
+            Position = new Microsoft.Xna.Framework.Vector2(0, Screen.Height);
+            SetOpenPosition(Microsoft.Xna.Framework.Vector2.Zero);
+        }
+
+        /// <summary>
         /// Clearing the tween stops Update from overwriting the backdrop alpha once the fade has
         /// ended.
         /// </summary>
@@ -94,6 +130,7 @@ namespace DadQuest.src.hud
                     m_textField.EntryField.Text = "";
 
                     m_textField.Visible = m_keyboard.Visible = true;
+                    AddMenuElementsToScene();
                     Pause.Set(true);
                     Active = true;
                     Scene.GetInstance("Hud").Visible = false;

@@ -20,6 +20,39 @@ namespace DadQuest.src.menu
         int m_selectIndex;
 
         /// <summary>
+        /// A darkened screen rising from below with the reward cards across its middle, a beam of
+        /// light on the selected one and its description underneath.
+        /// </summary>
+        public RewardSelectMenu() : base("rewardSelectMenu")
+        {
+            m_darkTint = new Box(Screen.Dimensions.ToPoint(), new Color(Color.Black, 0.6f));
+            AddComponent(m_darkTint);
+
+            // A beam from the top of the screen down onto the card; its X is set on selection.
+            m_spotLight = new Sprite(Assets.GetTexture2D(TextureEnum.Particle_GlowCircle_Small));
+            m_spotLight.Origin = new Vector2(m_spotLight.Width / 2f, 0);
+            m_spotLight.Scale = new Vector2(100f / System.Math.Max(1, m_spotLight.Width), (Screen.Height / 2f) / System.Math.Max(1, m_spotLight.Height));
+            m_spotLight.Color = new Color(Color.White, 0.3f);
+            m_spotLight.Visible = false;
+            AddComponent(m_spotLight);
+
+            Point descriptionSize = new Point((int)(Screen.Width * 0.6f), 80);
+            Vector2 descriptionOffset = new Vector2(Screen.Width * 0.2f, Screen.Height - descriptionSize.Y - 24);
+            m_descriptionBox = new BorderBox(descriptionSize, Assets.GetTexture2D(TextureEnum.Border_HeirloomBox), new Point(8, 8));
+            m_descriptionBox.Offset = descriptionOffset;
+            AddComponent(m_descriptionBox);
+            m_description = new TextBox(Assets.GetSpriteFont(FontEnum.Default), "", Color.Black);
+            m_description.Size = descriptionSize.ToVector2();
+            m_description.Offset = descriptionOffset;
+            m_description.Padding = new Padding(12, 12, 8, 8);
+            m_description.Alignment = Alignment.Center;
+            AddComponent(m_description);
+
+            Position = new Vector2(0, Screen.Height);
+            SetOpenPosition(Vector2.Zero);
+        }
+
+        /// <summary>
         /// Recreates the cards from the rewards of the given floor, which must exist in
         /// TrialsTower.Rewards.
         /// </summary>
