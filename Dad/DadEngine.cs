@@ -27,6 +27,12 @@ namespace Dad
             Screen.Setup(this, _width, _height);
         }
 
+        /// <summary>Steps the game this many times a second.</summary>
+        public void SetTargetFrameRate(int _frameRate)
+        {
+            TargetElapsedTime = System.TimeSpan.FromSeconds(1.0 / _frameRate);
+        }
+
         protected override void Initialize()
         {
             Screen.CreateBuffers();

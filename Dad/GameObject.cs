@@ -289,6 +289,16 @@ namespace Dad
         }
         #endregion
 
+        /// <summary>Puts the origin of each of its sprites in the sprite's middle.</summary>
+        public void CenterOrigin()
+        {
+            foreach (Component component in m_components)
+            {
+                if (component is components.Sprite sprite)
+                    sprite.CenterOrigin();
+            }
+        }
+
         /// <summary>Position on the screen, through the camera this object is drawn with.</summary>
         public Vector2 GetScreenPosition()
         {

@@ -42,6 +42,12 @@ namespace Dad.components
         public float HalfHeight { get { return Height / 2f; } }
         public Vector2 Size { get { return new Vector2(Width, Height); } }
 
+        /// <summary>The sprite's scale on X rounded to a whole number, at least 1.</summary>
+        public float IntegerScale
+        {
+            get { return System.Math.Max(1f, (float)System.Math.Round(m_scale.X)); }
+        }
+
         /// <summary>Puts the origin in the middle of the source rectangle.</summary>
         public void CenterOrigin()
         {

@@ -135,6 +135,12 @@ namespace Dad.tween
         {
         }
 
+        /// <summary>Stays at its value until From and To are set; calls _onEnd each time it ends.</summary>
+        public TweenInstance(T _from, Action _onEnd) : this(_from, _from)
+        {
+            OnEnd += (_sender, _args) => _onEnd();
+        }
+
         /// <summary>Takes Tween.Instance.TweenTime.</summary>
         public TweenInstance(T _from, T _to) : this(_from, _to, Tween.Instance.TweenTime)
         {

@@ -676,9 +676,6 @@ namespace DadQuest
 
         public override void Render(SpriteBatch _spriteBatch)
         {
-            BeginSpriteBatch(_spriteBatch);
-
-            EndSpriteBatch(_spriteBatch);
             base.Render(_spriteBatch);
         }
 
@@ -1087,6 +1084,20 @@ namespace DadQuest
             m_topPadding = _Padding;
             m_bottomPadding = _Padding;
         }
+        /// <summary>Sets the typing speed to one of the named speeds.</summary>
+        public void SetTypeSpeed(MessageSpeed _speed)
+        {
+            switch (_speed)
+            {
+                case MessageSpeed.Fast:
+                    SetTypeSpeed(1, 0.02f);
+                    break;
+                default:
+                    SetTypeSpeed(1, 0.05f);
+                    break;
+            }
+        }
+
         public void SetTypeSpeed(int _lettersPerFrame, float _timePerTypeout)
         {
             m_lettersPerFrame = _lettersPerFrame;

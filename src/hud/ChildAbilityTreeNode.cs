@@ -156,6 +156,21 @@ namespace DadQuest.src.hud
 
         #region Non-Mono fucntions
         /// <summary>
+        /// A selected node shows its highlight and its box grows from 48 to 56 pixels over a tenth
+        /// of a second (shrinking back when deselected); the box texture and icon tint follow.
+        /// </summary>
+        public void SetSelected(bool _selected)
+        {
+            m_selected = _selected;
+            m_highlightBox.Visible = m_selected;
+            m_backBox.SourceTexture = GetBoxTexture();
+            UpdateIconColor();
+
+            m_scaleTween = new TweenInstance<Vector2>(m_backBox.Size.ToVector2(), Vector2.One * (m_selected ? 56 : 48), 0.1f);
+            Tween.StartVector2(m_scaleTween, 0f);
+        }
+
+        /// <summary>
         /// Unlike SetRevealed, this leaves the icon color unchanged.
         /// </summary>
         public void SetUnlocked(bool _unlocked)

@@ -40,6 +40,94 @@ namespace DadQuest.src.scenes
         GameObject m_arrow;
         VirtualKeyboard m_keyboard;
 
+        /// <summary>
+        /// Two children drawn at random stand on pillars under the title, the first facing right
+        /// and the second left; an arrow bobs over the one selected. Picking one brings down the
+        /// name field and raises the keyboard; confirming the name (Enter, the keyboard's Done, or
+        /// picking the same child again) adopts it.
+        /// </summary>
+        public ChildSelectionScene()
+        {
+            m_menuControl = new MenuStateMachine((int)MenuState.Intro);
+            GameObject stateMachine = new GameObject();
+            stateMachine.AddComponent(m_menuControl);
+            AddGameObject(stateMachine);
+
+            LoadChildren();
+
+            m_title = new GameObject("title");
+            TextBox titleText = new TextBox(Assets.GetSpriteFont(FontEnum.Default_Bold), TextManager.GetSystemString(SystemTextEnum.System_ChooseAChild), Color.Black);
+            titleText.Size = new Vector2(Screen.Width, 48);
+            titleText.Alignment = Alignment.Center;
+            m_title.AddComponent(titleText);
+            AddGameObject(m_title, new Vector2(0, 16));
+
+            Vector2 standOne = new Vector2(Screen.Width * 0.3f, Screen.Height * 0.62f);
+            Vector2 standTwo = new Vector2(Screen.Width * 0.7f, Screen.Height * 0.62f);
+            AddGameObject(CreatePillar(), standOne);
+            AddGameObject(CreatePillar(), standTwo);
+
+            m_childButtonOne = new ChildClassButton(m_childDataOne);
+            m_childButtonOne.MouseInput.Clicked = ChildOneSelected;
+            AddGameObject(m_childButtonOne, standOne);
+            m_childButtonTwo = new ChildClassButton(m_childDataTwo);
+            m_childButtonTwo.Sprite.Flippage = SpriteEffects.FlipHorizontally;
+            m_childButtonTwo.MouseInput.Clicked = ChildTwoSelected;
+            AddGameObject(m_childButtonTwo, standTwo);
+
+            Point cardSize = new Point(300, 100);
+            m_childDisplayOne = new ChildClassDisplayCard(m_childDataOne, cardSize);
+            m_childDisplayTwo = new ChildClassDisplayCard(m_childDataTwo, cardSize);
+            AddGameObject(m_childDisplayOne);
+            AddGameObject(m_childDisplayTwo);
+
+            m_arrow = new GameObject("arrow");
+            Sprite arrowSprite = new Sprite(Assets.GetTexture2D(TextureEnum.UI_Arrow));
+            arrowSprite.CenterOrigin();
+            arrowSprite.Scale = Vector2.One * 2;
+            m_arrow.AddComponent(arrowSprite);
+            AddGameObject(m_arrow, standOne + new Vector2(0, -112));
+
+            Vector2 nameSize = new Vector2(240, 32);
+            m_nameEntry = new GameObject("nameEntry");
+            TextField nameField = new TextField(Assets.GetSpriteFont(FontEnum.Default_Bold), "", Color.Black);
+            nameField.Size = nameSize;
+            nameField.BackColor = Color.LightGray;
+            nameField.Alignment = Alignment.Center;
+            nameField.MaxLength = 12;
+            nameField.InFocus = true;
+            nameField.EntryConfirmed = ChildNameConfirmed;
+            m_nameEntry.AddComponent(nameField);
+            m_nameEntry.Active = false;
+            AddGameObject(m_nameEntry);
+
+            m_keyboard = new VirtualKeyboard();
+            m_keyboard.TextField = nameField;
+            AddGameObject(m_keyboard);
+
+            // While choosing, the cards sit under the children and the name field and keyboard
+            // wait off screen; while naming, the cards drop away and the field and keyboard come in.
+            Vector2 cardOne = new Vector2(standOne.X - cardSize.X / 2, standOne.Y + 24);
+            Vector2 cardTwo = new Vector2(standTwo.X - cardSize.X / 2, standTwo.Y + 24);
+            Vector2 nameAway = new Vector2((Screen.Width - nameSize.X) / 2, -nameSize.Y - 16);
+            Vector2 nameIn = new Vector2((Screen.Width - nameSize.X) / 2, 72);
+            Vector2 keyboardAway = new Vector2((Screen.Width - m_keyboard.Size.X) / 2, Screen.Height + 16);
+            Vector2 keyboardIn = new Vector2((Screen.Width - m_keyboard.Size.X) / 2, Screen.Height - m_keyboard.Size.Y - 16);
+            Vector2 below = new Vector2(0, Screen.Height);
+            PlaceElement(m_childDisplayOne, cardOne, cardOne + below);
+            PlaceElement(m_childDisplayTwo, cardTwo, cardTwo + below);
+            PlaceElement(m_nameEntry, nameAway, nameIn);
+            PlaceElement(m_keyboard, keyboardAway, keyboardIn);
+        }
+
+        private void PlaceElement(GameObject _element, Vector2 _choosing, Vector2 _naming)
+        {
+            _element.Position = _choosing;
+            m_menuControl.AddElement(_element, (int)MenuState.Selecting, _choosing);
+            m_menuControl.AddElement(_element, (int)MenuState.ChildOneSelected, _naming);
+            m_menuControl.AddElement(_element, (int)MenuState.ChildTwoSelected, _naming);
+        }
+
         public PlayerChildClassData ChildOneData
         {
             get { return m_childDataOne; }
