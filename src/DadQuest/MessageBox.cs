@@ -45,6 +45,12 @@ namespace DadQuest
             set { m_page = value; }
         }
 
+        /// <summary>The box's size, as MessageBoxSize.</summary>
+        public Vector2 Size
+        {
+            get { return m_messageBoxSize; }
+        }
+
         public Vector2 MessageBoxSize
         {
             get { return m_messageBoxSize; }

@@ -752,6 +752,9 @@ namespace DadQuest
         #endregion
 
         #region Visual Setup
+        /// <summary>The message box the latest sequence spawned.</summary>
+        public static MessageBox CurrentTargetTextBox { get; private set; }
+
         public void SpawnMessageBox(TextSequenceType _type, MessageStyle _messageStyle)
         {
             float scale = 1f;
@@ -765,6 +768,7 @@ namespace DadQuest
                     break;
             }
 
+            CurrentTargetTextBox = MessageBox;
             MessageBox.AnchorObject = m_target;
             MessageBox.AnchorOffset = m_targetOffset;
             

@@ -1,6 +1,7 @@
 using Dad;
 using Dad.components;
 using Dad.input;
+using Dad.tween;
 using DadQuest.src.player.child;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -63,6 +64,89 @@ namespace DadQuest.src.hud
             // Starts locked to the first row, so only row 0 is revealed. With an empty table this
             // call does nothing and the arrows keep their first placement.
             RowLock( 0 );
+        }
+
+        private int m_abilityLevel;
+
+        /// <summary>Raised when the tree has finished unfolding after Init.</summary>
+        public event System.EventHandler TweenComplete;
+
+        /// <summary>
+        /// The tree a level-up chooses from: Init locks the choice to the row of the given ability
+        /// level (level 1 is the first row).
+        /// </summary>
+        public ChildAbilityTree( int _abilityLevel )
+            : this()
+        {
+            m_abilityLevel = _abilityLevel;
+        }
+
+        /// <summary>
+        /// Marks the abilities the child has, locks the choice to the tree's ability level and
+        /// unfolds the rows from the root. The tree takes no input until it has unfolded, when
+        /// TweenComplete is raised.
+        /// </summary>
+        public void Init()
+        {
+            UpdateNodeStates( ChildStats.Child );
+            RowLock( MathHelper.Clamp( m_abilityLevel - 1, 0, m_numRows - 1 ) );
+            Active = false;
+
+            float rowSpacing = m_rowSpacing;
+            TweenInstance<float> unfold = new TweenInstance<float>( 0f, rowSpacing, Tween.Instance.TweenTime * 2 );
+            unfold.OnUpdate = delegate
+            {
+                m_rowSpacing = unfold.Value;
+                PlaceNodes();
+            };
+            unfold.OnEnd += delegate
+            {
+                m_rowSpacing = rowSpacing;
+                TweenComplete?.Invoke( this, System.EventArgs.Empty );
+            };
+            m_rowSpacing = 0f;
+            Tween.StartFloat( unfold );
+        }
+
+        /// <summary>Puts every node where Update would: rows centred under the tree's position.</summary>
+        private void PlaceNodes()
+        {
+            for (int i = 0; i < m_nodes.Count; ++i )
+            {
+                Vector2 offset = -Vector2.UnitX * ((m_nodes[i].Count - 1) * m_columnSpacing) / 2;
+                for (int ii = 0; ii < m_nodes[i].Count; ++ii)
+                {
+                    m_nodes[i][ii].Position = Position + offset + new Vector2( ii * m_columnSpacing, i * m_rowSpacing );
+                }
+            }
+        }
+
+        /// <summary>Moves the nodes (not the tree itself) by the amount, e.g. after the tree moved.</summary>
+        public void LocalOnly_Move( Vector2 _amount )
+        {
+            for (int i = 0; i < m_nodes.Count; ++i )
+            {
+                for (int ii = 0; ii < m_nodes[i].Count; ++ii)
+                {
+                    m_nodes[i][ii].Position += _amount;
+                }
+            }
+        }
+
+        /// <summary>The first node of the row the choice is locked to.</summary>
+        public ChildAbilityTreeNode GetRootNode()
+        {
+            return m_nodes[m_rowIndex][0];
+        }
+
+        /// <summary>Selects the node if it is in the row the choice is locked to.</summary>
+        public void SelectNode( ChildAbilityTreeNode _node )
+        {
+            int column = m_nodes[m_rowIndex].IndexOf( _node );
+            if (column >= 0)
+            {
+                SetSelectIndex( column );
+            }
         }
 
         public void UpdateNodeStates(ChildStatInstance _child)

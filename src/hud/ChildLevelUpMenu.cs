@@ -26,8 +26,8 @@ namespace DadQuest.src.hud
             AbilityConfirmed
         }
         private Timer m_closeTimer;
-        private Box m_fadeBox;
-        private Sprite m_child;
+        private BoxObject m_fadeBox;
+        private ImageObject m_child;
         private PlayerChild m_playerChild;
         private bool m_transforming;
         private float m_closeTime;
@@ -37,9 +37,50 @@ namespace DadQuest.src.hud
         private ChildAbilityDiagram m_abilityDiagram;
         private ChildAbilityTree m_abilityTree;
 
-        private GameObject m_title;
-        private GameObject m_upperLeft;
-        private GameObject m_bottomRight;
+        private ImageObject m_title;
+        private ImageObject m_upperLeft;
+        private ImageObject m_bottomRight;
+
+        /// <summary>
+        /// Covers the screen: a white wash, the child's picture in the middle, the title, and the
+        /// two corner pieces, all riding with the menu, which rises from below while it opens. The
+        /// level-up opens a second after the child levels up (TryLevelUp), or once it may.
+        /// </summary>
+        public ChildLevelUpMenu() : base("childLevelUpMenu")
+        {
+            m_closeTime = 0.5f;
+
+            m_fadeBox = new BoxObject(Screen.Dimensions.ToPoint(), new Color(Color.White, 0));
+            m_menuElements.Add(m_fadeBox, Vector2.Zero);
+
+            m_child = new ImageObject(Vector2.Zero, ChildStats.Child.GetTexture());
+            m_child.GetComponent<Sprite>().CenterOrigin();
+            m_child.TransformScale = 4;
+            m_child.Visible = false;
+            m_menuElements.Add(m_child, Dimensions / 2);
+
+            m_title = new ImageObject(Vector2.Zero, Assets.GetTexture2D(TextureEnum.AbilityScreen_Title));
+            m_menuElements.Add(m_title, new Vector2((Dimensions.X - m_title.Size.X) / 2, 24));
+            m_upperLeft = new ImageObject(Vector2.Zero, Assets.GetTexture2D(TextureEnum.AbilityScreen_UpperLeft));
+            m_menuElements.Add(m_upperLeft, Vector2.Zero);
+            m_bottomRight = new ImageObject(Vector2.Zero, Assets.GetTexture2D(TextureEnum.AbilityScreen_BottomRight));
+            m_menuElements.Add(m_bottomRight, Dimensions - m_bottomRight.Size.ToVector2());
+
+            m_startOpenTimer = new Timer(1f, false, TryLevelUp);
+            AddComponent(m_startOpenTimer);
+
+            SubscribeToEvent(EventType.ChildLevelUp);
+            SubscribeToEvent(EventType.ChildLevelUpEnabled);
+
+            Position = new Vector2(0, Screen.Height);
+            SetOpenPosition(Vector2.Zero);
+        }
+
+        /// <summary>The menu covers the whole screen.</summary>
+        private Vector2 Dimensions
+        {
+            get { return Screen.Dimensions; }
+        }
 
         #region Child Evolution
 
@@ -273,7 +314,7 @@ namespace DadQuest.src.hud
                 yield return null;
             m_abilityDiagram.Visible = false;
 
-            m_title = new GameObject(new Vector2(Position.X + Dimensions.X / 2 - m_title.Size.X / 2, Position.Y - 48));
+            m_title = new ImageObject(new Vector2(Position.X + Dimensions.X / 2 - m_title.Size.X / 2, Position.Y - 48));
             GameObject move = new GameObject();
             m_abilityTree = new ChildAbilityTree(level);
             m_abilityTree.Init();
@@ -396,7 +437,7 @@ namespace DadQuest.src.hud
 
             int levelReward = ChildStats.GetLevelReward(ChildStats.Child.Level);
             // A flag test: this is true only when the Transform bit is set in the level reward.
-            if ((levelReward & (int) ChildLevelUpRewards.Transform) == (int) ChildLevelUpRewards.Transform)
+            if ((levelReward & (int) LevelUpFlag.Transform) == (int) LevelUpFlag.Transform)
             {
                 // The level is incremented before the call, and ChildTransform then writes the
                 // same value back.
@@ -404,13 +445,13 @@ namespace DadQuest.src.hud
                 yield return ChildTransform(ChildStats.Child.TransformLevel);
             }
             
-            if ((levelReward & (int) ChildLevelUpRewards.Ability) == (int) ChildLevelUpRewards.Ability)
+            if ((levelReward & (int) LevelUpFlag.Ability) == (int) LevelUpFlag.Ability)
             {
                 ChildStats.Child.AbilityLevelUp();
                 yield return OpenSkillTree(ChildStats.Child.AbilityLevel);
             }
 
-            if ((levelReward & (int) ChildLevelUpRewards.Behavior) == (int) ChildLevelUpRewards.Behavior)
+            if ((levelReward & (int) LevelUpFlag.Behavior) == (int) LevelUpFlag.Behavior)
             {
                 ChildStats.Child.ReturnBehavior++;
                 yield return OpenBehavior(ChildStats.Child.ReturnBehavior);
@@ -442,7 +483,7 @@ namespace DadQuest.src.hud
 
         private System.Collections.IEnumerator ChildWalkAnimation()
         {
-            TextBox text = new TextBox("Child learned to walk!\nCan use Wall Walk ability through walls.", 32, false, false);
+            TextObject text = new TextObject("Child learned to walk!\nCan use Wall Walk ability through walls.");
             
             text.Position = 
                 m_title.Position + 
@@ -583,6 +624,7 @@ namespace DadQuest.src.hud
                     // before the TryLevelUp path.
                     child.Visible = false;
                     m_fadeBox.Color = new Color(Color.White, 0);
+                    AddMenuElementsToScene();
                     m_readyToLevel = false;
                     InitChild(child);
                     break;
