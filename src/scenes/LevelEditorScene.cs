@@ -474,7 +474,7 @@ namespace DadQuest.src.scenes
                 Console.WriteLine("Performing secondary chunk search");
 
                 // If it's not an exact match - perform a secondary search for the chunk name given
-                string[] chunkPaths = Directory.GetFiles(Files.SystemPath("Content\\Assets\\json\\levelchunks\\chunks\\"), "*.json", SearchOption.AllDirectories);
+                string[] chunkPaths = Directory.GetFiles(Files.SystemPath("Content\\Assets\\json\\levelchunks\\chunks\\"), "*.json", new EnumerationOptions { RecurseSubdirectories = true, MatchCasing = MatchCasing.CaseInsensitive });
 
                 // Iterate over each chunk path found
                 for(int i = 0; i <chunkPaths.Length; ++i)

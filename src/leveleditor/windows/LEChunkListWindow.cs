@@ -52,7 +52,7 @@ namespace DadQuest.src.leveleditor.windows
         {
             // Only the file name without extension becomes the entry text, so chunks with the same
             // name in different subfolders show up as separate but identical buttons.
-            string[] files = Directory.GetFiles(Path.Combine("Content", "Assets", "json", "levelchunks", "chunks", ""), "*.json", SearchOption.AllDirectories);
+            string[] files = Directory.GetFiles(Path.Combine("Content", "Assets", "json", "levelchunks", "chunks", ""), "*.json", new EnumerationOptions { RecurseSubdirectories = true, MatchCasing = MatchCasing.CaseInsensitive });
 
             List<string> chunkNames = new List<string>();
             for (int i = 0; i < files.Length; i++)
