@@ -1,5 +1,6 @@
 using Dad;
 using Dad.components;
+using Dad.input;
 using DadQuest.src.components;
 using Microsoft.Xna.Framework;
 using System;

@@ -1,4 +1,5 @@
 using Dad;
+using Dad.input;
 using DadQuest.src.components;
 using DadQuest.src.leveleditor.objects;
 using Microsoft.Xna.Framework;
