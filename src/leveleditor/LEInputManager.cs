@@ -40,6 +40,12 @@ namespace DadQuest.src.leveleditor
         {
             base.Start();
 
+            // In this engine a null camera means the scene's main camera.
+            if (GameObject.RenderSetting.Camera == null)
+            {
+                GameObject.RenderSetting.Camera = GameObject.Scene.MainCamera;
+            }
+
             if (GameObject.RenderSetting.Camera != null)
             {
                 // The camera input is created only when a camera exists; the Update code below
@@ -107,7 +113,7 @@ namespace DadQuest.src.leveleditor
 
                     // Panning stays on only when the clicked element is world content seen through
                     // the same camera being panned.
-                    m_cameraInput.PanEnabled = focus.GameObject.RenderSetting.Camera == m_cameraInput.Camera && focus.GameObject.RenderSetting.Type == RenderSettingType.World;
+                    m_cameraInput.PanEnabled = (focus.GameObject.RenderSetting.Camera ?? focus.GameObject.Scene.MainCamera) == m_cameraInput.Camera && focus.GameObject.RenderSetting.IsWorld;
                 }
                 else
                 {
@@ -119,7 +125,7 @@ namespace DadQuest.src.leveleditor
 
             if (uiChoice != null)
             {
-                m_cameraInput.ZoomEnabled = uiChoice.GameObject.RenderSetting.Camera == m_cameraInput.Camera && uiChoice.GameObject.RenderSetting.Type == RenderSettingType.World;
+                m_cameraInput.ZoomEnabled = (uiChoice.GameObject.RenderSetting.Camera ?? uiChoice.GameObject.Scene.MainCamera) == m_cameraInput.Camera && uiChoice.GameObject.RenderSetting.IsWorld;
             }
             else
             {

@@ -281,7 +281,7 @@ namespace DadQuest.src.leveleditor
                 if (Input.Mouse.LeftClicked || Input.Mouse.RightClicked)
                 {
                     Vector2 mousePos = Vector2.Transform(Input.Mouse.Position,
-                        Matrix.Invert(GameObject.RenderSetting.Camera.TransformMatrix));
+                        Matrix.Invert((GameObject.RenderSetting.Camera ?? GameObject.Scene.MainCamera).TransformMatrix));
 
                     // Math.Floor rather than a cast keeps positions just left of or above the
                     // layer negative, so the bounds check rejects them; a cast would round -0.5 to
@@ -342,7 +342,7 @@ namespace DadQuest.src.leveleditor
         /// </summary>
         public void RectInput()
         {
-            Point mouseTilePos = Input.Mouse.GetWorldPosition(GameObject.RenderSetting.Camera, Vector2.One).ToPoint();
+            Point mouseTilePos = Input.Mouse.GetWorldPosition(GameObject.RenderSetting.Camera ?? GameObject.Scene.MainCamera, Vector2.One).ToPoint();
 
             if (!Bounds.Contains(mouseTilePos))
             {
@@ -451,7 +451,7 @@ namespace DadQuest.src.leveleditor
                 if (Input.Mouse.LeftDown || Input.Mouse.RightDown)
                 {
                     Vector2 mousePos = Vector2.Transform(Input.Mouse.Position,
-                        Matrix.Invert(GameObject.RenderSetting.Camera.TransformMatrix));
+                        Matrix.Invert((GameObject.RenderSetting.Camera ?? GameObject.Scene.MainCamera).TransformMatrix));
 
                     int tileX = (int)Math.Floor((mousePos.X - WorldPos.X) / m_tilemap.TileWidth);
                     int tileY = (int)Math.Floor((mousePos.Y - WorldPos.Y) / m_tilemap.TileHeight);
