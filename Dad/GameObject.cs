@@ -221,6 +221,9 @@ namespace Dad
         {
             foreach (Component component in m_components)
             {
+                // A hidden graphic is not drawn, whatever kind it is.
+                if (component is Graphic graphic && !graphic.Visible)
+                    continue;
                 component.Render(_spriteBatch);
             }
             if (Debug.DebugDraw)
