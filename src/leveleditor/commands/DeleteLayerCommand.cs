@@ -26,7 +26,13 @@ namespace DadQuest.src.leveleditor.commands
 
         public override void Execute()
         {
+            // A layer already gone (deleted again while still selected) is left alone, and so
+            // is its undo.
             m_index = m_map.Layers.IndexOf(m_layer);
+            if (m_index < 0)
+            {
+                return;
+            }
             m_renderLayer = m_layer.GameObject.RenderLayer;
 
             LELayerManagerWindow layerWindow = GetLayerWindow();
@@ -37,12 +43,16 @@ namespace DadQuest.src.leveleditor.commands
 
         public override void Undo()
         {
+            if (m_index < 0)
+            {
+                return;
+            }
             m_map.AddLayer(m_layer);
 
             // AddLayer appends, and the layer list window gives a re-added layer a new entry at
             // the end and the next render layer, so the old places are set back afterwards.
             m_map.Layers.Remove(m_layer);
-            m_map.Layers.Insert(Math.Max(0, Math.Min(m_index, m_map.Layers.Count)), m_layer);
+            m_map.Layers.Insert(Math.Min(m_index, m_map.Layers.Count), m_layer);
             m_layer.GameObject.RenderLayer = m_renderLayer;
             m_layer.RenderLayerChanged(m_renderLayer);
 
