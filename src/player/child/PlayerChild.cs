@@ -216,6 +216,53 @@ namespace DadQuest.src.player.child
             m_sprite.CenterOrigin();
         }
 
+        /// <summary>
+        /// The looks the level-up menu shows: Idle is the child as it is now, Transform1 the look
+        /// of the transform level before the current one and Transform2 the current one.
+        /// </summary>
+        public enum ChildImage
+        {
+            Idle,
+            Transform1,
+            Transform2
+        }
+
+        public void SetImage(ChildImage _image)
+        {
+            int level = ChildStats.Child.TransformLevel;
+            if (_image == ChildImage.Transform1)
+            {
+                level -= 1;
+            }
+            SetImage(ChildStats.Child.GetTexture(level));
+        }
+
+        public void SetSprite(ChildImage _image)
+        {
+            SetImage(_image);
+        }
+
+        /// <summary>
+        /// Shows the child's image for the given transform level (1 is the first).
+        /// </summary>
+        public void SetSprite(int _transformLevel)
+        {
+            SetImage(ChildStats.Child.GetTexture(_transformLevel));
+        }
+
+        public Rectangle SrcRect { get { return m_sprite.SourceRect; } }
+
+        public Texture2D SprTexture { get { return m_sprite.SourceTexture; } }
+
+        /// <summary>
+        /// The sprite's scale, the same on both axes.
+        /// </summary>
+        public float TransformScale
+        {
+            get { return m_sprite.Scale.X; }
+            set { m_sprite.Scale = new Vector2(value); }
+        }
+
         public override void Added()
         {
             base.Added();

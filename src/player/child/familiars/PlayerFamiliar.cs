@@ -132,5 +132,15 @@ namespace DadQuest.src.player.child.familiars
                 }
             }
         }
+
+        /// <summary>
+        /// Sends an orb from here back to the child; subclasses then return themselves to their
+        /// pools.
+        /// </summary>
+        public virtual void Despawn()
+        {
+            PlayerFamiliarReturn orb = (PlayerFamiliarReturn)PoolManager.Spawn(typeof(PlayerFamiliarReturn), "PlayerFamiliarReturn", Position);
+            orb.Init(m_child);
+        }
     }
 }
