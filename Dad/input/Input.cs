@@ -42,7 +42,7 @@ namespace Dad.input
         /// <summary>
         /// Reads the keyboard, mouse and game pads once for this frame. When false (an inactive
         /// window, or tests) no device is read: nothing is held this frame, the mouse stays where
-        /// it was, and only a state given to Keyboard.SetState counts.
+        /// it was, and only a state given to Keyboard.SetState or Mouse.SetState counts.
         /// </summary>
         internal static void Update(bool _windowActive)
         {

@@ -14,6 +14,7 @@ namespace Dad.input
         private Vector2 m_position;
         private Vector2 m_positionOld;
         private bool m_visible;
+        private MouseState? m_given;
 
         public Vector2 Position { get { return m_position; } }
         public Vector2 PositionOld { get { return m_positionOld; } }
@@ -61,11 +62,23 @@ namespace Dad.input
             return Vector2.Transform(position, Matrix.Invert(camera.GetTransform(setting.Parallax)));
         }
 
+        /// <summary>Gives the state the next frame takes instead of reading the mouse (tests, replays).</summary>
+        public void SetState(MouseState _state)
+        {
+            m_given = _state;
+        }
+
         internal void Update(bool _read)
         {
             m_stateOld = m_state;
             m_positionOld = m_position;
-            if (_read)
+            if (m_given != null)
+            {
+                m_state = m_given.Value;
+                m_position = PositionUnscaled / Screen.Scale;
+                m_given = null;
+            }
+            else if (_read)
             {
                 m_state = Mouse.GetState();
                 m_position = PositionUnscaled / Screen.Scale;
