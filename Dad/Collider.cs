@@ -162,6 +162,12 @@ namespace Dad
             return result;
         }
 
+        /// <summary>The overlap with the given box, as CheckCollide.</summary>
+        public Collision CollideHitBox(HitBox _other)
+        {
+            return CheckCollide(_other);
+        }
+
         /// <summary>The overlap with one given collider whatever its layer or scene, or null; inactive colliders never overlap.</summary>
         public Collision CheckCollide(Collider _other)
         {

@@ -100,6 +100,17 @@ namespace Dad
 
         public bool Any { get { return m_routines.Exists(_r => !_r.Stopped); } }
 
+        public Dictionary<int, IEnumerator> Named()
+        {
+            Dictionary<int, IEnumerator> named = new Dictionary<int, IEnumerator>();
+            foreach (Routine routine in m_routines)
+            {
+                if (!routine.Stopped && routine.Name != null)
+                    named[routine.Name.GetHashCode()] = routine.Root;
+            }
+            return named;
+        }
+
         public bool IsRunning(IEnumerator _routine)
         {
             return m_routines.Exists(_r => _r.Root == _routine && !_r.Stopped);

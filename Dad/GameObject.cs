@@ -46,6 +46,10 @@ namespace Dad
 
         public IList<Component> Components { get { return m_components; } }
 
+        private tween.Tween m_tween;
+        /// <summary>Starts tweens of this object's properties by name (see Tween.TweenTo).</summary>
+        public tween.Tween Tween { get { return m_tween ?? (m_tween = new tween.Tween(this)); } }
+
         public GameObject() : this(null, null)
         {
         }
@@ -256,6 +260,12 @@ namespace Dad
         {
             m_coroutines.StopAll();
         }
+
+        /// <summary>The running named coroutines, keyed by the hash of their name.</summary>
+        public Dictionary<int, IEnumerator> Coroutines
+        {
+            get { return m_coroutines.Named(); }
+        }
         #endregion
 
         #region Events
@@ -272,6 +282,13 @@ namespace Dad
         {
             m_subscriptions.Remove(_eventId);
             EventManager.Unsubscribe(_eventId, this);
+        }
+
+        public void UnsubscribeFromAllEvents()
+        {
+            foreach (int eventId in m_subscriptions)
+                EventManager.Unsubscribe(eventId, this);
+            m_subscriptions.Clear();
         }
 
         void IEventHandler.HandleEvent(Event _event)

@@ -23,6 +23,10 @@ namespace Dad
         /// <summary>When off, Offset is a world position of its own.</summary>
         public bool Relative = true;
 
+        private tween.Tween m_tween;
+        /// <summary>Starts tweens of this graphic's properties by name (see Tween.TweenTo).</summary>
+        public tween.Tween Tween { get { return m_tween ?? (m_tween = new tween.Tween(this)); } }
+
         public virtual bool Visible { get; set; } = true;
 
         public Vector2 Offset

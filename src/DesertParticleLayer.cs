@@ -3,6 +3,7 @@ namespace DadQuest.src;
 using Dad;
 using Dad.components;
 using Microsoft.Xna.Framework;
+using Assets = DadQuest.Assets;
 
 /// <summary>
 /// Small dust particles spawn at random points inside the camera view, about three per second, with

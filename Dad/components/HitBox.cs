@@ -13,6 +13,11 @@ namespace Dad.components
             Reset(_offset, _size);
         }
 
+        public HitBox(Vector2 _offset, int _width, int _height)
+            : this(_offset, new Vector2(_width, _height))
+        {
+        }
+
         public HitBox(float _x, float _y, float _width, float _height)
             : this(new Vector2(_x, _y), new Vector2(_width, _height))
         {
@@ -55,12 +60,6 @@ namespace Dad.components
         public void Reset(Rectangle _rectangle)
         {
             Reset(_rectangle.Location.ToVector2(), _rectangle.Size.ToVector2());
-        }
-
-        /// <summary>The overlap with the given box, as CheckCollide.</summary>
-        public Collision CollideHitBox(HitBox _other)
-        {
-            return CheckCollide(_other);
         }
 
         internal override FloatRect GetWorldRect(Vector2 _offset)

@@ -7,7 +7,7 @@ namespace Dad.tween
     /// Runs started tweens: each frame every running tween advances by the frame's time, and
     /// those that reach their end are dropped and raise OnEnd.
     /// </summary>
-    public class Tween
+    public partial class Tween
     {
         private static readonly List<TweenInstance> s_running = new List<TweenInstance>();
 

@@ -29,6 +29,8 @@ namespace Dad.tween
         /// <summary>Reached its end since it was last started.</summary>
         public bool Complete { get; private set; }
         public bool IsFinished { get { return Complete; } }
+        /// <summary>The same as Running.</summary>
+        public bool Active { get { return Running; } }
 
         public float RunTimeLeft
         {
@@ -146,6 +148,13 @@ namespace Dad.tween
             To = _to;
             m_value = _from;
             LerpFunction = _lerp ?? s_defaultLerp;
+        }
+
+        /// <summary>Sets the easing; returns this tween.</summary>
+        public TweenInstance<T> SetEase(EaseFunc _ease)
+        {
+            Function = _ease;
+            return this;
         }
 
         protected override void Apply(float _amount)

@@ -13,7 +13,7 @@ namespace DadQuest.src.npc {
         /// </summary>
         public override void Init(NPCData _data) {
             base.Init(_data);
-            StartConversation(ConversationTextEnum.NPC_PassiveCreditCardMonologue, TextSequenceType.Regular, TextSequencePriorityType.Passive, nonStop: true, canInterrupt: true, speakerIsLeft: true);
+            StartConversation(ConversationTextEnum.NPC_PassiveCreditCardMonologue, TextSequenceType.Regular, TextSequencePriorityType.Passive);
             m_physics.Gravity = Vector2.Zero;
             m_sprite.Scale = Vector2.One * 9;
 

@@ -7,6 +7,8 @@ using Dad;
 using Microsoft.Xna.Framework;
 using DadQuest.src.player;
 using DadQuest.Data;
+using Assets = DadQuest.Assets;
+using Audio = DadQuest.Audio;
 
 /// <summary>
 /// Pooled gravel that bounces around, then after a timer flies to the player and is collected.

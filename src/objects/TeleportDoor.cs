@@ -3,6 +3,7 @@ using Dad.components;
 using DadQuest.src.components;
 using DadQuest.src.events;
 using DadQuest.src.objects;
+using DadQuest.src.player;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
 using System.Linq;

@@ -63,8 +63,8 @@ namespace DadQuest.src.objects
         protected virtual System.Collections.IEnumerator PopupEffect()
         {
             TweenInstance<Vector2> posTween = this.Tween.TweenTo( "Position", this.Position + new Vector2( 0, -50 ), 1f, Ease.Linear );
-            TweenInstance<Vector2> scaleUpTweenOut = this.Sprite.Tween.TweenTo( "Scale", new Vector2( 1.3f ), 0.05f, Ease.Linear );
-            TweenInstance<Vector2> scaleDownTweenOut = this.Sprite.Tween.TweenTo( "Scale", Vector2.One, 0.08f, Ease.SineOut );
+            TweenInstance<Vector2> scaleUpTweenOut = this.Tween.TweenTo( "Scale", new Vector2( 1.3f ), 0.05f, Ease.Linear );
+            TweenInstance<Vector2> scaleDownTweenOut = this.Tween.TweenTo( "Scale", Vector2.One, 0.08f, Ease.SineOut );
             TweenInstance<float> opacityTween = this.Tween.TweenTo( "opacity", 0, 0.45f, Ease.SineOut );
             opacityTween.Delay = 0.3f;
 

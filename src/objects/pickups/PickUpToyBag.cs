@@ -1,3 +1,4 @@
+using Dad;
 using DadQuest.src.cutscenes;
 using DadQuest.src.events;
 using DadQuest.src.inventory;
