@@ -8,7 +8,7 @@ namespace DadQuest.src.components
 {
     /// <summary>
     /// Holds the conversation an object says and starts it anchored to the object. The object is
-    /// speaking from the start until its conversation is over or stopped.
+    /// speaking from the start until its conversation has closed or is stopped.
     /// </summary>
     public class SpeakerComponent : DQComponent
     {
@@ -20,7 +20,7 @@ namespace DadQuest.src.components
 
         public bool IsSpeaking
         {
-            get { return Conversation != null; }
+            get { return Conversation != null && !Conversation.Complete; }
         }
 
         /// <summary>
