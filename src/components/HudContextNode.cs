@@ -39,7 +39,6 @@ namespace DadQuest.src.components
     /// <summary>Decides whether a context node's object is relevant to the player now.</summary>
     public abstract class HudContextCheck
     {
-        public abstract HudContextType Type { get; }
         public abstract bool Check(GameObject _player, GameObject _gameObject);
     }
 
@@ -53,8 +52,6 @@ namespace DadQuest.src.components
             Distance = _distance;
         }
 
-        public override HudContextType Type { get { return HudContextType.Distance; } }
-
         public override bool Check(GameObject _player, GameObject _gameObject)
         {
             if (_player == null || _gameObject.Scene == null)
@@ -67,8 +64,6 @@ namespace DadQuest.src.components
     /// <summary>Passes while the object is in a scene and on screen.</summary>
     public class HudOnScreenCheck : HudContextCheck
     {
-        public override HudContextType Type { get { return HudContextType.OnScreen; } }
-
         public override bool Check(GameObject _player, GameObject _gameObject)
         {
             return _gameObject.Scene != null && _gameObject.OnScreen();

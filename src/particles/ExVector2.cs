@@ -1,14 +1,12 @@
 // ExVector2: a tween target for a Vector2: where to go, with which ease and in how long, either
 // as an absolute position or (Relative) as an offset from where the tween starts.
 using Microsoft.Xna.Framework;
-using Dad.tween;
 
 namespace DadQuest.src.particles
 {
     /// <summary>Eases a tween target can name.</summary>
     public enum EaseType
     {
-        Linear,
         EaseOutQuad,
     }
 
@@ -32,18 +30,6 @@ namespace DadQuest.src.particles
         {
             IsRelative = true;
             return this;
-        }
-
-        /// <summary>The engine ease for EaseType.</summary>
-        public EaseFunc Ease
-        {
-            get { return EaseType == EaseType.EaseOutQuad ? Dad.tween.Ease.QuadOut : Dad.tween.Ease.Linear; }
-        }
-
-        /// <summary>Where the tween ends when it starts from _start.</summary>
-        public Vector2 Target(Vector2 _start)
-        {
-            return IsRelative ? _start + Value : Value;
         }
     }
 }
