@@ -71,8 +71,10 @@ namespace Dad
             EffectManager.Update();
             if (SceneManager.CurrentScene != null)
             {
+                SceneManager.CurrentScene.ApplyChanges();
                 SceneManager.CurrentScene.Update();
                 SceneManager.CurrentScene.LateUpdate();
+                SceneManager.CurrentScene.ApplyChanges();
             }
             Audio.Update();
         }

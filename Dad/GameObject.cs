@@ -32,6 +32,8 @@ namespace Dad
             set { m_collisionTag = value; }
         }
         public Scene Scene { get; internal set; }
+        /// <summary>True from when the object has joined its scene until it leaves.</summary>
+        internal bool Joined { get; private set; }
         public int RenderLayer { get; set; }
         public RenderSetting RenderSetting { get; set; } = new RenderSetting();
 
@@ -99,7 +101,7 @@ namespace Dad
             {
                 m_components.Add(_component);
                 _component.GameObject = this;
-                if (Scene != null)
+                if (Joined)
                 {
                     _component.Start();
                 }
@@ -170,6 +172,7 @@ namespace Dad
         internal void AddedToScene(Scene _scene)
         {
             Scene = _scene;
+            Joined = true;
             Added();
             foreach (Component component in m_components.ToArray())
             {
@@ -185,6 +188,7 @@ namespace Dad
                 component.Removed();
             }
             m_coroutines.StopAll();
+            Joined = false;
             Scene = null;
         }
 

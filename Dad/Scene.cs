@@ -7,20 +7,26 @@ using Microsoft.Xna.Framework.Graphics;
 namespace Dad
 {
     /// <summary>
-    /// Holds the game objects of one screen of the game. An object added while the scene updates
-    /// joins at once but is first updated on the next frame; a removed object stops at once.
+    /// Holds the game objects of one screen of the game. Adding and removing take effect between
+    /// updates: an added object belongs to the scene at once (its Scene is set, lookups find it),
+    /// but joins, with Added() and its components' Start(), only after the current update; a
+    /// removed object stops updating at once and leaves, with Removed(), after it. So an object can
+    /// be added and then set up, or removed and still reach its scene, in the same frame.
     /// While the game is paused only objects drawn in screen space are updated.
     /// </summary>
     public class Scene : IEventHandler
     {
         private readonly List<GameObject> m_gameObjects = new List<GameObject>();
+        private readonly List<GameObject> m_toAdd = new List<GameObject>();
+        private readonly HashSet<GameObject> m_toRemove = new HashSet<GameObject>();
         private readonly List<int> m_subscriptions = new List<int>();
 
         public Camera MainCamera { get; private set; }
         public CameraController CameraControl { get; private set; }
 
         public int NumGameObjects { get { return m_gameObjects.Count; } }
-        public IList<GameObject> GameObjects { get { return m_gameObjects; } }
+        /// <summary>The objects that belong to the scene, those about to join included.</summary>
+        public IList<GameObject> GameObjects { get { return Members.ToList(); } }
 
         public Scene()
         {
@@ -43,7 +49,7 @@ namespace Dad
         {
             foreach (GameObject gameObject in m_gameObjects.ToArray())
             {
-                if (gameObject.Scene != this || !gameObject.Active)
+                if (gameObject.Scene != this || !gameObject.Active || m_toRemove.Contains(gameObject))
                     continue;
                 if (Pause.Paused && gameObject.RenderSetting.IsWorld)
                     continue;
@@ -57,7 +63,7 @@ namespace Dad
         {
             foreach (GameObject gameObject in m_gameObjects.ToArray())
             {
-                if (gameObject.Scene != this || !gameObject.Active)
+                if (gameObject.Scene != this || !gameObject.Active || m_toRemove.Contains(gameObject))
                     continue;
                 if (Pause.Paused && gameObject.RenderSetting.IsWorld)
                     continue;
@@ -129,13 +135,20 @@ namespace Dad
         public GameObject AddGameObject(GameObject _gameObject)
         {
             if (_gameObject.Scene == this)
-                return _gameObject;
-            if (_gameObject.Scene != null)
-                _gameObject.Scene.RemoveGameObject(_gameObject);
+            {
+                if (!m_toRemove.Remove(_gameObject))
+                    return _gameObject;
+                // Added again before it left: it leaves now and joins afresh.
+                m_gameObjects.Remove(_gameObject);
+                _gameObject.RemovedFromScene();
+            }
+            else if (_gameObject.Scene != null)
+            {
+                _gameObject.Scene.RemoveNow(_gameObject);
+            }
 
-            m_gameObjects.Add(_gameObject);
-            _gameObject.AddedToScene(this);
-            GameObjectAdded(_gameObject);
+            _gameObject.Scene = this;
+            m_toAdd.Add(_gameObject);
             return _gameObject;
         }
 
@@ -160,26 +173,72 @@ namespace Dad
         {
             if (_gameObject == null || _gameObject.Scene != this)
                 return;
+            if (m_toAdd.Remove(_gameObject))
+                _gameObject.Scene = null;
+            else
+                m_toRemove.Add(_gameObject);
+        }
+
+        private void RemoveNow(GameObject _gameObject)
+        {
+            if (m_toAdd.Remove(_gameObject))
+            {
+                _gameObject.Scene = null;
+                return;
+            }
+            m_toRemove.Remove(_gameObject);
             m_gameObjects.Remove(_gameObject);
             _gameObject.RemovedFromScene();
+        }
+
+        /// <summary>
+        /// Lets the objects removed since the last call leave and the added ones join, including
+        /// those that joining objects add. Called between updates.
+        /// </summary>
+        public void ApplyChanges()
+        {
+            while (m_toRemove.Count > 0 || m_toAdd.Count > 0)
+            {
+                GameObject[] leaving = m_toRemove.ToArray();
+                m_toRemove.Clear();
+                foreach (GameObject gameObject in leaving)
+                {
+                    m_gameObjects.Remove(gameObject);
+                    gameObject.RemovedFromScene();
+                }
+
+                GameObject[] joining = m_toAdd.ToArray();
+                m_toAdd.Clear();
+                foreach (GameObject gameObject in joining)
+                {
+                    m_gameObjects.Add(gameObject);
+                    gameObject.AddedToScene(this);
+                    GameObjectAdded(gameObject);
+                }
+            }
+        }
+
+        private IEnumerable<GameObject> Members
+        {
+            get { return m_gameObjects.Concat(m_toAdd).Where(_g => !m_toRemove.Contains(_g)); }
         }
 
         /// <summary>The first object with this name, or null.</summary>
         public GameObject GetInstance(string _name)
         {
-            return m_gameObjects.FirstOrDefault(_g => _g.Name == _name);
+            return Members.FirstOrDefault(_g => _g.Name == _name);
         }
 
         /// <summary>Every object whose tag is the given one.</summary>
         public IList<GameObject> FindAllGameObjects(string _tag)
         {
-            return m_gameObjects.Where(_g => _g.Tag == _tag).ToList();
+            return Members.Where(_g => _g.Tag == _tag).ToList();
         }
 
         public List<Component> FindAllComponents(Type _type)
         {
             List<Component> result = new List<Component>();
-            foreach (GameObject gameObject in m_gameObjects)
+            foreach (GameObject gameObject in Members)
                 result.AddRange(gameObject.GetComponents(_type));
             return result;
         }

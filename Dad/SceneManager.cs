@@ -28,6 +28,7 @@ namespace Dad
             if (CurrentScene != null)
             {
                 CurrentScene.End();
+                CurrentScene.ApplyChanges();
                 Audio.SceneEnded();
             }
             PoolManager.SceneEnded();

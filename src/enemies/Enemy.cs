@@ -499,8 +499,8 @@ namespace DadQuest.src.enemies
         {
             if (Scene != null)
             {
-                Scene.AddGameObject(new EnemyExplosion(m_enemyData), Position);
                 Scene.RemoveGameObject(this);
+                Scene.AddGameObject(new EnemyExplosion(m_enemyData), Position);
 
                 ResolveDeathTags();
             }

@@ -43,6 +43,7 @@ namespace DadQuest.Tests.Editors
                 Press(Button(form.GetComponents<UIButton>(), "Load"));
                 IEnumerable<UIButton> files = form.Window.InsideContent.Select(_g => _g.GetComponent<UIButton>());
                 Press(Button(files, Path.Combine("editortest", "Chunk.JSON")));
+                scene.ApplyChanges();
 
                 Assert.Equal(new[] { new Vector2(10, 20), new Vector2(300, 40) },
                     scene.GameObjects.OfType<BGSpriteObject>().Select(_s => _s.Position));

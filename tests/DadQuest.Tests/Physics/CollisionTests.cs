@@ -42,6 +42,7 @@ namespace DadQuest.Tests.Physics
             GameObject body = new GameObject(new Vector2(4.5f, 10.25f));
             HitBox box = body.AddComponent(new HitBox(0, 0, 8, 8));
             scene.AddGameObject(body);
+            scene.ApplyChanges();
 
             Collision wall = Push(body, box, Vector2.UnitX, 100);
             Assert.Same(grid, wall.Collider);
@@ -69,6 +70,7 @@ namespace DadQuest.Tests.Physics
             GameObject body = new GameObject(new Vector2(5, 30));
             HitBox box = body.AddComponent(new HitBox(0, 0, 10, 10));
             scene.AddGameObject(body);
+            scene.ApplyChanges();
 
             // Falling: the hit is on the platform's top while the body is still above it, which
             // is what PhysicsBody needs to hold a body on a one-way platform.

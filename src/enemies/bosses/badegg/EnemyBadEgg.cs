@@ -218,8 +218,8 @@ namespace DadQuest.src.enemies.bosses.badegg
             EnemyData data = JsonConvert.DeserializeObject<EnemyData>(Assets.GetJSON(JsonEnum.EnemyBadEggChild));
 
             EnemyBadEggChild child = new EnemyBadEggChild();
-            child.Init(data);
             Scene.AddGameObject(child, Position);
+            child.Init(data);
             
             child.Parent = this;
             // The child is tracked here so the boss states can reach it.
