@@ -1,5 +1,6 @@
 // MainMenuScene's other half: the title, the dad, the press-start sign, the sign post of game
 // choices, and the state changes that move them.
+using System.IO;
 using Dad;
 using Dad.components;
 using Dad.tween;
@@ -10,6 +11,8 @@ namespace DadQuest.src.scenes
 {
     public partial class MainMenuScene
     {
+        private const string SaveFile = "DadSave.JSON";
+
         private GameObject m_startSign;
 
         /// <summary>
@@ -89,14 +92,18 @@ namespace DadQuest.src.scenes
         }
 
         /// <summary>
-        /// The sign post of game choices, top to bottom: New Game, Continue, Arcade, Options,
-        /// Level Editor and Scene Editor, each wired to its handler.
+        /// The sign post of game choices, top to bottom: New Game, Continue (when there is a save),
+        /// Arcade, Options, Level Editor and Scene Editor, each wired to its handler.
         /// </summary>
         private void CreateMenuStack()
         {
             mainSignPost = new MainMenuSignPost();
             mainSignPost.AddSign(CreateSign(TextureEnum.MainMenu_Sign_0, TextureEnum.MainMenu_Text_NewGame), NewGame);
-            mainSignPost.AddSign(CreateSign(TextureEnum.MainMenu_Sign_1, TextureEnum.MainMenu_Text_Continue), LoadGame);
+            // Loading needs a save to load (Flags.Load), so Continue is only offered when there is one.
+            if (File.Exists(SaveFile))
+            {
+                mainSignPost.AddSign(CreateSign(TextureEnum.MainMenu_Sign_1, TextureEnum.MainMenu_Text_Continue), LoadGame);
+            }
             mainSignPost.AddSign(CreateSign(TextureEnum.MainMenu_Sign_2, TextureEnum.MainMenu_Text_Arcade), Arcade);
             mainSignPost.AddSign(CreateSign(TextureEnum.MainMenu_Sign_0, TextureEnum.MainMenu_Text_Options), Options);
             mainSignPost.AddSign(CreateSign(TextureEnum.MainMenu_Sign_1, TextureEnum.MainMenu_Text_LevelEditor), LevelEditor);

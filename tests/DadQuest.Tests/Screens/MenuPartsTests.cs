@@ -22,6 +22,8 @@ namespace DadQuest.Tests.Screens
         [Fact]
         public void TextFieldTypesOnlyInFocusUpToItsLengthAndConfirmsOnEnter()
         {
+            // An empty scene, so no other scene's field takes the keys.
+            Dad.SceneManager.GotoScene(new Scene());
             TextField field = new TextField(null, "ab", Color.Black);
             new GameObject().AddComponent(field);
             string changed = null;
