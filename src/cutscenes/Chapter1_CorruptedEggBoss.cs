@@ -40,11 +40,11 @@ namespace DadQuest.src.cutscenes
             PlayerManager.PlayerEnterCutscene(true);
 
             LevelScene level = LevelManager.CurrentLevelScene;
-            GameObject cameraTarget = level.CameraControl.Target;
+            CameraTarget cameraTarget = level.CameraControl.Target;
             GameObject badEgg = level.FindGameObjectWithID("BadEggBoss");
             GameObject enemies = level.FindGameObjectWithID("Enemies");
             EnemyBadEgg badEggController = level.FindGameObjectWithID("BadEggBoss_Controller") as EnemyBadEgg;
-            GameObject desertChild = level.FindGameObjectWithID("DesertChild");
+            DQGameObject desertChild = level.FindGameObjectWithID("DesertChild");
             // Camera blocking walls go up before any panning, so the player cannot walk the camera
             // out of the arena during the encounter.
             level.FindGameObjectWithID("CameraBlockingWalls").SetActive(true, true);
