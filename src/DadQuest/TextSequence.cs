@@ -126,6 +126,10 @@ namespace DadQuest
 
         protected virtual IEnumerator FadeIn(float _duration, float _alpha)
         {
+            if (m_fadeObject == null)
+            {
+                m_fadeObject = CreateFadeObject(_alpha);
+            }
             var spr = m_fadeObject.GetComponent<Sprite>();
 
             TweenInstance<float> t = new TweenInstance<float>(spr.IntegerScale, m_fadeObject.CenterOrigin);
@@ -166,6 +170,10 @@ namespace DadQuest
 
             t.RunTime = _duration * 2f;
             t.OnUpdate = delegate { m_fadeObject.GetComponent<Sprite>().Alpha = t.CurrentValue; };
+            // The fade runs from the tint's alpha to nothing, so the wait below ends.
+            t.From = m_fadeObject.GetComponent<Sprite>().Alpha;
+            t.To = 0f;
+            t.PingPong = false;
 
             TweenManager.AddTween(t);
 
@@ -173,6 +181,26 @@ namespace DadQuest
             {
                 yield return null;
             }
+            m_fadeObject.Scene?.RemoveGameObject(m_fadeObject);
+            m_fadeObject = null;
+        }
+
+        /// <summary>
+        /// The tint behind a fullscreen message: a square of black at the given opacity, big enough
+        /// at its integer scale to cover the screen, drawn in screen space under the message box.
+        /// </summary>
+        private GameObject CreateFadeObject(float _alpha)
+        {
+            GameObject fade = new GameObject("fullscreenTint");
+            fade.RenderSetting.Type = RenderSettingType.Screen;
+            fade.RenderLayer = RenderLayerDefines.GetRenderLayer(RenderLayerEnum.FullscreenMessageboxTint);
+            Sprite tint = new Sprite(Assets.GetTexture2D(TextureEnum.Misc_WhitePixel));
+            tint.Color = new Color(Color.Black, _alpha);
+            tint.Scale = Vector2.One * ((float)System.Math.Max(Screen.Width, Screen.Height) / System.Math.Max(1, tint.Width));
+            fade.AddComponent(tint);
+            fade.CenterOrigin();
+            SceneManager.CurrentScene.AddGameObject(fade);
+            return fade;
         }
 
         /// <summary>
