@@ -182,7 +182,6 @@ namespace DadQuest
                 yield return null;
             }
             m_fadeObject.Scene?.RemoveGameObject(m_fadeObject);
-            m_fadeObject = null;
         }
 
         /// <summary>

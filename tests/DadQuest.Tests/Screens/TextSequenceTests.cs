@@ -39,6 +39,8 @@ namespace DadQuest.Tests.Screens
             Assert.True(tinted);
             Assert.True(sequence.Complete);
             Assert.Null(scene.GetInstance("fullscreenTint"));
+            // The sequence keeps watching for a scene change; it is not wanted by later tests.
+            Sequence.StopAll();
             Dad.SceneManager.GotoScene(new Scene());
             RunFrame();
         }
