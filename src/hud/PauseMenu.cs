@@ -68,7 +68,7 @@ public class PauseMenu : HudMenu
     m_triangle.RenderLayer = RenderLayer;
     m_triangle.RenderSetting.Type = RenderSetting.Type;
     m_triangle.RenderSetting.Effect = Assets.GetEffectCopy(EffectEnum.triangle);
-    m_triangle.AddComponent(new Box(Screen.Dimensions.ToPoint(), new Color(232, 220, 190)));
+    m_triangle.AddComponent(new Box(Screen.Dimensions.ToPoint(), new Color(232, 220, 190, 160)));
     m_triangle.Visible = false;
 
     m_controlTip = new TextBox(Assets.GetSpriteFont(FontEnum.Default), "LB / RB: switch tabs", Color.White);
