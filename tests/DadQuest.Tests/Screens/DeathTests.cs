@@ -27,7 +27,7 @@ namespace DadQuest.Tests.Screens
             Flags.Init();
             DadQuest.src.inventory.Inventory.Init();
             DQScene level = new DQScene();
-            Player player = new Player();
+            global::DadQuest.src.player.Player player = new global::DadQuest.src.player.Player();
             level.AddGameObject(player, new Vector2(100, 100));
             level.AddGameObject(new Hud());
             Dad.SceneManager.GotoScene(level);

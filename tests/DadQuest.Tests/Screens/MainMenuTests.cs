@@ -1,5 +1,4 @@
-// The title's sign post: each sign, chosen with the keys, leads where its handler goes. (New Game
-// is left out while the plain content's four names cannot name the townsfolk InitGame makes.)
+// The title's sign post: each sign, chosen with the keys, leads where its handler goes.
 using System;
 using System.IO;
 using Dad;
@@ -43,6 +42,7 @@ namespace DadQuest.Tests.Screens
         }
 
         [Theory]
+        [InlineData(0, typeof(IntroVideoScene), Skip = "until Content has 64 NPC names and TrialsTowerRewards.json, which New Game's InitGame reads")]
         [InlineData(1, typeof(NewGameMenuScene))]
         [InlineData(2, typeof(OptionMenuScene))]
         public void EachSignLeadsWhereItsHandlerGoes(int _sign, Type _scene)
