@@ -437,7 +437,7 @@ namespace DadQuest.src.hud
 
             int levelReward = ChildStats.GetLevelReward(ChildStats.Child.Level);
             // A flag test: this is true only when the Transform bit is set in the level reward.
-            if ((levelReward & (int) LevelUpFlag.Transform) == (int) LevelUpFlag.Transform)
+            if ((levelReward & (int) ChildLevelUpRewards.Transform) == (int) ChildLevelUpRewards.Transform)
             {
                 // The level is incremented before the call, and ChildTransform then writes the
                 // same value back.
@@ -445,13 +445,13 @@ namespace DadQuest.src.hud
                 yield return ChildTransform(ChildStats.Child.TransformLevel);
             }
             
-            if ((levelReward & (int) LevelUpFlag.Ability) == (int) LevelUpFlag.Ability)
+            if ((levelReward & (int) ChildLevelUpRewards.Ability) == (int) ChildLevelUpRewards.Ability)
             {
                 ChildStats.Child.AbilityLevelUp();
                 yield return OpenSkillTree(ChildStats.Child.AbilityLevel);
             }
 
-            if ((levelReward & (int) LevelUpFlag.Behavior) == (int) LevelUpFlag.Behavior)
+            if ((levelReward & (int) ChildLevelUpRewards.Behavior) == (int) ChildLevelUpRewards.Behavior)
             {
                 ChildStats.Child.ReturnBehavior++;
                 yield return OpenBehavior(ChildStats.Child.ReturnBehavior);
