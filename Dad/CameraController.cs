@@ -45,6 +45,8 @@ namespace Dad
         public CameraTarget Target;
         /// <summary>How fast the camera closes on the target along X and Y, per second.</summary>
         public float m_xTweenSpeed;
+        /// <summary>A follow offset kept aside by whoever changes the target's, to put back later.</summary>
+        public Vector2 StoredOffset;
 
         public CameraController(Camera _camera)
         {
@@ -52,6 +54,19 @@ namespace Dad
         }
 
         public Camera Camera { get { return m_camera; } }
+
+        /// <summary>The lowest the camera's view may reach (the bottom of its bounds).</summary>
+        public float MaximumY
+        {
+            get { return m_camera.MaxPosition.Y; }
+            set { m_camera.MaxPosition = new Vector2(m_camera.MaxPosition.X, value); }
+        }
+
+        /// <summary>Puts the camera on the target at once, without easing there.</summary>
+        public void SetCamPosition(CameraTarget _target)
+        {
+            m_camera.Position = _target.Position;
+        }
 
         /// <summary>Follows another object, at the given speed, keeping the offset.</summary>
         public void ChangeTarget(GameObject _target, float _speed)

@@ -166,6 +166,22 @@ namespace Dad
         {
             return m_components.FindAll(_c => _type.IsInstanceOfType(_c));
         }
+
+        /// <summary>
+        /// Starts its parts (components) over: each is ended and, while the object is in its
+        /// scene, started again, so timers, colliders and the like begin anew.
+        /// </summary>
+        public void ResetChildren()
+        {
+            foreach (Component component in m_components.ToArray())
+            {
+                component.Removed();
+                if (Joined)
+                {
+                    component.Start();
+                }
+            }
+        }
         #endregion
 
         #region Life cycle
@@ -251,6 +267,18 @@ namespace Dad
         public IEnumerator StartCoroutine(IEnumerator _routine, string _name = null)
         {
             return m_coroutines.Start(_routine, _name);
+        }
+
+        /// <summary>
+        /// Starts this object's own parameterless method of that name (one returning an
+        /// IEnumerator, public or not) as a coroutine under the same name.
+        /// </summary>
+        public IEnumerator StartCoroutine(string _methodName)
+        {
+            System.Reflection.MethodInfo method = GetType().GetMethod(_methodName,
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic,
+                null, Type.EmptyTypes, null);
+            return StartCoroutine(_methodName, (IEnumerator)method.Invoke(this, null));
         }
 
         public void StopCoroutine(string _name)

@@ -1,6 +1,7 @@
 // Tween (per object): tweens of a game object's or a graphic's properties by name, e.g.
 // obj.Tween.TweenTo("Position", target, 1f, Ease.Linear) or Tween.To(obj, PropertyIds.Alpha, 0, 1f).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 
@@ -29,6 +30,7 @@ namespace Dad.tween
     public partial class Tween
     {
         private readonly object m_target;
+        private readonly List<TweenInstance> m_started = new List<TweenInstance>();
 
         public Tween()
         {
@@ -112,6 +114,23 @@ namespace Dad.tween
                 throw new ArgumentException("No Vector2 property " + _property + " to tween on " + m_target);
             }
             return Start(new TweenInstance<Vector2>(get(), _to, _duration, _ease), set);
+        }
+
+        /// <summary>
+        /// Moves a Vector2 from the target game object's position now to _to (by _to when
+        /// _relative), handing each step's value to _set. Returns this Tween (see IsFinished).
+        /// </summary>
+        public Tween To(Action<Vector2> _set, Vector2 _to, float _duration, EaseFunc _ease, bool _relative)
+        {
+            Vector2 from = ((GameObject)m_target).Position;
+            m_started.Add(Start(new TweenInstance<Vector2>(from, _relative ? from + _to : _to, _duration, _ease), _set));
+            return this;
+        }
+
+        /// <summary>True once every tween started through To has reached its end.</summary>
+        public bool IsFinished
+        {
+            get { return m_started.TrueForAll(_t => _t.Complete); }
         }
 
         private static Graphic[] Graphics(GameObject _gameObject)
