@@ -167,6 +167,17 @@ namespace DadQuest.src
             _gameObject.Position = endPos;
         }
 
+        /// <summary>
+        /// Draws this object at the depth a T is drawn at: in T's render space, on T's render
+        /// layer.
+        /// </summary>
+        public void SetRelativeDepth<T>() where T : GameObject, new()
+        {
+            T reference = new T();
+            RenderSetting.Type = reference.RenderSetting.Type;
+            RenderLayer = reference.RenderLayer;
+        }
+
         public Vector2 DistanceTo(DQGameObject _other)
         {
             // Vector from _other to this object, not a scalar length.

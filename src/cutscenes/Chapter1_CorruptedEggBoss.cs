@@ -153,6 +153,7 @@ namespace DadQuest.src.cutscenes
             DQGameObject parent = new DQGameObject();
             parent.SetRelativeDepth<ScreenOverlay>();
             // The fade box lives on its own overlay object so it is drawn above the level.
+            level.AddGameObject(parent);
             parent.StartCoroutine(FadeBoxHandler(parent), "fadeBoxHandler");
 
             level.ToggleTilesetLayerActive("BackTilesLayer2");
@@ -232,12 +233,21 @@ namespace DadQuest.src.cutscenes
 
             while (!m_fadeComplete)
             {
+                byte alpha = m_fadeBox.Color.A;
                 if (m_fadeIn)
                     m_fadeBox.Color.A = (byte)MathHelper.Lerp(m_fadeBox.Color.A, 256, 12.0f * Time.DeltaTime);
                 else
                     m_fadeBox.Color.A = (byte)MathHelper.Lerp(m_fadeBox.Color.A, 0, 12.0f * Time.DeltaTime);
 
-                // This loop stops only when m_fadeComplete is set, and this method never sets it.
+                // Once the alpha stops changing the box is as white (then as clear) as the easing
+                // gets: it fades back out, and once clear the fade is complete.
+                if (m_fadeBox.Color.A == alpha)
+                {
+                    if (m_fadeIn)
+                        m_fadeIn = false;
+                    else
+                        m_fadeComplete = true;
+                }
                 yield return null;
             }
         }

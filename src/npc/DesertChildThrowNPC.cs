@@ -1,11 +1,13 @@
 using Dad;
 using Dad.components;
 using DadQuest.src.components;
+using DadQuest.src.effects;
 using DadQuest.src.enemies;
 using DadQuest.src.enemies.bosses.badegg;
 using DadQuest.src.objects;
 using DadQuest.src.player;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System;
 using System.Collections;
@@ -26,6 +28,21 @@ namespace DadQuest.src.npc
         private bool m_hitBoss;
 
         public bool HitBoss { get { return m_hitBoss; } set { m_hitBoss = value; } }
+
+        private float m_encounterTimer;
+
+        /// <summary>Who the child faces and flies to in the boss reveal (see HandleAll).</summary>
+        public GameObject FollowTarget;
+        /// <summary>Seconds the boss reveal (HandleAll) has been running.</summary>
+        public float EncounterTimer { get { return m_encounterTimer; } }
+        /// <summary>The effect last shown on the child.</summary>
+        public VisualEffectInstance VisualEffect;
+        /// <summary>While set, HandleAll keeps the child facing FollowTarget.</summary>
+        public bool TurnCoroutineOn;
+        /// <summary>While set, HandleAll flies the child to FollowTarget.</summary>
+        public bool ThrowCoroutineOn;
+        /// <summary>Told "Throw" when the child's flight to FollowTarget ends.</summary>
+        public Action<string> AnimationEndFunction;
 
         public DesertChildThrowNPC() : base(null, null)
         {
@@ -159,6 +176,66 @@ namespace DadQuest.src.npc
         protected override void HandleInteraction()
         {
             m_speakerComponent.StartAnchoredConversation(new Vector2(0, -m_sprite.Height),true, true);
+        }
+
+        /// <summary>
+        /// Makes the conversation the child's and starts it above her, unless she is already
+        /// speaking or it may not begin; returns the running conversation (null when none).
+        /// </summary>
+        public AnchoredTextSequence StartConversation(ConversationTextEnum _textEnum, TextSequenceType _sequenceType, TextSequencePriorityType _priorityType, bool _canMove, bool _fullscreenFade, bool _turnTowardsPlayer)
+        {
+            if (!m_speakerComponent.IsSpeaking)
+            {
+                m_speakerComponent.ConversationInfo = new ConversationInfo(_textEnum, _sequenceType, _priorityType, _canMove);
+            }
+            if (_turnTowardsPlayer && PlayerManager.Player != null)
+            {
+                Face(PlayerManager.Player);
+            }
+            return m_speakerComponent.StartAnchoredConversation(new Vector2(0, -m_sprite.Height), true, _fullscreenFade);
+        }
+
+        /// <summary>
+        /// The child's part in the boss reveal, run while TurnCoroutineOn or ThrowCoroutineOn is
+        /// set: EncounterTimer counts its seconds; turning, she faces FollowTarget; thrown, she
+        /// flies to it and, once there (within 12 units), stops and tells AnimationEndFunction.
+        /// </summary>
+        public IEnumerator HandleAll()
+        {
+            m_encounterTimer = 0;
+            bool arrived = false;
+            while (TurnCoroutineOn || ThrowCoroutineOn)
+            {
+                m_encounterTimer += Time.DeltaTime;
+                if (FollowTarget != null)
+                {
+                    if (TurnCoroutineOn)
+                    {
+                        Face(FollowTarget);
+                    }
+                    if (ThrowCoroutineOn && !arrived)
+                    {
+                        Vector2 dir = FollowTarget.Position - Position;
+                        if (dir.LengthSquared() <= 144)
+                        {
+                            Physics.Velocity = Vector2.Zero;
+                            arrived = true;
+                            AnimationEndFunction?.Invoke("Throw");
+                        }
+                        else
+                        {
+                            dir.Normalize();
+                            Physics.Velocity = dir * 300;
+                        }
+                    }
+                }
+                yield return null;
+            }
+        }
+
+        private void Face(GameObject _target)
+        {
+            Sprite.Flippage = _target.Position.X < Position.X ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
         }
     }
 }

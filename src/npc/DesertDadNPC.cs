@@ -41,5 +41,29 @@ namespace DadQuest.src.npc
                 ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_DesertDad_DadgeShrine, TextSequenceType.Fullscreen, TextSequencePriorityType.Active, false);
             }
         }
+
+        /// <summary>
+        /// Attacked: he jumps and stands still. UninterestedSmoke: he stands turned away from the
+        /// player. SearchingForFightSmoke: he faces the player and wanders about.
+        /// </summary>
+        public void GoToState(DesertDadNPCStateName _state)
+        {
+            switch (_state)
+            {
+                case DesertDadNPCStateName.Attacked:
+                    StopWander();
+                    m_physics.SetVelocityAxis(Axis2D.Y, HopSpeed * 2);
+                    break;
+                case DesertDadNPCStateName.UninterestedSmoke:
+                    StopWander();
+                    TurnAwayFromPlayer();
+                    break;
+                case DesertDadNPCStateName.SearchingForFightSmoke:
+                    TurnTowardsPlayer();
+                    CanWander = true;
+                    CanMove = true;
+                    break;
+            }
+        }
     }
 }

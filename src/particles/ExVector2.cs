@@ -1,5 +1,8 @@
 // ExVector2: a tween target for a Vector2: where to go, with which ease and in how long, either
-// as an absolute position or (Relative) as an offset from where the tween starts.
+// as an absolute position or (Relative) as an offset from where the tween starts; and the
+// object tween (Tween.To) that moves toward one.
+using System;
+using Dad.tween;
 using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.particles
@@ -30,6 +33,28 @@ namespace DadQuest.src.particles
         {
             IsRelative = true;
             return this;
+        }
+    }
+
+    public static class ExVector2Tween
+    {
+        /// <summary>
+        /// Tweens the object's Vector2 toward the target (from its position now), easing as the
+        /// target names, handing each step's value to _set; the Tween tells when it is finished.
+        /// </summary>
+        public static Tween To(this Tween _tween, Action<Vector2> _set, ExVector2 _target)
+        {
+            return _tween.To(_set, _target.Value, _target.Duration, Ease(_target.EaseType), _target.IsRelative);
+        }
+
+        private static EaseFunc Ease(EaseType _easeType)
+        {
+            switch (_easeType)
+            {
+                case EaseType.EaseOutQuad:
+                    return Dad.tween.Ease.QuadOut;
+            }
+            return Dad.tween.Ease.Linear;
         }
     }
 }

@@ -4,6 +4,7 @@ using Dad.tween;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using DadQuest.src.player.attack;
@@ -12,6 +13,7 @@ using DadQuest.src.objects;
 using DadQuest.src.enemies.enemies.badeggchild;
 using DadQuest.src.enemies.bosses.badegg.states;
 using DadQuest.src.player;
+using DadQuest.src.player.states;
 using DadQuest.src.events;
 using DadQuest.src.levelgeneration;
 
@@ -38,6 +40,14 @@ namespace DadQuest.src.enemies.bosses.badegg
 
         public bool canShoot = true;
         private Timer m_particleTimer;
+        private BadEggPsychoHandler m_psychoHandler;
+
+        /// <summary>Shows the fight's psychotic background (see BadEggPsychoHandler).</summary>
+        public BadEggPsychoHandler PhyscoHandler
+        {
+            get { return m_psychoHandler ?? (m_psychoHandler = new BadEggPsychoHandler(this)); }
+        }
+
         public EnemyBadEgg() : base(null)
         {
             // Stats are static and loaded once, shared by every egg instance.
@@ -230,6 +240,33 @@ namespace DadQuest.src.enemies.bosses.badegg
         private void Child_Killed(Enemy _enemy)
         {
             m_children.Remove(_enemy as EnemyBadEggChild);
+        }
+
+        /// <summary>The fight begins: the egg patrols around where it is now, starting to fly.</summary>
+        public void TriggerEncounter()
+        {
+            StartPosition = Position;
+            m_stateMachine.GotoState((int)EnemyStates.STATE_FLY);
+        }
+
+        /// <summary>
+        /// Holds the egg still while the player is held in a cutscene: its states stop (so it
+        /// neither attacks nor touches) and it does not move; once the player is let go it goes on.
+        /// </summary>
+        public void StartFreezeCoroutine()
+        {
+            StartCoroutine("Freeze", Freeze());
+        }
+
+        private IEnumerator Freeze()
+        {
+            m_stateMachine.Active = false;
+            while (PlayerManager.Player.CurrentState is PlayerStateCutsceneControlled || PlayerManager.Player.CurrentState is PlayerStateCutsceneControlledNoForce)
+            {
+                m_physics.Velocity = Vector2.Zero;
+                yield return null;
+            }
+            m_stateMachine.Active = true;
         }
 
         #endregion
