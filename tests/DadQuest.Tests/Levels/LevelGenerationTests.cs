@@ -29,13 +29,6 @@ namespace DadQuest.Tests.Levels
 
         private const string Json = "Content/Assets/json/";
 
-        /// <summary>
-        /// InitGame needs content the level files' helper has not written yet: at least 64 distinct
-        /// names in names/NPCNamesDefine.JSON (one per NPC texture, or NPCs.Init meets a name twice)
-        /// and levelgeneration/TrialsTowerRewards.json. Both tests pass with them; drop the skips then.
-        /// </summary>
-        private const string WaitsForContent = "needs 64 NPC names and TrialsTowerRewards.json in Content";
-
         private static JObject ReadJson(string _directory, string _name)
         {
             return JObject.Parse(File.ReadAllText(Directory.GetFiles(Json + _directory, _name + ".*", SearchOption.AllDirectories).Single()));
@@ -49,7 +42,7 @@ namespace DadQuest.Tests.Levels
             return LevelManager.CurrentLevelScene;
         }
 
-        [Fact(Skip = WaitsForContent)]
+        [Fact]
         public void InitGameBuildsTheRegionsFromTheLevelFilesAndTheFirstSceneIsEntered()
         {
             LevelTestGame.Load();
@@ -88,7 +81,7 @@ namespace DadQuest.Tests.Levels
             Assert.NotNull(level.FindGameObjectWithTag("TutorialStart"));
         }
 
-        [Fact(Skip = WaitsForContent)]
+        [Fact]
         public void ASavedGameContinuesWithTheSameFlagsStatsInventoryAndPlace()
         {
             LevelTestGame.Load();
