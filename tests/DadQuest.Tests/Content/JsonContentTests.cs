@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using DadQuest.Data;
 using DadQuest.src;
+using DadQuest.src.components;
 using DadQuest.src.leveleditor;
 using DadQuest.src.player;
 using DadQuest.src.player.child;
@@ -75,7 +76,8 @@ namespace DadQuest.Tests.Content
 
             // Read by path: the spelling, case included, must be the code's.
             string player = "Content/Assets/json/player/";
-            Assert.NotNull(JsonConvert.DeserializeObject<Dictionary<PlayerArmState, Dictionary<int, JObject>>>(File.ReadAllText(player + "PlayerChildHoldPositions.json")));
+            // The hold-position editor indexes the file by each arm state it switches to.
+            Assert.Equal(Enum.GetValues<PlayerArmState>(), JsonConvert.DeserializeObject<Dictionary<PlayerArmState, Dictionary<int, HoldPosition>>>(File.ReadAllText(player + "PlayerChildHoldPositions.json")).Keys.Order());
             Assert.True(JsonConvert.DeserializeObject<PlayerChildMoveStats>(File.ReadAllText(player + "child/PlayerChildMovement.json")).DefaultThrowSpeed > 0);
             Assert.NotEmpty(JsonConvert.DeserializeObject<List<List<ChildAbilityEnum>>>(File.ReadAllText(player + "child/ChildAbilities.json")));
             foreach (string reward in JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(player + "child/ChildLevelRewards.json")))
@@ -140,6 +142,89 @@ namespace DadQuest.Tests.Content
                 Assert.True((int)data["Health"] > 0, dataName);
                 Assert.True(data["Damage"].Count() >= 2, dataName);
             }
+        }
+            [Fact]
+        public void EveryPrefabNamesAGameObjectClassAndEveryEnemyPrefabFindsItsData()
+        {
+            string[] prefabs = Directory.GetFiles(JsonDirectory + "/leveleditor/prefabs");
+            Assert.NotEmpty(prefabs);
+            foreach (string file in prefabs)
+            {
+                ObjectPrefabData prefab = JsonConvert.DeserializeObject<ObjectPrefabData>(File.ReadAllText(file));
+                Assert.Equal(Path.GetFileNameWithoutExtension(file), prefab.Name);
+                Assert.True(Enum.TryParse(prefab.Name, out JsonEnum _), prefab.Name + " is no JsonEnum member");
+                Assert.NotNull(prefab.States);
+                Assert.NotNull(prefab.Properties);
+
+                // LevelChunk spawns the class from the pool by its parameterless constructor.
+                Type type = new ObjectInstanceData(prefab).ClassType;
+                Assert.True(type != null && !type.IsAbstract && typeof(DQGameObject).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null,
+                    prefab.Name + ": " + prefab.ClassName + " is no game object the level can spawn");
+
+                // PersistentSpawnData reads an enemy's data from the JSON named after its prefab
+                // without underscores; for EnemySpawner that is the prefab file itself.
+                if (typeof(src.enemies.Enemy).IsAssignableFrom(type))
+                    Assert.True(((int?)JObject.Parse(Json(prefab.Name.Replace("_", "")))["Health"] ?? 0) > 0, prefab.Name + " has no health in its enemy data");
+            }
+        }
+
+        [Fact]
+        public void NewGameAndEditorJsonHoldsWhatItsReadersLookUp()
+        {
+            // NPCs.Init gives every NPC texture its own full name from the bag.
+            int npcTextures = Enumerable.Range(0, 611).Count(_i => ((TextureEnum)_i).ToString().StartsWith("NPC"));
+            List<Name> names = Parse<List<Name>>("NPCNamesDefine");
+            Assert.True(names.Distinct().Count() >= npcTextures, names.Distinct().Count() + " names for " + npcTextures + " NPC textures");
+
+            foreach (string reward in Parse<List<List<string>>>("TrialsTowerRewards").SelectMany(_floor => _floor))
+            {
+                string[] parts = reward.Split('|');
+                Assert.True(Enum.TryParse(parts[0], out src.levelgeneration.TowerRewardType type), reward);
+                if (type == src.levelgeneration.TowerRewardType.Toy)
+                    Assert.True(Enum.TryParse(parts[1], out ToyEnum _), reward);
+            }
+
+            src.levelgeneration.LevelGenerationValues values = Parse<src.levelgeneration.LevelGenerationValues>("LevelGenerationValues");
+            Assert.True(Enum.TryParse(values.Region, out PreloadedLevelEnum _) && values.NumScenes > 0 && values.ChunksPerScene > 0);
+
+            foreach (string file in Directory.GetFiles(JsonDirectory + "/background/chunks", "*.*", SearchOption.AllDirectories))
+            {
+                src.bgeditor.BGChunkData chunk = JsonConvert.DeserializeObject<src.bgeditor.BGChunkData>(File.ReadAllText(file));
+                Assert.True(chunk.Width > 0 && chunk.Height > 0 && chunk.Sprites.Count > 0, file);
+            }
+            Assert.True(s_files.Contains("BGDesertChunk0"));
+
+            foreach (string timing in new[] { "NewGameIntroTiming_0", "NewGameIntroTiming_1" })
+                Assert.Equal(src.cutscenes.ImageSequenceFrameType.Transition, Parse<List<src.cutscenes.ImageSequence.Frame>>(timing).Last().Type);
+
+            AnimTilemapAnim water = Parse<AnimTilemapAnim>("WaterAnim");
+            Assert.True(water.NumFrames > 0 && water.FrameRate > 0);
+            Assert.All(water.Anims.Values, _frames => Assert.NotEmpty(_frames));
+
+            // Enemy.CreatePossibleConversations reads "<class>Dialogue" for each enemy class.
+            foreach (Type enemy in typeof(src.enemies.Enemy).Assembly.GetTypes().Where(_t => typeof(src.enemies.Enemy).IsAssignableFrom(_t)))
+            {
+                if (!Enum.TryParse(enemy.Name + "Dialogue", out JsonEnum dialogue))
+                    continue;
+                src.enemies.EnemyTalkInfo talk = Parse<src.enemies.EnemyTalkInfo>(dialogue.ToString());
+                Assert.NotEmpty(talk.PossibleDialogue);
+                Assert.All(talk.PossibleDialogue, _d => Assert.NotEmpty(JArray.Parse(Json(_d.Conversation.ToString()))));
+            }
+        }
+
+        [Fact]
+        public void ChildHoldPositionEditorStartsAndSwitchesArmStates()
+        {
+            Editors.EditorTestSupport.LoadAssets();
+            src.scenes.ChildHoldPositionEditor editor = Editors.EditorTestSupport.Start(new src.scenes.ChildHoldPositionEditor());
+            foreach (Microsoft.Xna.Framework.Input.Keys key in new[] { Microsoft.Xna.Framework.Input.Keys.D2, Microsoft.Xna.Framework.Input.Keys.D, Microsoft.Xna.Framework.Input.Keys.D1 })
+            {
+                Dad.input.Input.Keyboard.SetState(new Microsoft.Xna.Framework.Input.KeyboardState(key));
+                Dad.DadEngine.RunFrame(Editors.EditorTestSupport.Frame, false);
+                Dad.input.Input.Keyboard.SetState(new Microsoft.Xna.Framework.Input.KeyboardState());
+                Dad.DadEngine.RunFrame(Editors.EditorTestSupport.Frame, false);
+            }
+            Assert.Same(editor, Dad.SceneManager.CurrentScene);
         }
     }
 }
