@@ -42,7 +42,7 @@ namespace DadQuest.Tests.Screens
         }
 
         [Theory]
-        [InlineData(0, typeof(IntroVideoScene), Skip = "until Content has 64 NPC names and TrialsTowerRewards.json, which New Game's InitGame reads")]
+        [InlineData(0, typeof(IntroVideoScene))]
         [InlineData(1, typeof(NewGameMenuScene))]
         [InlineData(2, typeof(OptionMenuScene))]
         public void EachSignLeadsWhereItsHandlerGoes(int _sign, Type _scene)
