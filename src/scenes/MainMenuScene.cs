@@ -233,6 +233,12 @@ namespace DadQuest.src.scenes
 		{
 
 			Audio.MainMusic?.Stop();
+			// A game as PlayerTestArea starts one (flags, world, inventory, a child), standing in
+			// the first region, for the editor's Ctrl+1 play-test, whose HUD and objects read them.
+			Flags.Init();
+			LevelGeneration.InitGame("playertestarea");
+			ChildStats.Reset(PlayerManager.GetChildClass(ChildClassEnum.Child_Male));
+			LevelManager.CurrentRegion = LevelManager.GetLevelData(RegionEnum.Tutorial);
 			SceneManager.GotoLevelEditor("DefaultChunk");
 		}
 

@@ -16,7 +16,8 @@ namespace DadQuest.src.leveleditor.objects
     /// Editor stand-in for one object instance: it shows the prefab's sprite (or a marked box
     /// with the prefab's name where the prefab has none), holds the instance's ID, state, tag and
     /// connections for the object instance window, and is moved with the mouse. Tokens come from
-    /// the "LevelEditor" pool, so Init rebuilds everything.
+    /// the "LevelEditor" pool, so Init rebuilds everything but the place the pool spawned it at
+    /// (the instance's X and Y on load, the mouse when taken from the prefab list).
     /// </summary>
     public class LEObjectToken : GameObject
     {
@@ -98,8 +99,6 @@ namespace DadQuest.src.leveleditor.objects
             m_dragBox.PositionChanged = DragMoved;
             m_dragBox.DragEnded = DragEnded;
             AddComponent(m_dragBox);
-
-            Position = new Vector2(_instanceData.X, _instanceData.Y);
         }
 
         /// <summary>
