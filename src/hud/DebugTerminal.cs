@@ -46,6 +46,9 @@ namespace DadQuest.src.hud
             m_output.Alignment = Alignment.BottomLeft;
             m_output.Padding = new Padding(4, 0, 0, 0);
             m_output.Offset = new Vector2(0, 36);
+            // The rest of the screen below the field, so the lines align to its bottom left
+            // rather than rising off the top of the screen.
+            m_output.Size = new Vector2(Screen.Width, Screen.Height - 36);
             AddComponent(m_output);
 
             m_prevCommands = new List<string>();
