@@ -42,8 +42,6 @@ namespace Dad
             if (!m_idle.Contains(_gameObject))
                 m_idle.Add(_gameObject);
         }
-
-        public int IdleCount { get { return m_idle.Count; } }
     }
 
     /// <summary>
