@@ -10,10 +10,11 @@ using Microsoft.Xna.Framework.Input;
 namespace DadQuest
 {
     /// <summary>
-    /// A text box that takes typed text while InFocus: printable keys go in at the cursor,
-    /// Backspace and Delete remove, Left, Right, Home and End move the cursor, and Enter confirms.
-    /// Typing raises TextChanged; setting Text does not. A click on the field gives it focus (a
-    /// double click if DoubleClickToFocus), a click elsewhere takes it away.
+    /// A text box that takes typed text while InFocus: printable keys go in at the cursor (not
+    /// while Control is held), Backspace and Delete remove, Left, Right, Home and End move the
+    /// cursor, and Enter confirms. Typing raises TextChanged; setting Text does not. A click on
+    /// the field gives it focus (a double click if DoubleClickToFocus), a click elsewhere takes
+    /// it away.
     /// </summary>
     public class TextField : TextBox
     {
@@ -106,6 +107,9 @@ namespace DadQuest
         {
             Dad.input.KeyboardInput keyboard = Input.Keyboard;
             bool shift = keyboard.Check(Keys.LeftShift) || keyboard.Check(Keys.RightShift);
+            // Control with a key is a shortcut (Ctrl+T closes the terminal, Ctrl+S saves), not
+            // typing.
+            bool control = keyboard.Check(Keys.LeftControl) || keyboard.Check(Keys.RightControl);
             ClampCursor();
 
             foreach (Keys key in Enum.GetValues(typeof(Keys)))
@@ -142,7 +146,7 @@ namespace DadQuest
                         break;
                     default:
                         char? typed = GetChar(key, shift);
-                        if (typed != null)
+                        if (typed != null && !control)
                             Insert(typed.Value.ToString());
                         break;
                 }

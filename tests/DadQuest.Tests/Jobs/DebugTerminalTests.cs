@@ -50,7 +50,9 @@ namespace DadQuest.Tests.Jobs
             try
             {
                 int gravel = DadStats.Dad.Gravel;
-                DevInput.Press(Keys.T, Keys.LeftControl);
+                // Opened, closed and opened again: Ctrl+T types nothing into the field.
+                for (int i = 0; i < 3; i++)
+                    DevInput.Press(Keys.T, Keys.LeftControl);
                 Assert.True(Pause.Paused);
                 DevInput.TypeLine("addGravel 5");
                 Assert.Equal(gravel + 5, DadStats.Dad.Gravel);
