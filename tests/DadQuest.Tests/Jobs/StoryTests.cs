@@ -23,17 +23,26 @@ namespace DadQuest.Tests.Jobs
 {
     public class StoryTests : IDisposable
     {
-        /// <summary>Scenes left running must not reach into the tests that follow.</summary>
+        /// <summary>
+        /// Scenes left running must not reach into the tests that follow: an empty scene goes on,
+        /// conversations still open see the change and close (as they do in the game), then what
+        /// is left is stopped, with the count of conversations a stopped one leaves behind.
+        /// </summary>
         public void Dispose()
         {
+            Dad.SceneManager.GotoScene(new Scene());
+            for (int i = 0; i < 30; i++)
+                DevInput.Run();
             Sequence.StopAll();
             Coroutine.StopAll();
+            TextSequence.CurrentActiveSequences = 0;
         }
 
         /// <summary>A new game, the given flags set, then the terminal's goto to the region's tag.</summary>
         private static LevelScene Goto(string _region, string _tag, string _sceneName, params FlagType[] _set)
         {
             LevelTestGame.Load();
+            TextSequence.CurrentActiveSequences = 0;
             Flags.Init();
             LevelGeneration.InitGame("Dad");
             foreach (FlagType flag in _set)
