@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using Dad;
+using DadQuest.src.building;
 using DadQuest.src.inventory;
 using DadQuest.src.npc;
 using DadQuest.src.player;
@@ -152,6 +153,7 @@ namespace DadQuest.src.levelgeneration
                 LevelChunkData chunkData = LevelChunkData.Create((ChunkEnum)Enum.Parse(typeof(ChunkEnum), _parameters.Chunks[i]));
                 PersistentSpawnData spawnData = new PersistentSpawnData(_levelData, sceneData, chunkData, i);
                 spawnData.GeneratedPersistentData(ref chunkData);
+                StockShops(spawnData);
 
                 sceneData.SceneChunks.Add(chunkData);
                 sceneData.SpawnData.Add(spawnData);
@@ -159,6 +161,43 @@ namespace DadQuest.src.levelgeneration
 
             _levelData.LevelScenes.Add(sceneData);
             LevelManager.LevelSceneDictionary[_sceneName] = sceneData;
+        }
+
+        /// <summary>
+        /// Fills the empty slots the chunk's shops were made with (PersistentSpawnData) with stock
+        /// drawn from the item definitions, no item twice in one shop.
+        /// </summary>
+        private static void StockShops(PersistentSpawnData _spawnData)
+        {
+            foreach (ToyShopData shop in _spawnData.Info[typeof(BuildingToyShop)])
+            {
+                ShuffleBag<ToyEnum> toys = new ShuffleBag<ToyEnum>();
+                foreach (ToyEnum toy in Inventory.ToyDefinitions.Keys)
+                {
+                    toys.Add(toy);
+                }
+                for (int i = 0; i < shop.Toys.Count; ++i)
+                {
+                    shop.Toys[i] = Inventory.CreateToyInfo(toys.Next());
+                }
+            }
+
+            foreach (HeirloomShopData shop in _spawnData.Info[typeof(BuildingHeirloomShop)])
+            {
+                ShuffleBag<HeirloomEnum> heirlooms = new ShuffleBag<HeirloomEnum>();
+                foreach (HeirloomEnum heirloom in Inventory.HeirloomDefinitions.Keys)
+                {
+                    // The child is carried as an heirloom (PlayerManager.ChildItem), not sold.
+                    if (heirloom != HeirloomEnum.Heirloom_Child)
+                    {
+                        heirlooms.Add(heirloom);
+                    }
+                }
+                for (int i = 0; i < shop.Heirlooms.Count; ++i)
+                {
+                    shop.Heirlooms[i] = Inventory.CreateHeirloomInfo(heirlooms.Next());
+                }
+            }
         }
     }
 }
