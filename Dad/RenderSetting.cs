@@ -7,6 +7,7 @@ namespace Dad
     /// <summary>
     /// How an object is drawn. World kinds go through a camera (the object's own, else the
     /// scene's main camera, moved by Parallax); the other kinds are placed in screen pixels.
+    /// Persistent is the full-screen conversation's box and portraits, placed on the screen.
     /// </summary>
     public enum RenderSettingType
     {
@@ -62,7 +63,6 @@ namespace Dad
                     case RenderSettingType.World:
                     case RenderSettingType.Camera:
                     case RenderSettingType.Parallax:
-                    case RenderSettingType.Persistent:
                     case RenderSettingType.Temporary:
                     case RenderSettingType.Target:
                         return true;
