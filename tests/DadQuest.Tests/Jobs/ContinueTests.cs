@@ -23,7 +23,7 @@ namespace DadQuest.Tests.Jobs
         public void TheTitlesContinueSignLoadsTheSavedGame()
         {
             JobWorld.NewGame(42);
-            JobWorld.Goto(RegionEnum.Suburbs, "ToyShop");
+            string savedScene = JobWorld.Goto(RegionEnum.Suburbs, "ToyShop").SceneData.SceneName;
             Flags.Save();
 
             // Back at the title with nothing of that game in memory.
@@ -36,7 +36,8 @@ namespace DadQuest.Tests.Jobs
             JobWorld.Press(Keys.Space, 1);
 
             LevelScene level = JobWorld.RunUntil<LevelScene>();
-            Assert.Same(LevelManager.GetLevelData(RegionEnum.Suburbs).LevelScenes[0], level.SceneData);
+            Assert.Equal(RegionEnum.Suburbs, LevelManager.CurrentRegion.Region);
+            Assert.Equal(savedScene, level.SceneData.SceneName);
             Assert.Equal(42, DadStats.Dad.Gravel);
             Assert.True(Flags.GetBool(FlagType.PlayerHasChild));
             Assert.True(level.Player.HoldingChild);

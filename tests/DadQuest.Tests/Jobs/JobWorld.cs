@@ -73,12 +73,16 @@ namespace DadQuest.Tests.Jobs
             Run(1);
         }
 
-        /// <summary>Runs until a scene of the type is current and no transition runs; fails after _maxFrames.</summary>
+        /// <summary>
+        /// Runs until a scene of the type is current (for a level, the one asked for) and the
+        /// game is not paused by its fade; fails after _maxFrames. (Another test's stopped fade can
+        /// stay on SceneManager's list, so CurrentTransition is not waited for.)
+        /// </summary>
         public static T RunUntil<T>(int _maxFrames = 900) where T : Scene
         {
             for (int i = 0; i < _maxFrames; i++)
             {
-                if (SceneManager.CurrentScene is T && SceneManager.CurrentTransition == null && !(SceneManager.CurrentScene is LevelScene && LevelManager.CurrentLevelScene != LevelManager.TargetLevelScene))
+                if (SceneManager.CurrentScene is T && !Pause.Paused && !(SceneManager.CurrentScene is LevelScene && LevelManager.CurrentLevelScene != LevelManager.TargetLevelScene))
                     return (T)SceneManager.CurrentScene;
                 Run(1);
             }

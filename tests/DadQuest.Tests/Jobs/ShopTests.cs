@@ -20,12 +20,13 @@ namespace DadQuest.Tests.Jobs
             JobWorld.End();
         }
 
-        /// <summary>The kept state of the first shop of the type in the town's scene.</summary>
+        /// <summary>The kept state of the first shop of the type in the town.</summary>
         private static T ShopData<T>(Type _building) where T : PersistentData
         {
-            foreach (PersistentSpawnData spawnData in LevelManager.GetLevelData(RegionEnum.Suburbs).LevelScenes[0].SpawnData)
-                if (spawnData.Info[_building].Count > 0)
-                    return (T)spawnData.Info[_building][0];
+            foreach (LevelSceneData scene in LevelManager.GetLevelData(RegionEnum.Suburbs).LevelScenes)
+                foreach (PersistentSpawnData spawnData in scene.SpawnData)
+                    if (spawnData.Info[_building].Count > 0)
+                        return (T)spawnData.Info[_building][0];
             throw new Xunit.Sdk.XunitException("no " + _building.Name + " in the town");
         }
 

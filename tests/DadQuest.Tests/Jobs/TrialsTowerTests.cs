@@ -30,11 +30,11 @@ namespace DadQuest.Tests.Jobs
             JobWorld.Press(Keys.E);
         }
 
-        /// <summary>Runs until the tower's scene of the name is entered and its fade is over.</summary>
+        /// <summary>Runs until the tower's scene of the name is entered and its fade no longer pauses.</summary>
         private static LevelScene RunUntilScene(string _sceneName)
         {
             JobWorld.RunUntil(() => LevelManager.CurrentLevelScene != null && LevelManager.CurrentLevelScene.SceneData.SceneName == _sceneName
-                && DadQuest.SceneManager.CurrentTransition == null, _sceneName);
+                && !Dad.Pause.Paused, _sceneName);
             return LevelManager.CurrentLevelScene;
         }
 
@@ -80,7 +80,7 @@ namespace DadQuest.Tests.Jobs
             Assert.NotNull(Inventory.HasToy(ToyEnum.Toy_Stump));
 
             Use(level, level.FindGameObjectOfType(typeof(TowerExitPortal)));
-            JobWorld.RunUntil(() => LevelManager.CurrentRegion?.Region == RegionEnum.Suburbs && DadQuest.SceneManager.CurrentTransition == null, "back in the town");
+            JobWorld.RunUntil(() => LevelManager.CurrentRegion?.Region == RegionEnum.Suburbs && LevelManager.CurrentLevelScene != null && !Dad.Pause.Paused, "back in the town");
             Assert.Equal(3, ChildStats.Child.Exp);
         }
     }
