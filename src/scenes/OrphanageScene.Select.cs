@@ -1,8 +1,10 @@
-// OrphanageScene's other half: laying out the orphans and scrolling between them.
+// OrphanageScene's other half: laying out the orphans, scrolling between them, and the keeper
+// asking again when the choosing is backed out of.
 using System.Collections.Generic;
 using Dad;
 using Dad.tween;
 using DadQuest.src.components;
+using DadQuest.src.events;
 using DadQuest.src.menu;
 using DadQuest.Data;
 using Microsoft.Xna.Framework;
@@ -44,6 +46,17 @@ namespace DadQuest.src.scenes
                 card.Visible = card.Active = false;
             }
             SetChildIndex(0);
+        }
+
+        /// <summary>
+        /// Backing out of the choosing: the keeper asks again, so the dad can adopt or leave.
+        /// </summary>
+        private void AskAgain()
+        {
+            AnchoredTextSequence seq = new AnchoredTextSequence(ConversationTextEnum.Info_Orphanage, TextSequenceType.Fullscreen, TextSequencePriorityType.Active, null, Vector2.Zero, true);
+            seq.InstantFadeIn = true;
+            seq.InitCharacterPortraits(NPCEnum.NPC_PlayerDad, NPCEnum.NPC_CryptKeeper, 0.2f, true, PortraitSide.Right);
+            Sequence.Start(seq);
         }
 
         /// <summary>

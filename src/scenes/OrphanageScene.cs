@@ -155,6 +155,7 @@ namespace DadQuest.src.scenes
                             // Backing out returns to the conversation state, but the selection
                             // code below still runs for this frame.
                             GoToState( MenuState.Conversation );
+                            AskAgain();
                         }
 
                         ChildSelection();

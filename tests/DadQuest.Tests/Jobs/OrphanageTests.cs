@@ -29,12 +29,17 @@ namespace DadQuest.Tests.Jobs
             JobWorld.Press(Keys.E);
             OrphanageScene orphanage = JobWorld.RunUntil<OrphanageScene>();
 
-            // The keeper's lines, the first choice (Adopt), then the choosing.
+            // The keeper's lines, the first choice (Adopt), then the choosing; backed out of
+            // (Esc), the keeper asks again.
+            for (int i = 0; i < 6; i++)
+                JobWorld.Press(Keys.Space, 40);
+            JobWorld.Press(Keys.Escape, 40);
+            Assert.False(TextSequence.CanBeginActiveTextSequence);
             for (int i = 0; i < 6; i++)
                 JobWorld.Press(Keys.Space, 40);
             ChildClassButton middle = orphanage.FindAllComponents(typeof(MouseClickListener))
                 .Select(_c => _c.GameObject).OfType<ChildClassButton>().Single(_b => _b.Selected);
-            JobWorld.Click(new Vector2(Screen.Width / 2, Screen.Height - 80));
+            JobWorld.Click(middle.Position - new Vector2(0, 20));
 
             LevelScene town = JobWorld.RunUntil<LevelScene>();
             Assert.Same(middle.ClassData, ChildStats.Child.ClassData);
