@@ -27,6 +27,8 @@ namespace DadQuest.Tests.Jobs
             LevelTestGame.Load();
             Sequence.StopAll();
             Coroutine.StopAll();
+            // A conversation another test stopped midway still counts as running.
+            TextSequence.CurrentActiveSequences = 0;
             Mouse = Point.Zero;
             MouseLeft = false;
             Flags.Init();
@@ -103,6 +105,7 @@ namespace DadQuest.Tests.Jobs
         {
             Sequence.StopAll();
             Coroutine.StopAll();
+            TextSequence.CurrentActiveSequences = 0;
             MouseLeft = false;
             SceneManager.GotoScene(new Scene());
             Run(1);
