@@ -207,6 +207,8 @@ namespace DadQuest.src.enemies.bosses.badegg
         public override void Added()
         {
             base.Added();
+            // It patrols around where it is placed, as every enemy does.
+            StartPosition = m_position;
         }
 
         #region State logic
