@@ -36,6 +36,15 @@ namespace DadQuest.src.player.child.states
             m_child.GoToState(PlayerChildStateName.Idle);
         }
 
+        /// <summary>
+        /// The familiar comes out where the child's flight ends, however it ends.
+        /// </summary>
+        public override void Exit()
+        {
+            base.Exit();
+            SpawnFamiliar();
+        }
+
         public virtual void SpawnFamiliar(){}
         #endregion
     }

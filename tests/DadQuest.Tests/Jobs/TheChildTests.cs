@@ -1,0 +1,71 @@
+// The child with a familiar ability, in a level: a throw charged long enough becomes that
+// ability's throw, a familiar comes out where the flight ends and follows the child; holding throw
+// summons the child back to the dad's hands; when its time is up the familiar goes, sending its
+// orb back to the child.
+using System;
+using System.Linq;
+using System.Reflection;
+using Dad;
+using DadQuest.src;
+using DadQuest.src.player;
+using DadQuest.src.player.child;
+using DadQuest.src.player.child.familiars;
+using Xunit;
+
+namespace DadQuest.Tests.Jobs
+{
+    public class TheChildTests : IDisposable
+    {
+        public void Dispose()
+        {
+            PlayAsDadTests.ThrowHeld = false;
+            ChildStats.Reset(PlayerManager.GetChildClass(ChildClassEnum.Child_Male));
+            Sequence.StopAll();
+            Coroutine.StopAll();
+        }
+
+        [Fact]
+        public void AFamiliarThrowLeavesAFamiliarThatFollowsUntilItIsRecalledWhileTheChildIsSummonedBack()
+        {
+            LevelScene level = PlayAsDadTests.EnterTestRegionScene("Scene_TestRegion_Moves", () =>
+            {
+                Flags.SetBool(FlagType.PlayerHasChild, true);
+                ChildStats.Reset(PlayerManager.GetChildClass(ChildClassEnum.Child_Male));
+                // As the ability tree's choice gives it.
+                typeof(ChildStatInstance).GetMethod("AddAbility", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(ChildStats.Child, new object[] { ChildAbilityEnum.ChildAbility_Bird });
+            });
+            var player = level.Player;
+            PlayAsDadTests.Run(30);
+            Assert.True(player.HoldingChild);
+
+            // Charged past the ability's charge time, the throw is the bird's.
+            PlayAsDadTests.ThrowHeld = true;
+            PlayAsDadTests.Run((int)(ChildStats.GetAbility(ChildAbilityEnum.ChildAbility_Bird).ChargeTime * 60) + 5);
+            Assert.Equal(PlayerChildStateName.BirdThrowCharge, player.Child.CurrentState.Name);
+            PlayAsDadTests.ThrowHeld = false;
+            PlayAsDadTests.Run(1);
+            Assert.Equal(PlayerChildStateName.BirdThrow, player.Child.CurrentState.Name);
+            Assert.Empty(level.GameObjects.OfType<PlayerFamiliarBird>());
+
+            for (int i = 0; i < 300 && player.Child.CurrentState.Name == PlayerChildStateName.BirdThrow; i++)
+                PlayAsDadTests.Run(1);
+            PlayAsDadTests.Run(1);
+            PlayerFamiliarBird bird = level.GameObjects.OfType<PlayerFamiliarBird>().Single();
+            Assert.Same(player.Child, bird.Child);
+
+            // Holding throw with the child away summons it back into his hands.
+            PlayAsDadTests.ThrowHeld = true;
+            for (int i = 0; i < 180 && !player.HoldingChild; i++)
+                PlayAsDadTests.Run(1);
+            PlayAsDadTests.ThrowHeld = false;
+            Assert.True(player.HoldingChild);
+            Assert.Same(level, bird.Scene);
+
+            // Its time up, the familiar leaves and its orb flies back to the child.
+            PlayAsDadTests.Run(10 * 60);
+            Assert.Null(bird.Scene);
+            Assert.Empty(level.GameObjects.OfType<PlayerFamiliarReturn>());
+        }
+    }
+}
