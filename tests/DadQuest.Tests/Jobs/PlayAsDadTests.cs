@@ -22,11 +22,11 @@ namespace DadQuest.Tests.Jobs
             Coroutine.StopAll();
         }
 
-        /// <summary>Runs frames with the keys held until the scene asked for is current and its fade is over.</summary>
-        internal static LevelScene RunUntilLevelScene(params Keys[] _held)
+        /// <summary>Runs frames until the scene asked for is current and its fade is over.</summary>
+        internal static LevelScene RunUntilLevelScene()
         {
             for (int i = 0; i < 900 && (LevelManager.CurrentLevelScene != LevelManager.TargetLevelScene || SceneManager.CurrentTransition != null); i++)
-                Run(1, _held);
+                Run(1);
             Assert.Same(LevelManager.TargetLevelScene, LevelManager.CurrentLevelScene);
             return LevelManager.CurrentLevelScene;
         }
