@@ -93,10 +93,11 @@ namespace DadQuest.src.player
         public void UpdateLookDirection()
         {
             // Mouse aim applies only when the mouse actually moved, so a still mouse does not
-            // override stick aim.
-            if(m_player.RenderSetting.Camera != null && Input.Mouse.PositionDelta != Vector2.Zero)
+            // override stick aim. A player with no camera of its own is drawn through its scene's.
+            Camera camera = m_player.RenderSetting.Camera ?? m_player.Scene?.MainCamera;
+            if(camera != null && Input.Mouse.PositionDelta != Vector2.Zero)
             {
-				Vector2 mousePos = Input.Mouse.GetWorldPosition(m_player.RenderSetting.Camera, m_player.RenderSetting.Parallax);
+				Vector2 mousePos = Input.Mouse.GetWorldPosition(camera, m_player.RenderSetting.Parallax);
 				Vector2 lookDir = mousePos - m_player.Position;
                 // If the mouse sits exactly on the player, the normalized vector is not a valid
                 // direction.

@@ -1,7 +1,7 @@
-// The child with a familiar ability, in a level: a throw charged long enough becomes that
-// ability's throw, a familiar comes out where the flight ends and follows the child; holding throw
-// summons the child back to the dad's hands; when its time is up the familiar goes, sending its
-// orb back to the child.
+// The child in a level: the mouse aims the throw. With a familiar ability, a throw charged long
+// enough becomes that ability's throw, a familiar comes out where the flight ends and follows the
+// child; holding throw summons the child back to the dad's hands; when its time is up the familiar
+// goes, sending its orb back to the child.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -10,6 +10,8 @@ using DadQuest.src;
 using DadQuest.src.player;
 using DadQuest.src.player.child;
 using DadQuest.src.player.child.familiars;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace DadQuest.Tests.Jobs
@@ -22,6 +24,21 @@ namespace DadQuest.Tests.Jobs
             ChildStats.Reset(PlayerManager.GetChildClass(ChildClassEnum.Child_Male));
             Sequence.StopAll();
             Coroutine.StopAll();
+        }
+
+        [Fact]
+        public void TheMouseAimsTheThrow()
+        {
+            LevelScene level = PlayAsDadTests.EnterTestRegionScene("Scene_TestRegion_Moves", () => Flags.SetBool(FlagType.PlayerHasChild, true));
+            var player = level.Player;
+            PlayAsDadTests.Run(30);
+            Assert.True(player.HoldingChild);
+
+            // The mouse moved to a point on the screen up and to the left of the dad.
+            Vector2 target = Vector2.Transform(player.Position + new Vector2(-100, -100), level.MainCamera.GetTransform(Vector2.One));
+            Dad.input.Input.Mouse.SetState(new MouseState((int)target.X, (int)target.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+            DadEngine.RunFrame(1 / 60f, false);
+            Assert.True(player.PlayerInput.LookDirection.X < -0.6f && player.PlayerInput.LookDirection.Y < -0.6f);
         }
 
         [Fact]
