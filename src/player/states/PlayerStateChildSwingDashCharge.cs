@@ -21,6 +21,17 @@ namespace DadQuest.src.player.states
         
 
 
+        /// <summary>
+        /// The child swells while the swing charges (the Update follows this tween); the swing
+        /// puts it back to its size.
+        /// </summary>
+        public override void Enter()
+        {
+            base.Enter();
+            m_scaleTween = new TweenInstance<Vector2>(Vector2.One, Vector2.One * 1.25f, m_player.Stats.ChildSwingDashMinChargeTime, Ease.QuadOut);
+            Tween.StartVector2(m_scaleTween, 0);
+        }
+
         public override void Exit()
         {
             base.Exit();

@@ -39,8 +39,8 @@ namespace DadQuest.Tests.Jobs
             return RunUntilLevelScene();
         }
 
-        /// <summary>Whether the left mouse button (throw) is held in the frames Run steps; the mouse stays still.</summary>
-        internal static bool ThrowHeld;
+        /// <summary>Whether the left (throw) and right (swing) mouse buttons are held in the frames Run steps; the mouse stays still.</summary>
+        internal static bool ThrowHeld, MeleeHeld;
 
         internal static void Run(int _frames, params Keys[] _held)
         {
@@ -48,7 +48,8 @@ namespace DadQuest.Tests.Jobs
             {
                 Dad.input.Input.Keyboard.SetState(new KeyboardState(_held));
                 ButtonState left = ThrowHeld ? ButtonState.Pressed : ButtonState.Released;
-                Dad.input.Input.Mouse.SetState(new MouseState(0, 0, 0, left, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+                ButtonState right = MeleeHeld ? ButtonState.Pressed : ButtonState.Released;
+                Dad.input.Input.Mouse.SetState(new MouseState(0, 0, 0, left, ButtonState.Released, right, ButtonState.Released, ButtonState.Released));
                 DadEngine.RunFrame(1 / 60f, false);
             }
         }
@@ -57,7 +58,7 @@ namespace DadQuest.Tests.Jobs
         internal static LevelScene EnterTestRegionScene(string _sceneName, Action _newGame = null)
         {
             LevelTestGame.Load();
-            ThrowHeld = false;
+            ThrowHeld = MeleeHeld = false;
             Flags.Init();
             _newGame?.Invoke();
             LevelGeneration.InitGame("Dad");

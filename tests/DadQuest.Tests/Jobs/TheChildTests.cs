@@ -1,7 +1,8 @@
-// The child in a level: the mouse aims the throw. With a familiar ability, a throw charged long
-// enough becomes that ability's throw, a familiar comes out where the flight ends and follows the
-// child; holding throw summons the child back to the dad's hands; when its time is up the familiar
-// goes, sending its orb back to the child.
+// The child in a level: the mouse aims the throw; a swing held past the smash ability's charge
+// time swings with power. With a familiar ability, a throw charged long enough becomes that
+// ability's throw, a familiar comes out where the flight ends and follows the child; holding throw
+// summons the child back to the dad's hands; when its time is up the familiar goes, sending its
+// orb back to the child.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +21,7 @@ namespace DadQuest.Tests.Jobs
     {
         public void Dispose()
         {
-            PlayAsDadTests.ThrowHeld = false;
+            PlayAsDadTests.ThrowHeld = PlayAsDadTests.MeleeHeld = false;
             ChildStats.Reset(PlayerManager.GetChildClass(ChildClassEnum.Child_Male));
             Sequence.StopAll();
             Coroutine.StopAll();
@@ -41,20 +42,39 @@ namespace DadQuest.Tests.Jobs
             Assert.True(player.PlayerInput.LookDirection.X < -0.6f && player.PlayerInput.LookDirection.Y < -0.6f);
         }
 
-        [Fact]
-        public void AFamiliarThrowLeavesAFamiliarThatFollowsUntilItIsRecalledWhileTheChildIsSummonedBack()
+        /// <summary>The moves scene, the dad holding a child that has the ability (as the ability tree's choice gives it).</summary>
+        private static LevelScene EnterWithAbility(ChildAbilityEnum _ability)
         {
             LevelScene level = PlayAsDadTests.EnterTestRegionScene("Scene_TestRegion_Moves", () =>
             {
                 Flags.SetBool(FlagType.PlayerHasChild, true);
                 ChildStats.Reset(PlayerManager.GetChildClass(ChildClassEnum.Child_Male));
-                // As the ability tree's choice gives it.
                 typeof(ChildStatInstance).GetMethod("AddAbility", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(ChildStats.Child, new object[] { ChildAbilityEnum.ChildAbility_Bird });
+                    .Invoke(ChildStats.Child, new object[] { _ability });
             });
-            var player = level.Player;
             PlayAsDadTests.Run(30);
-            Assert.True(player.HoldingChild);
+            Assert.True(level.Player.HoldingChild);
+            return level;
+        }
+
+        [Fact]
+        public void ASwingHeldPastTheSmashAbilitysTimeSwellsTheChildAndSwingsWithPower()
+        {
+            var player = EnterWithAbility(ChildAbilityEnum.ChildAbility_SmashMelee).Player;
+            PlayAsDadTests.MeleeHeld = true;
+            PlayAsDadTests.Run((int)(ChildStats.GetAbility(ChildAbilityEnum.ChildAbility_SmashMelee).ChargeTime * 60) + 20);
+            Assert.Equal(PlayerStateName.ChildSwingPowerCharge, player.CurrentState.Name);
+            Assert.True(player.Child.Sprite.Scale.X > 1);
+            PlayAsDadTests.MeleeHeld = false;
+            PlayAsDadTests.Run(1);
+            Assert.Equal(PlayerStateName.ChildSwingPower, player.CurrentState.Name);
+        }
+
+        [Fact]
+        public void AFamiliarThrowLeavesAFamiliarThatFollowsUntilItIsRecalledWhileTheChildIsSummonedBack()
+        {
+            LevelScene level = EnterWithAbility(ChildAbilityEnum.ChildAbility_Bird);
+            var player = level.Player;
 
             // Charged past the ability's charge time, the throw is the bird's.
             PlayAsDadTests.ThrowHeld = true;
