@@ -1,6 +1,7 @@
 // The Bad Egg as the test region's boss room places it: it keeps to where it was placed and makes
-// its children; blows do nothing while it flies; once its children are dead it tends them and
-// takes hits, and at a third of its health it transforms.
+// its children; blows do nothing while it flies, and a child thrown at it is taken in and shot back
+// out; once its children are dead it tends them and takes hits, and at a third of its health it
+// transforms.
 using System;
 using System.Linq;
 using Dad;
@@ -10,7 +11,9 @@ using DadQuest.src.enemies;
 using DadQuest.src.enemies.bosses.badegg;
 using DadQuest.src.events;
 using DadQuest.src.player.attack;
+using DadQuest.src.player.child;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace DadQuest.Tests.Jobs
@@ -19,6 +22,8 @@ namespace DadQuest.Tests.Jobs
     {
         public void Dispose()
         {
+            PlayAsDadTests.ThrowHeld = false;
+            PlayAsDadTests.MousePosition = Point.Zero;
             Sequence.StopAll();
             Coroutine.StopAll();
         }
@@ -35,10 +40,15 @@ namespace DadQuest.Tests.Jobs
             _scene.RemoveGameObject(attacker);
         }
 
+        private static int StateOf(Enemy _enemy)
+        {
+            return ((EnemyState)_enemy.StateMachine.CurrentState).StateName;
+        }
+
         [Fact]
         public void TheBossTakesHitsOnlyWhileTendingItsDeadChildrenAndTransformsAtAThirdOfItsHealth()
         {
-            LevelScene level = PlayAsDadTests.EnterTestRegionScene("Scene_TestRegion_Boss");
+            LevelScene level = PlayAsDadTests.EnterTestRegionScene("Scene_TestRegion_Boss", () => Flags.SetBool(FlagType.PlayerHasChild, true));
             EnemyBadEgg boss = level.GameObjects.OfType<EnemyBadEgg>().Single();
             Vector2 placed = boss.Position;
             // The tests' screen is 64 px square; zoomed out, the camera sees the room as a
@@ -56,22 +66,42 @@ namespace DadQuest.Tests.Jobs
             Attack(level, boss, 1);
             Assert.Equal(health, boss.Health);
 
+            // A child thrown at it (the mouse aims at it) is taken in and, after a while, shot
+            // back out below it, unhurt.
+            PlayerChild child = level.Player.Child;
+            for (int i = 0; i < 300 && level.Player.Position.X < boss.Position.X - 150; i++)
+                PlayAsDadTests.Run(1, Keys.D);
+            PlayAsDadTests.Run(20);
+            PlayAsDadTests.MousePosition = (Vector2.Transform(boss.Position, level.MainCamera.GetTransform(Vector2.One)) * Screen.Scale).ToPoint();
+            PlayAsDadTests.ThrowHeld = true;
+            PlayAsDadTests.Run(10);
+            PlayAsDadTests.ThrowHeld = false;
+            for (int i = 0; i < 90 && StateOf(boss) != (int)EnemyStates.STATE_ABSORBCHILD; i++)
+                PlayAsDadTests.Run(1);
+            Assert.Equal((int)EnemyStates.STATE_ABSORBCHILD, StateOf(boss));
+            Assert.Equal(PlayerChildStateName.HeldOther, child.CurrentState.Name);
+            for (int i = 0; i < 300 && StateOf(boss) == (int)EnemyStates.STATE_ABSORBCHILD; i++)
+                PlayAsDadTests.Run(1);
+            Assert.Equal((int)EnemyStates.STATE_FLY, StateOf(boss));
+            Assert.NotEqual(PlayerChildStateName.HeldOther, child.CurrentState.Name);
+            Assert.Equal(health, boss.Health);
+
             for (int i = 0; i < 60 && boss.Children.Any(_c => _c.Alive); i++)
             {
-                foreach (Enemy child in boss.Children.Where(_c => _c.Alive).ToList())
-                    Attack(level, child, 100);
+                foreach (Enemy eggChild in boss.Children.Where(_c => _c.Alive).ToList())
+                    Attack(level, eggChild, 100);
                 PlayAsDadTests.Run(1);
             }
-            for (int i = 0; i < 240 && !(((EnemyState)boss.StateMachine.CurrentState).StateName == (int)EnemyStates.STATE_HELP); i++)
+            for (int i = 0; i < 240 && !(StateOf(boss) == (int)EnemyStates.STATE_HELP); i++)
                 PlayAsDadTests.Run(1);
-            Assert.Equal((int)EnemyStates.STATE_HELP, ((EnemyState)boss.StateMachine.CurrentState).StateName);
+            Assert.Equal((int)EnemyStates.STATE_HELP, StateOf(boss));
 
             Attack(level, boss, 1);
             Assert.Equal(health - 1, boss.Health);
             PlayAsDadTests.Run(30);
             Attack(level, boss, (int)(health - health / 3));
             PlayAsDadTests.Run(2);
-            Assert.Equal((int)EnemyStates.STATE_TRANSFORM, ((EnemyState)boss.StateMachine.CurrentState).StateName);
+            Assert.Equal((int)EnemyStates.STATE_TRANSFORM, StateOf(boss));
         }
     }
 }

@@ -39,8 +39,9 @@ namespace DadQuest.Tests.Jobs
             return RunUntilLevelScene();
         }
 
-        /// <summary>Whether the left (throw) and right (swing) mouse buttons are held in the frames Run steps; the mouse stays still.</summary>
+        /// <summary>Whether the left (throw) and right (swing) mouse buttons are held in the frames Run steps, and where the mouse is.</summary>
         internal static bool ThrowHeld, MeleeHeld;
+        internal static Point MousePosition;
 
         internal static void Run(int _frames, params Keys[] _held)
         {
@@ -49,7 +50,7 @@ namespace DadQuest.Tests.Jobs
                 Dad.input.Input.Keyboard.SetState(new KeyboardState(_held));
                 ButtonState left = ThrowHeld ? ButtonState.Pressed : ButtonState.Released;
                 ButtonState right = MeleeHeld ? ButtonState.Pressed : ButtonState.Released;
-                Dad.input.Input.Mouse.SetState(new MouseState(0, 0, 0, left, ButtonState.Released, right, ButtonState.Released, ButtonState.Released));
+                Dad.input.Input.Mouse.SetState(new MouseState(MousePosition.X, MousePosition.Y, 0, left, ButtonState.Released, right, ButtonState.Released, ButtonState.Released));
                 DadEngine.RunFrame(1 / 60f, false);
             }
         }
@@ -59,6 +60,7 @@ namespace DadQuest.Tests.Jobs
         {
             LevelTestGame.Load();
             ThrowHeld = MeleeHeld = false;
+            MousePosition = Point.Zero;
             Flags.Init();
             _newGame?.Invoke();
             LevelGeneration.InitGame("Dad");

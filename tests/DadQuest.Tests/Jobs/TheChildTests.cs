@@ -22,6 +22,7 @@ namespace DadQuest.Tests.Jobs
         public void Dispose()
         {
             PlayAsDadTests.ThrowHeld = PlayAsDadTests.MeleeHeld = false;
+            PlayAsDadTests.MousePosition = Point.Zero;
             ChildStats.Reset(PlayerManager.GetChildClass(ChildClassEnum.Child_Male));
             Sequence.StopAll();
             Coroutine.StopAll();
@@ -35,8 +36,8 @@ namespace DadQuest.Tests.Jobs
             PlayAsDadTests.Run(30);
             Assert.True(player.HoldingChild);
 
-            // The mouse moved to a point on the screen up and to the left of the dad.
-            Vector2 target = Vector2.Transform(player.Position + new Vector2(-100, -100), level.MainCamera.GetTransform(Vector2.One));
+            // The mouse moved to a point in the window up and to the left of the dad.
+            Vector2 target = Vector2.Transform(player.Position + new Vector2(-100, -100), level.MainCamera.GetTransform(Vector2.One)) * Screen.Scale;
             Dad.input.Input.Mouse.SetState(new MouseState((int)target.X, (int)target.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
             DadEngine.RunFrame(1 / 60f, false);
             Assert.True(player.PlayerInput.LookDirection.X < -0.6f && player.PlayerInput.LookDirection.Y < -0.6f);

@@ -432,6 +432,29 @@ namespace DadQuest.src.enemies.bosses.badegg.states
         }
 
         /// <summary>
+        /// Takes the child in where it struck: the boss swells and settles while the child is
+        /// drawn from that spot into its middle, behind it, held there until it is shot out.
+        /// </summary>
+        public override void Enter()
+        {
+            base.Enter();
+            m_exit = false;
+            m_eggman.Physics.ZeroVelocity();
+
+            m_playerChildOffset = PlayerChild.Position - m_eggman.Position;
+            m_playerChildRenderLayer = PlayerChild.RenderLayer;
+            PlayerChild.RenderLayer = m_eggman.RenderLayer + 1;
+            PlayerChild.GoToState(PlayerChildStateName.HeldOther);
+
+            m_absorbPercent = 1f;
+            m_scaleTween = new TweenInstance<Vector2>(Vector2.One * 1.25f, Vector2.One, 0.5f, Ease.QuadOut);
+            Tween.StartVector2(m_scaleTween, 0);
+            m_absorbTween = new TweenInstance<float>(1f, 0f, 0.5f, Ease.QuadOut);
+            m_absorbTween.OnEnd += M_absorbTween_OnEnd;
+            Tween.StartFloat(m_absorbTween);
+        }
+
+        /// <summary>
         /// When absorbing finishes, the shoot animation starts, and its end releases the child.
         /// </summary>
         private void M_absorbTween_OnEnd(object sender, EventArgs e)
