@@ -132,11 +132,19 @@ namespace Dad
             m_routines.RemoveAll(_r => _r.Stopped);
         }
 
+        private static readonly List<IEnumerator> s_moved = new List<IEnumerator>();
+
         private static void Step(Routine _routine)
         {
+            // Each IEnumerator moves at most once a frame: one whose nested wait ends at once
+            // (say, on a key already pressed) goes on next frame instead of looping in this one.
+            s_moved.Clear();
             while (_routine.Stack.Count > 0 && !_routine.Stopped)
             {
                 IEnumerator top = _routine.Stack.Peek();
+                if (s_moved.Contains(top))
+                    return;
+                s_moved.Add(top);
                 if (!top.MoveNext())
                 {
                     _routine.Stack.Pop();
