@@ -1,0 +1,42 @@
+// Job 17, Exit menu: Esc in play opens it over the paused level, and its last button goes back
+// to the title's game choices.
+using System;
+using Dad;
+using DadQuest.src;
+using DadQuest.src.levelgeneration;
+using DadQuest.src.scenes;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace DadQuest.Tests.Jobs
+{
+    public class ExitMenuTests : IDisposable
+    {
+        public void Dispose()
+        {
+            JobPlayer.Leave();
+        }
+
+        [Fact]
+        public void EscOpensTheMenuWhoseExitButtonLeadsToTheTitle()
+        {
+            JobPlayer.Load();
+            Flags.Init();
+            LevelGeneration.InitGame("Dad");
+            // A tutorial room no cutscene holds.
+            LevelManager.GotoLevelRegionTransitionWithTag(RegionEnum.Tutorial, "BigDoorFallEntrance", TransitionEffect.FadeToBlack, 0.1f);
+            Assert.True(JobPlayer.Reach(_s => _s is LevelScene));
+            JobPlayer.MouseAway();
+            JobPlayer.Hold(1);
+
+            JobPlayer.Tap(Keys.Escape);
+            Assert.True(Pause.Paused);
+
+            // Back, Controls, Exit to Title.
+            JobPlayer.Tap(Keys.S);
+            JobPlayer.Tap(Keys.S);
+            JobPlayer.Tap(Keys.Space);
+            Assert.True(JobPlayer.Reach(_s => _s is MainMenuScene));
+        }
+    }
+}

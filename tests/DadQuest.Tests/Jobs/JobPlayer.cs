@@ -1,0 +1,105 @@
+// JobPlayer: plays the game's frames with keys held or tapped, as a player at the keyboard does,
+// for the job tests (the game's data readied as DadGame does, once).
+using System;
+using Dad;
+using DadQuest.src;
+using DadQuest.src.player.states;
+using DadQuest.Tests.Levels;
+using Microsoft.Xna.Framework.Input;
+
+namespace DadQuest.Tests.Jobs
+{
+    internal static class JobPlayer
+    {
+        private const float Frame = 1f / 60f;
+
+        public static void Load()
+        {
+            LevelTestGame.Load();
+        }
+
+        /// <summary>Puts the mouse off the screen, where hovering picks no menu entry over the keys.</summary>
+        public static void MouseAway()
+        {
+            Dad.input.Input.Mouse.SetState(new MouseState(-1000, -1000, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+            Hold(Frame);
+        }
+
+        /// <summary>Clicks the left button at the screen point, a frame down and a few frames up.</summary>
+        public static void Click(Microsoft.Xna.Framework.Vector2 _point)
+        {
+            Dad.input.Input.Mouse.SetState(new MouseState((int)_point.X, (int)_point.Y, 0, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+            Hold(Frame);
+            Dad.input.Input.Mouse.SetState(new MouseState((int)_point.X, (int)_point.Y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+            Hold(Frame);
+            Hold(0.1f);
+        }
+
+        /// <summary>Runs the frames of the given seconds with the keys held.</summary>
+        public static void Hold(float _seconds, params Keys[] _keys)
+        {
+            for (int i = 0; i < _seconds / Frame; i++)
+            {
+                Dad.input.Input.Keyboard.SetState(new KeyboardState(_keys));
+                DadEngine.RunFrame(Frame, false);
+            }
+        }
+
+        /// <summary>Presses the key for one frame, lets go, and lets a few frames pass.</summary>
+        public static void Tap(Keys _key)
+        {
+            Hold(Frame, _key);
+            Hold(0.25f);
+        }
+
+        /// <summary>Runs frames until the condition holds, for at most the given seconds; true if it held.</summary>
+        public static bool RunUntil(Func<bool> _condition, float _seconds, params Keys[] _keys)
+        {
+            for (int i = 0; i < _seconds / Frame; i++)
+            {
+                if (_condition())
+                    return true;
+                Hold(Frame, _keys);
+            }
+            return _condition();
+        }
+
+        public static LevelScene Level { get { return SceneManager.CurrentScene as LevelScene; } }
+
+        /// <summary>
+        /// Runs frames until the scene is the current one and the fade into it has had its time
+        /// (a transition another test stopped may be left behind, so the fade itself is not asked).
+        /// </summary>
+        public static bool Reach(Func<Scene, bool> _scene, float _seconds = 5f)
+        {
+            if (!RunUntil(() => _scene(SceneManager.CurrentScene), _seconds))
+                return false;
+            Hold(1);
+            return _scene(SceneManager.CurrentScene);
+        }
+
+        /// <summary>Confirms through the conversations that hold the dad until he has his controls back.</summary>
+        public static bool TalkThrough(float _seconds = 20f)
+        {
+            return RunUntil(() =>
+            {
+                if (TextSequence.CurrentActiveSequences == 0 && Level?.Player != null && !(Level.Player.CurrentState is PlayerStateCutsceneControlled))
+                    return true;
+                Tap(Keys.Space);
+                return false;
+            }, _seconds);
+        }
+
+        /// <summary>Stops the cutscenes and routines a level started, so none runs on into the next test.</summary>
+        public static void Leave()
+        {
+            // A fade under way is let finish, so it is not left standing for the next test.
+            RunUntil(() => SceneManager.CurrentTransition == null, 3);
+            Sequence.StopAll();
+            Coroutine.StopAll();
+            Pause.Set(false);
+            SceneManager.GotoScene(new Scene());
+            Hold(Frame);
+        }
+    }
+}
