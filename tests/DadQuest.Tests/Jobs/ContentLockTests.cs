@@ -22,9 +22,7 @@ namespace DadQuest.Tests.Jobs
         [Fact]
         public void TheLibrarysTopDoorLeadsToTheEarlyAccessEnd()
         {
-            JobPlayer.Load();
-            Flags.Init();
-            LevelGeneration.InitGame("Dad");
+            JobPlayer.NewGame("Dad");
             // Where the terminal's "goto Library LibraryEntrance" sends the dad.
             LevelManager.GotoLevelRegionTransitionWithTag(RegionEnum.Library, "LibraryEntrance", TransitionEffect.FadeToBlack, 0.1f);
             Assert.True(JobPlayer.Reach(_s => _s is LevelScene));

@@ -20,9 +20,7 @@ namespace DadQuest.Tests.Jobs
         [Fact]
         public void EscOpensTheMenuWhoseExitButtonLeadsToTheTitle()
         {
-            JobPlayer.Load();
-            Flags.Init();
-            LevelGeneration.InitGame("Dad");
+            JobPlayer.NewGame("Dad");
             // A tutorial room no cutscene holds.
             LevelManager.GotoLevelRegionTransitionWithTag(RegionEnum.Tutorial, "BigDoorFallEntrance", TransitionEffect.FadeToBlack, 0.1f);
             Assert.True(JobPlayer.Reach(_s => _s is LevelScene));

@@ -3,6 +3,8 @@
 using System;
 using Dad;
 using DadQuest.src;
+using DadQuest.src.levelgeneration;
+using DadQuest.src.player;
 using DadQuest.src.player.states;
 using DadQuest.Tests.Levels;
 using Microsoft.Xna.Framework.Input;
@@ -16,6 +18,16 @@ namespace DadQuest.Tests.Jobs
         public static void Load()
         {
             LevelTestGame.Load();
+        }
+
+        /// <summary>A fresh game as the title's New Game starts it: new flags and a fresh dad (other tests may have hurt him), and the world from the seed.</summary>
+        public static void NewGame(string _seed)
+        {
+            Load();
+            Flags.Init();
+            Flags.SetString(FlagType.Seed, _seed);
+            DadStats.Init();
+            LevelGeneration.InitGame(_seed);
         }
 
         /// <summary>Puts the mouse off the screen, where hovering picks no menu entry over the keys.</summary>

@@ -20,11 +20,8 @@ namespace DadQuest.Tests.Jobs
         [Fact]
         public void IntroSkipsToTheTutorialWhoseTalkEndsAndWhoseChildRoomGivesANamedChild()
         {
-            JobPlayer.Load();
             // What the title's New Game sign does before the intro.
-            Flags.Init();
-            Flags.SetString(FlagType.Seed, "Dad");
-            LevelGeneration.InitGame("Dad");
+            JobPlayer.NewGame("Dad");
             SceneManager.GotoScene(new IntroVideoScene());
             JobPlayer.Hold(1);
 
