@@ -18,6 +18,7 @@ namespace DadQuest.Tests.Jobs
         public static void Load()
         {
             LevelTestGame.Load();
+            Leave();
         }
 
         /// <summary>A fresh game as the title's New Game starts it: new flags and a fresh dad (other tests may have hurt him), and the world from the seed.</summary>
@@ -102,13 +103,18 @@ namespace DadQuest.Tests.Jobs
             }, _seconds);
         }
 
-        /// <summary>Stops the cutscenes and routines a level started, so none runs on into the next test.</summary>
+        /// <summary>
+        /// Lets a fade under way finish, then stops the cutscenes and routines left running and
+        /// goes to an empty scene, so nothing one test started changes the scene under the next.
+        /// </summary>
         public static void Leave()
         {
-            // A fade under way is let finish, so it is not left standing for the next test.
             RunUntil(() => SceneManager.CurrentTransition == null, 3);
             Sequence.StopAll();
             Coroutine.StopAll();
+            // A conversation stopped half way leaves its count behind, which would keep every
+            // later active conversation from showing.
+            TextSequence.CurrentActiveSequences = 0;
             Pause.Set(false);
             SceneManager.GotoScene(new Scene());
             Hold(Frame);

@@ -22,6 +22,7 @@ namespace DadQuest.Tests.Jobs
         public void TheLogoLeadsToTheTitleWhoseSignPostEnterBringsAndEscTakes()
         {
             GameStart.Start();
+            JobPlayer.Load();
             SceneManager.GotoScene(new SMLogoScene());
             JobPlayer.MouseAway();
             Assert.True(JobPlayer.Reach(_s => _s is MainMenuScene, 8));
