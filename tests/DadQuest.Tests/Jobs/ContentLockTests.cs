@@ -1,5 +1,6 @@
 // Job 18, the content lock: while DadGame.EAFirstContentLock is on, the library's top door
-// (LibraryTop_Entrance) leads to the early-access end scene instead of the library's top.
+// (LibraryTop_Entrance) leads to the early-access end scene instead of the library's top, and
+// that scene back to the title.
 using System;
 using Dad;
 using DadQuest.src;
@@ -35,6 +36,11 @@ namespace DadQuest.Tests.Jobs
 
             Assert.True(JobPlayer.RunUntil(() => SceneManager.CurrentScene is EarlyAccessEndScene, 3));
             Assert.True(DadGame.EAFirstContentLock);
+
+            // Once its thanks have faded in, confirming goes back to the title.
+            JobPlayer.Hold(2);
+            JobPlayer.Tap(Keys.Space);
+            Assert.True(JobPlayer.Reach(_s => _s is MainMenuScene));
         }
     }
 }
