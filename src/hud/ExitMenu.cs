@@ -187,6 +187,9 @@ public class ExitMenu : HudMenu
 
   private void GoToMainMenu()
   {
+    // The open menu paused the game; the title must not start paused (its sign post would not
+    // take input).
+    Pause.Set(false);
     SceneManager.GotoScene(new MainMenuScene(MainMenuScene.MenuState.GameSelection));
   }
   

@@ -1,5 +1,5 @@
 // Job 17, Exit menu: Esc in play opens it over the paused level, and its last button goes back
-// to the title's game choices.
+// to the title's game choices, which take input again.
 using System;
 using Dad;
 using DadQuest.src;
@@ -35,6 +35,9 @@ namespace DadQuest.Tests.Jobs
             JobPlayer.Tap(Keys.S);
             JobPlayer.Tap(Keys.Space);
             Assert.True(JobPlayer.Reach(_s => _s is MainMenuScene));
+            // Unpaused, so its first sign starts a new game again.
+            JobPlayer.Tap(Keys.Space);
+            Assert.True(JobPlayer.Reach(_s => _s is IntroVideoScene));
         }
     }
 }
