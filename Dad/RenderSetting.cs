@@ -6,8 +6,8 @@ namespace Dad
 {
     /// <summary>
     /// How an object is drawn. World kinds go through a camera (the object's own, else the
-    /// scene's main camera, moved by Parallax); the other kinds are placed in screen pixels
-    /// (Persistent among them: fullscreen dialogue boxes and portraits stay put on screen).
+    /// scene's main camera, moved by Parallax); the other kinds are placed in screen pixels.
+    /// Persistent is the full-screen conversation's box and portraits, placed on the screen.
     /// </summary>
     public enum RenderSettingType
     {
