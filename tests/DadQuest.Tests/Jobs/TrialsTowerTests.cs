@@ -47,8 +47,9 @@ namespace DadQuest.Tests.Jobs
 
             // "Yes" to the tower man opens the entrance; through it the child starts afresh.
             Use(level, level.FindGameObjectOfType(typeof(TowerManNPC)));
-            for (int i = 0; i < 3; i++)
-                JobWorld.Press(Keys.Space, 40);
+            // One press turns one page (the tests' small screen breaks the talk into many).
+            for (int i = 0; i < 60 && TextSequence.CurrentActiveSequences > 0; i++)
+                JobWorld.Press(Keys.Space, 20);
             JobWorld.Run(240);
             Use(level, level.FindGameObjectOfType(typeof(TowerEntranceDoor)));
             level = RunUntilScene("Scene_Trials_0_Challenge_0");
@@ -74,7 +75,7 @@ namespace DadQuest.Tests.Jobs
             // Confetti, the tower man walks over and talks, and his toy is shown.
             Assert.Equal(0, Flags.GetInt(FlagType.TowersCompleted));
             JobWorld.Run(240);
-            for (int i = 0; i < 8 && Inventory.HasToy(ToyEnum.Toy_Stump) == null; i++)
+            for (int i = 0; i < 60 && Inventory.HasToy(ToyEnum.Toy_Stump) == null; i++)
                 JobWorld.Press(Keys.Space, 40);
             Assert.Equal(1, Flags.GetInt(FlagType.TowersCompleted));
             Assert.NotNull(Inventory.HasToy(ToyEnum.Toy_Stump));
