@@ -86,7 +86,7 @@ namespace Dad
             {
                 s_playing.Add(sound);
                 if (_delay <= 0f)
-                    instance.Play();
+                    sound.Play();
             }
             return sound;
         }
@@ -207,7 +207,7 @@ namespace Dad
             {
                 Delay -= _seconds;
                 if (Delay <= 0f)
-                    Instance.Play();
+                    Play();
                 return;
             }
             if (Instance.State != SoundState.Stopped)
@@ -215,10 +215,25 @@ namespace Dad
             if (RepeatsLeft > 0)
             {
                 RepeatsLeft--;
-                Instance.Play();
+                Play();
                 return;
             }
             Release();
+        }
+
+        /// <summary>
+        /// Starts the sound; where the device already plays as many sounds as it can, this one
+        /// stays silent and is let go on the next update.
+        /// </summary>
+        internal void Play()
+        {
+            try
+            {
+                Instance.Play();
+            }
+            catch (InstancePlayLimitException)
+            {
+            }
         }
 
         private void Release()

@@ -185,7 +185,7 @@ namespace Dad
             Removed();
             foreach (Component component in m_components.ToArray())
             {
-                component.Removed();
+                component.LeftScene();
             }
             m_coroutines.StopAll();
             Joined = false;

@@ -18,7 +18,7 @@ namespace Dad
     {
         private readonly List<GameObject> m_gameObjects = new List<GameObject>();
         private readonly List<GameObject> m_toAdd = new List<GameObject>();
-        private readonly HashSet<GameObject> m_toRemove = new HashSet<GameObject>();
+        private readonly List<GameObject> m_toRemove = new List<GameObject>();
         private readonly List<int> m_subscriptions = new List<int>();
 
         public Camera MainCamera { get; private set; }
@@ -175,7 +175,7 @@ namespace Dad
                 return;
             if (m_toAdd.Remove(_gameObject))
                 _gameObject.Scene = null;
-            else
+            else if (!m_toRemove.Contains(_gameObject))
                 m_toRemove.Add(_gameObject);
         }
 

@@ -34,6 +34,8 @@ namespace Dad
             PoolManager.SceneEnded();
             CurrentScene = next;
             SceneSwitchedThisFrame = true;
+            // A slow-motion (the dad's death) lasts until the next scene.
+            Time.TimeScale = 1f;
             next.Init();
             next.PostInit();
         }

@@ -1,4 +1,3 @@
-using System.Linq;
 using Dad;
 using Dad.components;
 using Microsoft.Xna.Framework;
@@ -70,9 +69,6 @@ namespace DadQuest.Tests.Graphics
                     Projection = Matrix.CreateOrthographicOffCenter(0, 4, 4, 0, 0, -1),
                 };
                 EffectInstance effect = new EffectInstance(tint);
-                // Effects other tests' scene transitions left on the screen would tint it too.
-                foreach (EffectInstance left in EffectManager.Effects.ToArray())
-                    EffectManager.RemoveEffectFromScreen(left);
 
                 EffectManager.AddEffectToScreen(effect);
                 Color added = TestGraphics.Read(EffectManager.Apply(spriteBatch, screen))[1, 2];

@@ -53,7 +53,9 @@ namespace DadQuest.Tests.Player
         {
             Load();
             SceneManager.GotoScene(new Scene());
-            DadEngine.RunFrame(Frame, false);
+            // Two frames with the mouse where Run keeps it, so no mouse move left by another test
+            // turns the dad's aim.
+            Run(2);
             Scene scene = SceneManager.CurrentScene;
             scene.AddGameObject(Block(-2000, FloorY, 4000, 64, "solid"));
             return scene;
