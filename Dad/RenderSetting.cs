@@ -6,7 +6,8 @@ namespace Dad
 {
     /// <summary>
     /// How an object is drawn. World kinds go through a camera (the object's own, else the
-    /// scene's main camera, moved by Parallax); the other kinds are placed in screen pixels.
+    /// scene's main camera, moved by Parallax); the other kinds (Persistent too: the fullscreen
+    /// dialogue's box and portraits) are placed in screen pixels.
     /// </summary>
     public enum RenderSettingType
     {
@@ -62,7 +63,6 @@ namespace Dad
                     case RenderSettingType.World:
                     case RenderSettingType.Camera:
                     case RenderSettingType.Parallax:
-                    case RenderSettingType.Persistent:
                     case RenderSettingType.Temporary:
                     case RenderSettingType.Target:
                         return true;
