@@ -80,6 +80,10 @@ foreach (string path in PathsOf("TextureClass.cs"))
     body.Write(0); body.Write(w); body.Write(h); body.Write(1); body.Write(w * h * 4);   // Color, 1 level
     byte[] data = new byte[w * h * 4];
     for (int i = 0; i < data.Length; i++) data[i] = px[i % 4];
+    // Highlight frames are drawn over what they mark: only a 4 px rim, the middle left clear.
+    if (name == "Border_Select_0" || name == "Border_SkillTree_Highlight")
+        for (int y = 4; y < h - 4; y++)
+            for (int x = 4; x < w - 4; x++) Array.Clear(data, (y * w + x) * 4, 4);
     body.Write(data);
     Save(path, Xnb.Wrap("Microsoft.Xna.Framework.Content.Texture2DReader", ((MemoryStream)body.BaseStream).ToArray(), true));
 }
