@@ -94,7 +94,7 @@ namespace DadQuest.Tests.Levels
             Flags.SetBool(FlagType.HasDadGear, true);
             Flags.SetInt(FlagType.TowersCompleted, 3);
             Flags.SetBool(FlagType.HudOpen, true);
-            Inventory.AddToy(Inventory.CreateToyInfo(ToyEnum.Toy_Stump));
+            Inventory.AddToy(Inventory.CreateToyInfo(ToyEnum.Toy_Matches));
             Inventory.AddBadge(Inventory.CreateBadgeInfo(BadgeEnum.Badge_Desert));
             DadStats.Dad.Health = DadStats.Dad.MaxHealth - 1;
             ChildStats.Child.AddExp(3);
@@ -112,7 +112,7 @@ namespace DadQuest.Tests.Levels
             Assert.True(Flags.GetBool(FlagType.HasDadGear));
             Assert.Equal(3, Flags.GetInt(FlagType.TowersCompleted));
             Assert.False(Flags.GetBool(FlagType.HudOpen));
-            Assert.NotNull(Inventory.HasToy(ToyEnum.Toy_Stump));
+            Assert.NotNull(Inventory.HasToy(ToyEnum.Toy_Matches));
             Assert.NotNull(Inventory.HasBadge(BadgeEnum.Badge_Desert));
             Assert.Equal(DadStats.Dad.MaxHealth - 1, DadStats.Dad.Health);
             Assert.Equal(childLevel, ChildStats.Child.Level);
