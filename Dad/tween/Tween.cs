@@ -65,7 +65,7 @@ namespace Dad.tween
             {
                 if (!s_running.Contains(tween) || tween.Step(Time.DeltaTime))
                     continue;
-                // Dropped before OnEnd, so a handler may start it again.
+                // Dropped before OnEnd, so a handler may start another tween, or this one later.
                 s_running.Remove(tween);
                 tween.Ended();
             }

@@ -12,6 +12,7 @@ namespace Dad.tween
     {
         private float m_elapsed;
         private bool m_moving;
+        private bool m_ending;
 
         public float RunTime;
         /// <summary>Seconds left before it starts moving.</summary>
@@ -46,6 +47,10 @@ namespace Dad.tween
         /// <summary>Starts again from the start value, after the given delay.</summary>
         internal void Start(float _delay)
         {
+            // Started again by its own OnEnd: it stays ended (the level-up menu's end handlers
+            // start their own tween, which otherwise ran them again every TweenTime for ever).
+            if (m_ending)
+                return;
             Reset();
             Delay = _delay;
             Running = true;
@@ -103,7 +108,9 @@ namespace Dad.tween
 
         internal void Ended()
         {
+            m_ending = true;
             OnEnd?.Invoke(this, EventArgs.Empty);
+            m_ending = false;
         }
 
         /// <summary>Sets the value the given (eased) fraction of the way from start to end.</summary>

@@ -273,7 +273,8 @@ namespace DadQuest.src.hud
             upperLeftDiagonalTween.OnEnd += delegate
             {
                 Tween.StartVector2(upperLeftDiagonalTween, Vector2.Zero);
-                m_abilityTree.Visible = true;
+                // The tree is made after the diagonals' first end, so that end finds none yet.
+                m_abilityTree?.Visible = true;
             };
             Tween.StartVector2(upperLeftDiagonalTween, smallDiagonalLeft);
 
@@ -297,7 +298,9 @@ namespace DadQuest.src.hud
             m_abilityDiagram.Position = Position;
             m_abilityDiagram.Visible = false;
             // The diagram draws one layer above the menu and the tree two layers above it, so the
-            // tree stays on top.
+            // tree stays on top; both are drawn and updated like the menu (on the screen, and
+            // while the game is paused).
+            m_abilityDiagram.RenderSetting.Type = RenderSetting.Type;
             Scene.AddGameObject(m_abilityDiagram, RenderLayer + 1);
             m_abilityDiagram.AddNewSegment(level);
             Vector2 diagramOffsetFromHud = new Vector2(0, -24);
@@ -324,6 +327,7 @@ namespace DadQuest.src.hud
             // Places the tree root on the diagram's last absolute position. The next line shifts
             // the children by the same offset, so the tree keeps its shape.
             m_abilityTree.Position = m_abilityDiagram.Display.AbsolutePositions[m_abilityDiagram.Display.AbsolutePositions.Length - 1];
+            m_abilityTree.RenderSetting.Type = RenderSetting.Type;
             Scene.AddGameObject(m_abilityTree, RenderLayer + 2);
             m_abilityTree.LocalOnly_Move((Vector2)m_abilityTree.Position - move.Position);
 
@@ -635,6 +639,8 @@ namespace DadQuest.src.hud
                     m_child.Visible = false;
                     child.Visible = true;
                     child.UpdateImage();
+                    // Back to its own size: the transform showed it at the menu's size (four times).
+                    child.TransformScale = 1f;
                     m_fadeBox.Color = new Color(Color.White, 0);
                     EventManager.FireEvent(new GameEvent(EventType.ChildLevelUpComplete));
                     break;
