@@ -40,6 +40,9 @@ namespace DadQuest.src.objects
                 // enum default is used.
                 Enum.TryParse( this.m_toyEnum.ToString(), out toyTex );
                 this.PedestalObject = PoolManager.Create<PedestalObject>( Vector2.Zero );
+                // Drawn on the pedestal's layer, as the child pedestal's is (a new object's layer 0
+                // put it in front of every menu).
+                this.PedestalObject.RenderLayer = RenderLayer;
                 this.PedestalObject.ChangeSprite( toyTex );
                 this.PedestalObject.Sprite.Flippage = this.m_flipped ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
 
