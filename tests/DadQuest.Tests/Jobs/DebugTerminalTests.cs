@@ -90,8 +90,8 @@ namespace DadQuest.Tests.Jobs
                 Assert.NotNull(Inventory.HasBadge(BadgeEnum.Badge_Forest));
                 Assert.Equal(CommandResult.SUCCESS, Run("add heirloom Heirloom_Sandwich"));
                 Assert.NotNull(Inventory.HasHeirloom(HeirloomEnum.Heirloom_Sandwich));
-                Assert.Equal(CommandResult.SUCCESS, Run("add toy Toy_Yoyo"));
-                Assert.True(Inventory.HasToyInBag(ToyEnum.Toy_Yoyo));
+                Assert.Equal(CommandResult.SUCCESS, Run("add toy Toy_Boomerang"));
+                Assert.True(Inventory.HasToyInBag(ToyEnum.Toy_Boomerang));
                 Assert.Equal(CommandResult.FAILURE, Run("add toy Toy_Nothing"));
                 Assert.Equal(CommandResult.SUCCESS, Run("add toybag"));
                 Assert.True(Flags.GetBool(FlagType.ToyBagUnlocked));
