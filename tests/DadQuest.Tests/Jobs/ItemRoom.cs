@@ -28,6 +28,8 @@ namespace DadQuest.Tests.Jobs
         public static LevelScene Enter(bool _child = false)
         {
             LevelTestGame.Load();
+            // Nothing left running by earlier tests (a talk still counted as active blocks new ones).
+            Leave();
             // The dad and child as the game starts them (other tests change them).
             DadStats.Init();
             ChildStats.Init();
@@ -99,7 +101,7 @@ namespace DadQuest.Tests.Jobs
                 Run(1);
         }
 
-        /// <summary>Stops what the room left running (cutscenes, talk, toys) so later tests start clean.</summary>
+        /// <summary>Stops what the room left running (cutscenes, talk, toys) and leaves it, so later tests start clean.</summary>
         public static void Leave()
         {
             Sequence.StopAll();
@@ -111,6 +113,9 @@ namespace DadQuest.Tests.Jobs
             // No toy is left equipped for tests that hit enemies in scenes of their own.
             Inventory.Init();
             ToyManager.Init();
+            // Out of the level, so later tests wait for the level they go to.
+            SceneManager.GotoScene(new Scene());
+            DadEngine.RunFrame(Frame, false);
         }
     }
 }
