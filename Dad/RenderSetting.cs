@@ -6,8 +6,8 @@ namespace Dad
 {
     /// <summary>
     /// How an object is drawn. World kinds go through a camera (the object's own, else the
-    /// scene's main camera, moved by Parallax); the other kinds (Persistent too: the fullscreen
-    /// dialogue's box and portraits) are placed in screen pixels.
+    /// scene's main camera, moved by Parallax); the other kinds are placed in screen pixels.
+    /// Persistent is the full-screen conversation's box and portraits, placed on the screen.
     /// </summary>
     public enum RenderSettingType
     {
