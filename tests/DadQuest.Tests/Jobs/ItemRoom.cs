@@ -1,5 +1,6 @@
-// The test region's room (Content: TestChunk_0), entered as Ctrl+8 enters it from a new game, and
-// driven frame by frame with chosen keys held, for the NPC, item, toy, level-up and pause tests.
+// The test region's item room (Content: TestChunk_0), entered as a new game reaches it (Ctrl+8, then
+// Ctrl+Right to it, or goto TestRegion ItemRoom) and driven frame by frame with chosen keys held,
+// for the NPC, item, toy, level-up and pause tests.
 using Dad;
 using DadQuest.src;
 using DadQuest.src.inventory;
@@ -30,13 +31,10 @@ namespace DadQuest.Tests.Jobs
             LevelTestGame.Load();
             // Nothing left running by earlier tests (a talk still counted as active blocks new ones).
             Leave();
-            // The dad and child as the game starts them (other tests change them).
-            DadStats.Init();
-            ChildStats.Init();
             Flags.Init();
             LevelGeneration.InitGame("Items");
             Flags.SetBool(FlagType.PlayerHasChild, _child);
-            LevelManager.GotoLevel(RegionEnum.TestRegion, 0);
+            LevelManager.GotoLevel(RegionEnum.TestRegion, LevelManager.LevelSceneDictionary["Scene_TestRegion_Items"].IndexInLevel);
             for (int i = 0; i < 600 && (LevelManager.CurrentLevelScene != LevelManager.TargetLevelScene || SceneManager.CurrentTransition != null); i++)
                 Run(1);
             Run(30);
@@ -84,15 +82,19 @@ namespace DadQuest.Tests.Jobs
         }
 
         /// <summary>
-        /// Throws the child, from 48 px left of the object with this ID, at it, and waits until
+        /// Throws the child, from 48 px left of the object with this ID, aimed at it, and waits until
         /// the child is back in the dad's hands. (The tests' screen is 64 px wide, and the level
         /// wakes only enemies within a screen's width of the camera.)
         /// </summary>
         public static void ThrowAt(LevelScene _level, string _id)
         {
             Run(2, Keys.D);
-            _level.Player.Position = new Vector2(_level.FindGameObjectWithID(_id).Position.X - 48, _level.Player.Position.Y);
+            DQGameObject target = _level.FindGameObjectWithID(_id);
+            _level.Player.Position = new Vector2(target.Position.X - 48, _level.Player.Position.Y);
             Run(60);
+            // Aimed as a player aims: the mouse moved onto the target.
+            MousePosition = _level.MainCamera.WorldToScreen(target.Position).ToPoint();
+            Run(2);
             ThrowHeld = true;
             Run(10);
             ThrowHeld = false;
@@ -110,12 +112,16 @@ namespace DadQuest.Tests.Jobs
             Pause.Set(false);
             ThrowHeld = false;
             MousePosition = Point.Zero;
-            // No toy is left equipped for tests that hit enemies in scenes of their own.
+            // No toy is left equipped for tests that hit enemies in scenes of their own, and the
+            // dad and child are as the game starts them.
             Inventory.Init();
             ToyManager.Init();
-            // Out of the level, so later tests wait for the level they go to.
+            DadStats.Init();
+            ChildStats.Init();
+            // Out of the level, so later tests wait for the level they go to; the mouse back at
+            // the corner and still, so it aims nothing in the next test.
             SceneManager.GotoScene(new Scene());
-            DadEngine.RunFrame(Frame, false);
+            Run(2);
         }
     }
 }
