@@ -75,10 +75,10 @@ namespace DadQuest.Tests.Jobs
             // Confetti, the tower man walks over and talks, and his toy is shown.
             Assert.Equal(0, Flags.GetInt(FlagType.TowersCompleted));
             JobWorld.Run(240);
-            for (int i = 0; i < 60 && Inventory.HasToy(ToyEnum.Toy_Stump) == null; i++)
+            for (int i = 0; i < 60 && Inventory.HasToy(ToyEnum.Toy_Cookie) == null; i++)
                 JobWorld.Press(Keys.Space, 40);
             Assert.Equal(1, Flags.GetInt(FlagType.TowersCompleted));
-            Assert.NotNull(Inventory.HasToy(ToyEnum.Toy_Stump));
+            Assert.NotNull(Inventory.HasToy(ToyEnum.Toy_Cookie));
 
             Use(level, level.FindGameObjectOfType(typeof(TowerExitPortal)));
             JobWorld.RunUntil(() => LevelManager.CurrentRegion?.Region == RegionEnum.Suburbs && LevelManager.CurrentLevelScene != null && !Dad.Pause.Paused, "back in the town");
