@@ -278,8 +278,8 @@ namespace DadQuest
             m_borderScaleMod = 1f;
             m_displayBox.Visible = true;
             AnchorObject = null;
-            // A pooled box starts without the tail of its last use: that tail dropped its box when
-            // the box left the scene, and would fail on its next update.
+            // A pooled box starts without the tail of its last use, which pointed at that use's
+            // speaker.
             RemoveMessageBoxTail();
             m_page = 0;
             m_buildPos = 0;
