@@ -278,6 +278,9 @@ namespace DadQuest
             m_borderScaleMod = 1f;
             m_displayBox.Visible = true;
             AnchorObject = null;
+            // A pooled box starts without the tail of its last use, which pointed at that use's
+            // speaker.
+            RemoveMessageBoxTail();
             m_page = 0;
             m_buildPos = 0;
             // The current box size becomes the limit for page width, page height and lerp growth.
