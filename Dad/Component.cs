@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Dad
@@ -9,7 +8,6 @@ namespace Dad
     /// </summary>
     public class Component : IEventHandler
     {
-        private readonly List<int> m_subscriptions = new List<int>();
 
         public GameObject GameObject { get; internal set; }
         public virtual bool Active { get; set; } = true;
@@ -51,16 +49,11 @@ namespace Dad
 
         public void SubscribeToEvent(int _eventId)
         {
-            if (!m_subscriptions.Contains(_eventId))
-            {
-                m_subscriptions.Add(_eventId);
-                EventManager.Subscribe(_eventId, this);
-            }
+            EventManager.Subscribe(_eventId, this);
         }
 
         public void UnsubscribeFromEvent(int _eventId)
         {
-            m_subscriptions.Remove(_eventId);
             EventManager.Unsubscribe(_eventId, this);
         }
 

@@ -19,7 +19,6 @@ namespace Dad
         private readonly List<GameObject> m_gameObjects = new List<GameObject>();
         private readonly List<GameObject> m_toAdd = new List<GameObject>();
         private readonly List<GameObject> m_toRemove = new List<GameObject>();
-        private readonly List<int> m_subscriptions = new List<int>();
 
         public Camera MainCamera { get; private set; }
         public CameraController CameraControl { get; private set; }
@@ -247,16 +246,11 @@ namespace Dad
         #region Events
         public void SubscribeToEvent(int _eventId)
         {
-            if (!m_subscriptions.Contains(_eventId))
-            {
-                m_subscriptions.Add(_eventId);
-                EventManager.Subscribe(_eventId, this);
-            }
+            EventManager.Subscribe(_eventId, this);
         }
 
         public void UnsubscribeFromEvent(int _eventId)
         {
-            m_subscriptions.Remove(_eventId);
             EventManager.Unsubscribe(_eventId, this);
         }
 
