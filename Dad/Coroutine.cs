@@ -132,29 +132,20 @@ namespace Dad
             m_routines.RemoveAll(_r => _r.Stopped);
         }
 
-        private static readonly List<IEnumerator> s_moved = new List<IEnumerator>();
-
         private static void Step(Routine _routine)
         {
-            // Each IEnumerator moves at most once a frame: one whose nested wait ends at once
-            // (say, on a key already pressed) goes on next frame instead of looping in this one.
-            s_moved.Clear();
+            // A nested routine starts on the frame after the one that yielded it, so the input
+            // that ended one wait is not read again by the next.
             while (_routine.Stack.Count > 0 && !_routine.Stopped)
             {
                 IEnumerator top = _routine.Stack.Peek();
-                if (s_moved.Contains(top))
-                    return;
-                s_moved.Add(top);
                 if (!top.MoveNext())
                 {
                     _routine.Stack.Pop();
                     continue;
                 }
                 if (top.Current is IEnumerator nested)
-                {
                     _routine.Stack.Push(nested);
-                    continue;
-                }
                 return;
             }
             _routine.Stopped = true;

@@ -603,9 +603,6 @@ namespace DadQuest
                     {
                         PlayMessageboxChangeSound();
                     }
-                    // A frame passes before the next wait, so the press that called Next is not
-                    // read again in the same frame (which typed the page out over and over).
-                    yield return null;
                 }
             }
         }

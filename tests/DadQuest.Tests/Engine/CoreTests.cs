@@ -136,7 +136,7 @@ namespace DadQuest.Tests.Engine
             }
             Coroutine.Start(Routine());
 
-            for (int i = 0; i < 29; i++)
+            for (int i = 0; i < 30; i++)
                 DadEngine.RunFrame(Frame, false);
             Assert.Equal(new[] { "start" }, log);
 

@@ -2,6 +2,7 @@
 // to a tagged place the way the debug terminal's goto moves it, then stepped frame by frame with
 // chosen keys and mouse buttons held, as a player plays it.
 using System;
+using System.Linq;
 using Dad;
 using DadQuest.src;
 using DadQuest.src.levelgeneration;
@@ -62,6 +63,25 @@ namespace DadQuest.Tests.Jobs
         {
             Run(1, _key);
             Run(1 + _after);
+        }
+
+        /// <summary>
+        /// Space turns a talk's pages until its choices show; they stay, waiting for a press of
+        /// their own, rather than take the press that closed the last page.
+        /// </summary>
+        public static void PageToChoices()
+        {
+            for (int i = 0; i < 60 && !SceneManager.CurrentScene.GameObjects.OfType<ChoiceBox>().Any(); i++)
+                Press(Keys.Space, 20);
+            Run(30);
+            Xunit.Assert.True(SceneManager.CurrentScene.GameObjects.OfType<ChoiceBox>().Any(), "the choices wait");
+        }
+
+        /// <summary>Space turns pages until no talk is open.</summary>
+        public static void PageToEnd()
+        {
+            for (int i = 0; i < 60 && TextSequence.CurrentActiveSequences > 0; i++)
+                Press(Keys.Space, 20);
         }
 
         /// <summary>A click of the left button at the screen point.</summary>

@@ -26,9 +26,12 @@ namespace DadQuest.Tests.Jobs
             // The fullscreen card is placed in screen pixels, not in the level.
             Assert.False(card.RenderSetting.IsWorld);
 
-            // E turns the card's pages; after the last one its choices show.
+            // Space turns the card's pages; the press that closes the last one only shows the
+            // choices, which wait for a press of their own.
             for (int i = 0; i < 60 && !_level.GameObjects.OfType<ChoiceBox>().Any(); i++)
-                ItemRoom.Press(Keys.E, 10);
+                ItemRoom.Press(Keys.Space, 10);
+            ItemRoom.Run(30);
+            Assert.True(_level.GameObjects.OfType<ChoiceBox>().Any());
             for (int i = 0; i < _downs; i++)
                 ItemRoom.Press(Keys.S, 5);
             ItemRoom.Press(Keys.Space, 90);

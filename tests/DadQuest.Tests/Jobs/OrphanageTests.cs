@@ -29,14 +29,16 @@ namespace DadQuest.Tests.Jobs
             JobWorld.Press(Keys.E);
             OrphanageScene orphanage = JobWorld.RunUntil<OrphanageScene>();
 
-            // The keeper's lines, the first choice (Adopt), then the choosing; backed out of
-            // (Esc), the keeper asks again.
-            for (int i = 0; i < 6; i++)
-                JobWorld.Press(Keys.Space, 40);
+            // The keeper's lines, a fresh press on the first choice (Adopt), then the choosing;
+            // backed out of (Esc), the keeper asks again.
+            JobWorld.PageToChoices();
+            JobWorld.Press(Keys.Space, 40);
+            JobWorld.PageToEnd();
             JobWorld.Press(Keys.Escape, 40);
             Assert.False(TextSequence.CanBeginActiveTextSequence);
-            for (int i = 0; i < 6; i++)
-                JobWorld.Press(Keys.Space, 40);
+            JobWorld.PageToChoices();
+            JobWorld.Press(Keys.Space, 40);
+            JobWorld.PageToEnd();
             ChildClassButton middle = orphanage.FindAllComponents(typeof(MouseClickListener))
                 .Select(_c => _c.GameObject).OfType<ChildClassButton>().Single(_b => _b.Selected);
             JobWorld.Click(middle.Position - new Vector2(0, 20));

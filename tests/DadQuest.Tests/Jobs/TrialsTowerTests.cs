@@ -47,9 +47,10 @@ namespace DadQuest.Tests.Jobs
 
             // "Yes" to the tower man opens the entrance; through it the child starts afresh.
             Use(level, level.FindGameObjectOfType(typeof(TowerManNPC)));
-            // One press turns one page (the tests' small screen breaks the talk into many).
-            for (int i = 0; i < 60 && TextSequence.CurrentActiveSequences > 0; i++)
-                JobWorld.Press(Keys.Space, 20);
+            // One press turns one page (the tests' small screen breaks the talk into many); a
+            // fresh one answers yes.
+            JobWorld.PageToChoices();
+            JobWorld.PageToEnd();
             JobWorld.Run(240);
             Use(level, level.FindGameObjectOfType(typeof(TowerEntranceDoor)));
             level = RunUntilScene("Scene_Trials_0_Challenge_0");
