@@ -107,11 +107,6 @@ namespace Dad
             Register(null);
         }
 
-        internal override void LeftScene()
-        {
-            Register(null);
-        }
-
         private void Register(Scene _scene)
         {
             if (m_scene == _scene)

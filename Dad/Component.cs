@@ -17,16 +17,12 @@ namespace Dad
         {
         }
 
-        /// <summary>Called when the component is taken off its object.</summary>
-        public virtual void Removed()
-        {
-        }
-
         /// <summary>
-        /// Called when the component's object leaves its scene; the component stays on the object,
-        /// and Start is called again if the object joins a scene again.
+        /// Called when the component is taken off its object, or its object leaves its scene; in
+        /// the latter case the component stays on the object, and Start is called again if the
+        /// object joins a scene again.
         /// </summary>
-        internal virtual void LeftScene()
+        public virtual void Removed()
         {
         }
 

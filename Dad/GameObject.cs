@@ -201,7 +201,7 @@ namespace Dad
             Removed();
             foreach (Component component in m_components.ToArray())
             {
-                component.LeftScene();
+                component.Removed();
             }
             m_coroutines.StopAll();
             Joined = false;

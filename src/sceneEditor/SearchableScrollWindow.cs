@@ -24,7 +24,7 @@ namespace DadQuest.src.sceneEditor
             _path = Files.SystemPath(_path);
             List<string> list = new List<string>();
 
-            string[] files = Directory.GetFiles(_path, _searchPattern, SearchOption.AllDirectories);
+            string[] files = Directory.GetFiles(_path, _searchPattern, new EnumerationOptions { RecurseSubdirectories = true, MatchCasing = MatchCasing.CaseInsensitive });
 
             for (int i = 0; i < files.Length; i++)
             {

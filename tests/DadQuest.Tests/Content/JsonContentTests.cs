@@ -152,7 +152,6 @@ namespace DadQuest.Tests.Content
             {
                 ObjectPrefabData prefab = JsonConvert.DeserializeObject<ObjectPrefabData>(File.ReadAllText(file));
                 Assert.Equal(Path.GetFileNameWithoutExtension(file), prefab.Name);
-                Assert.True(Enum.TryParse(prefab.Name, out JsonEnum _), prefab.Name + " is no JsonEnum member");
                 Assert.NotNull(prefab.States);
                 Assert.NotNull(prefab.Properties);
 

@@ -3,6 +3,7 @@
 using System.IO;
 using System.Linq;
 using Dad;
+using DadQuest.src.leveleditor;
 using DadQuest.src.sceneEditor;
 using DadQuest.src.scenes;
 using DadQuest.Tests.Levels;
@@ -43,6 +44,8 @@ namespace DadQuest.Tests.Jobs
                 DevInput.Press(Keys.Space);
                 SceneEditor editor = DevInput.RunUntil<SceneEditor>();
                 Assert.NotNull(editor);
+                // Scene files ending in .JSON are listed with the rest.
+                Assert.Contains(editor.FindAllComponents(typeof(UIButton)).OfType<UIButton>(), _b => _b.Text == Path.Combine("suburbs", "Scene_Suburbs_End.JSON"));
 
                 // What a click on the list's entry does.
                 editor.LoadLevel("editortest/Scene_EditorTest.json");
