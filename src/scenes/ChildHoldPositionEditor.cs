@@ -290,11 +290,16 @@ namespace DadQuest.src.scenes
 
         public void GoToArmState(PlayerArmState _state)
         {
+            // The frame's transform is kept under the state it was edited in, and the new state's
+            // own entry is then shown, not overwritten by it.
+            int frame = m_currentFrame;
+            GoToFrame(frame);
+            m_currentFrame = -1;
             m_armState = _state;
 
             m_armSprite.SourceTexture = GetArmTexture(_state);
             // Reloads the stored transform for the new arm state.
-            GoToFrame(m_currentFrame);
+            GoToFrame(frame);
 
             switch (_state)
             {

@@ -36,12 +36,16 @@ namespace DadQuest.Tests.Jobs
                     DevInput.Run(Keys.Right);
                 for (int i = 0; i < 6; i++)
                     DevInput.Run(Keys.Up);
+                // 2 and back to 1: the frame stays under the idle arm; the charging arm keeps its own (none).
+                DevInput.Press(Keys.D2);
+                DevInput.Press(Keys.D1);
                 DevInput.Press(Keys.D);
                 DevInput.Press(Keys.S, Keys.LeftControl);
 
                 var saved = DadGame.LoadFromJSON<Dictionary<PlayerArmState, Dictionary<int, HoldPosition>>>(HoldFile);
                 Assert.Equal(new Vector2(3, -2), saved[PlayerArmState.Male_Idle][0].Offset);
                 Assert.False(saved[PlayerArmState.Male_Idle].ContainsKey(1));
+                Assert.Equal(Vector2.Zero, saved[PlayerArmState.Male_Charging][0].Offset);
             }
             finally
             {
