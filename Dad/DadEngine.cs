@@ -30,7 +30,12 @@ namespace Dad
         /// <summary>Steps the game this many times a second.</summary>
         public void SetTargetFrameRate(int _frameRate)
         {
-            TargetElapsedTime = System.TimeSpan.FromSeconds(1.0 / _frameRate);
+            System.TimeSpan frame = System.TimeSpan.FromSeconds(1.0 / _frameRate);
+            // A frame may not be longer than the longest step the game takes (half a second at
+            // first), so a slow rate raises it.
+            if (frame > MaxElapsedTime)
+                MaxElapsedTime = frame;
+            TargetElapsedTime = frame;
         }
 
         protected override void Initialize()

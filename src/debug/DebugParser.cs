@@ -56,13 +56,13 @@ namespace DadQuest.src.debug
 				case "reset":
 					result = HandleReset(parsedLine);
 					break;
-				// "cursor" and "save" do their work but fall through to the initial FAILURE
-				// result.
 				case "cursor":
 					DadGame.CursorVisible = !DadGame.CursorVisible;
+					result = CommandResult.SUCCESS;
 					break;
 				case "save":
 					Flags.Save();
+					result = CommandResult.SUCCESS;
 					break;
 				case "add":
 					result = HandleAdd(parsedLine);

@@ -76,11 +76,11 @@ namespace DadQuest.src.hud
             // It starts at Count after a command is entered, so the first key press changes it and
             // recalls that text.
             int prevIndex = m_commandIndex;
-            if(Input.Keyboard.Pressed(Keys.Down))
+            if(Input.Keyboard.Pressed(Keys.Up))
             {
                 m_commandIndex = Math.Max(0, m_commandIndex - 1);
             }
-            if (Input.Keyboard.Pressed(Keys.Up))
+            if (Input.Keyboard.Pressed(Keys.Down))
             {
                 m_commandIndex = Math.Min(Math.Max(0, m_prevCommands.Count - 1), m_commandIndex + 1);
             }

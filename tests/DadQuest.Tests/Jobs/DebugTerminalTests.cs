@@ -1,6 +1,6 @@
 // Job 23: Ctrl+T in a level opens the debug terminal; a typed line runs on Enter, and every
-// command its parser offers does its work (cursor and save do it but report a failure, as
-// written); goto reaches a tagged place and edit opens the level editor on the current chunk.
+// command its parser offers does its work; Up and Down recall earlier lines; goto reaches a
+// tagged place and edit opens the level editor on the current chunk.
 using System;
 using System.IO;
 using System.Linq;
@@ -56,6 +56,12 @@ namespace DadQuest.Tests.Jobs
                 Assert.True(Pause.Paused);
                 DevInput.TypeLine("addGravel 5");
                 Assert.Equal(gravel + 5, DadStats.Dad.Gravel);
+                // Up recalls older lines, Down newer ones.
+                DevInput.TypeLine("bogus");
+                TextField field = level.FindAllComponents(typeof(TextField)).OfType<TextField>().Single(_f => _f.InFocus);
+                string[] recalled = new[] { Keys.Up, Keys.Up, Keys.Down }.Select(_k => { DevInput.Press(_k); return field.Text; }).ToArray();
+                Assert.Equal(new[] { "bogus", "addGravel 5", "bogus" }, recalled);
+                DevInput.Press(Keys.Enter);
 
                 Assert.Equal(CommandResult.SUCCESS, Run("addGravel -2"));
                 Assert.Equal(gravel + 3, DadStats.Dad.Gravel);
@@ -68,8 +74,8 @@ namespace DadQuest.Tests.Jobs
                 Assert.Equal(CommandResult.SUCCESS, Run("setInt TowersCompleted 2"));
                 Assert.Equal(2, Flags.GetInt(FlagType.TowersCompleted));
 
-                Assert.Equal(CommandResult.SUCCESS, Run("framerate 30"));
-                Assert.Equal(TimeSpan.FromSeconds(1.0 / 30), DadEngine.Instance.TargetElapsedTime);
+                Assert.Equal(CommandResult.SUCCESS, Run("framerate 1"));
+                Assert.Equal(TimeSpan.FromSeconds(1), DadEngine.Instance.TargetElapsedTime);
                 Run("framerate 60");
 
                 Assert.Equal(CommandResult.SUCCESS, Run("addChild"));
@@ -80,10 +86,10 @@ namespace DadQuest.Tests.Jobs
                 foreach (string target in new[] { "PlayerChild", "EnemyEggman", "EnemyEggChef", "EnemyBounceRoller", "BadEgg", "BadEggChild", "ArmorPig" })
                     Assert.Equal(CommandResult.SUCCESS, Run("reload " + target));
 
-                Assert.Equal(CommandResult.FAILURE, Run("cursor"));
+                Assert.Equal(CommandResult.SUCCESS, Run("cursor"));
                 Assert.Equal(!cursor, DadGame.CursorVisible);
                 File.Delete("DadSave.JSON");
-                Assert.Equal(CommandResult.FAILURE, Run("save"));
+                Assert.Equal(CommandResult.SUCCESS, Run("save"));
                 Assert.True(File.Exists("DadSave.JSON"));
 
                 Assert.Equal(CommandResult.SUCCESS, Run("add badge Badge_Forest"));
