@@ -118,6 +118,8 @@ namespace DadQuest.src.menu
         {
             if (TextField == null)
                 return;
+            // A click on a key is no click away from the field: typing goes on there.
+            TextField.InFocus = true;
 
             switch (_key.Text)
             {

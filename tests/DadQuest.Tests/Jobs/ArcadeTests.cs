@@ -1,5 +1,5 @@
-// Job 16, Arcade: a seed typed with clicks on the on-screen keyboard is kept as the game's seed,
-// and Done starts the game where the tutorial starts.
+// Job 16, Arcade: a seed typed with clicks on the on-screen keyboard (and the keyboard's keys after
+// them) is kept as the game's seed, and Done starts the game where the tutorial starts.
 using System;
 using System.Linq;
 using Dad;
@@ -29,10 +29,14 @@ namespace DadQuest.Tests.Jobs
             JobPlayer.Hold(1);
 
             VirtualKeyboard keyboard = menu.GameObjects.OfType<VirtualKeyboard>().Single();
-            foreach (string key in new[] { "D", "A", "D", "Aa", "J", "Done" })
-                JobPlayer.Click(keyboard.GetComponents<KeyboardKey>().Single(_k => string.Equals(_k.Text, key, StringComparison.OrdinalIgnoreCase)).Bounds.Center.ToVector2());
+            void Click(string _key) => JobPlayer.Click(keyboard.GetComponents<KeyboardKey>().Single(_k => string.Equals(_k.Text, _key, StringComparison.OrdinalIgnoreCase)).Bounds.Center.ToVector2());
+            foreach (string key in new[] { "D", "A", "D", "Aa", "J" })
+                Click(key);
+            // The field keeps the focus, so the keyboard's keys type on after the clicks.
+            JobPlayer.Tap(Microsoft.Xna.Framework.Input.Keys.K);
+            Click("Done");
 
-            Assert.Equal("DADj", Flags.GetString(FlagType.Seed));
+            Assert.Equal("DADjk", Flags.GetString(FlagType.Seed));
             Assert.True(JobPlayer.Reach(_s => _s is LevelScene));
             Assert.NotNull(JobPlayer.Level.FindGameObjectWithTag("TutorialStart"));
         }
