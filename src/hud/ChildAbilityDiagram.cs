@@ -43,9 +43,14 @@ namespace DadQuest.src.hud
         /// <summary>The level path the parameterless diagram draws.</summary>
         public SegmentDisplay Display;
 
+        /// <summary>The path's first point, below the diagram's top.</summary>
+        private const int PathTop = 4 * SegmentLength;
+
         /// <summary>
         /// Lays out one point per level up to the given one, the last segment growing from the
-        /// point before it; the back box grows to hold them.
+        /// point before it. The box is the column's cap and the path hangs below it, so when the
+        /// level-up lifts the cap off the top of the screen, the path's last point, where the
+        /// ability tree then stands, is still well on it.
         /// </summary>
         public void AddNewSegment( int _level )
         {
@@ -53,9 +58,8 @@ namespace DadQuest.src.hud
             Vector2[] positions = new Vector2[points];
             for( int i = 0; i < points; ++i )
             {
-                positions[i] = new Vector2( SegmentWidth / 2, SegmentLength / 2 + i * SegmentLength );
+                positions[i] = new Vector2( SegmentWidth / 2, PathTop + i * SegmentLength );
             }
-            m_backSprite.Size = new Point( SegmentWidth, points * SegmentLength );
             Display.Positions = positions;
 
             if( points > 1 )
