@@ -1,8 +1,10 @@
 // JobPlayer: plays the game's frames with keys held or tapped, as a player at the keyboard does,
 // for the job tests (the game's data readied as DadGame does, once).
 using System;
+using System.Linq;
 using Dad;
 using DadQuest.src;
+using DadQuest.src.hud;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.player;
 using DadQuest.src.player.states;
@@ -101,6 +103,26 @@ namespace DadQuest.Tests.Jobs
                 Tap(Keys.Space);
                 return false;
             }, _seconds);
+        }
+
+        /// <summary>
+        /// Walks right (or with the given key) until the condition holds, as a player reads the
+        /// tutorial's talks on the way through: Space turns a talk's pages and closes an item's
+        /// announcement, Tab closes the gear screen.
+        /// </summary>
+        public static bool WalkOn(Func<bool> _until, float _seconds = 30f, Keys _walk = Keys.D)
+        {
+            return RunUntil(() =>
+            {
+                if (_until())
+                    return true;
+                HudMenu menu = Level?.GameObjects.OfType<HudMenu>().FirstOrDefault(_m => (_m is PauseMenu || _m is ItemPickupMenu) && _m.GetMenuState() != MenuState.Closed);
+                if (menu is PauseMenu)
+                    Tap(Keys.Tab);
+                else if (menu != null || TextSequence.CurrentActiveSequences > 0)
+                    Tap(Keys.Space);
+                return false;
+            }, _seconds, _walk);
         }
 
         /// <summary>
