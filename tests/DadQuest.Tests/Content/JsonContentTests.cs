@@ -165,6 +165,15 @@ namespace DadQuest.Tests.Content
                 if (typeof(src.enemies.Enemy).IsAssignableFrom(type))
                     Assert.True(((int?)JObject.Parse(Json(prefab.Name.Replace("_", "")))["Health"] ?? 0) > 0, prefab.Name + " has no health in its enemy data");
             }
+
+            // The level editor keeps only objects with a prefab, so a shipped chunk's objects all
+            // have one and it saves with all of them.
+            HashSet<string> names = prefabs.Select(Path.GetFileNameWithoutExtension).ToHashSet();
+            foreach (string chunk in Directory.GetFiles(JsonDirectory + "/levelchunks", "*.JSON", SearchOption.AllDirectories))
+            {
+                foreach (var layer in src.levelgeneration.LevelChunkData.Create(File.ReadAllText(chunk)).ObjectLayers)
+                    Assert.All(layer.ObjectData, _o => Assert.True(names.Contains(_o.PrefabName), chunk + ": " + _o.ID + " has no prefab"));
+            }
         }
 
         [Fact]
