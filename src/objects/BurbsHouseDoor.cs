@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework;
 namespace DadQuest.src.objects
 {
     /// <summary>
-    /// A tag door that is locked whenever it is linked to a FlagCheckNode.
+    /// A tag door that a linked FlagCheckNode keeps locked until the node's flag is set.
     /// </summary>
     public class BurbsHouseDoor : TagDoor
     {
@@ -32,10 +32,9 @@ namespace DadQuest.src.objects
 
             if (_gameObject is FlagCheckNode)
             {
+                // The node is a button: LockedObject.InitLocks keeps the door locked while its
+                // flag is unset, and its button events open it.
                 m_flagCheck = _gameObject as FlagCheckNode;
-                // Locked at once when the node is linked; opening it is left to the node's button
-                // events.
-                LockImmediate();
             }
         }
         protected override bool CanDisplayInteractionIndicator()
