@@ -1,4 +1,6 @@
 using Dad;
+using Dad.components;
+using DadQuest.src.levelgeneration;
 using DadQuest.src.objects;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -27,6 +29,49 @@ namespace DadQuest.src.scenes
             m_bridgeSequence = _type;
         }
 
+        private const float FlightTime = 2f;
+
+        /// <summary>
+        /// The sky, a few clouds and the plane, which flies in to the middle of the screen and
+        /// then on out of it; at the end of the second leg the flight lands (GoToScene).
+        /// </summary>
+        public override void Init()
+        {
+            base.Init();
+
+            m_sky = new GameObject("sky");
+            m_sky.RenderSetting.Type = RenderSettingType.Screen;
+            Sprite sky = new Sprite(Assets.GetTexture2D(TextureEnum.Background_Bridge_Sky));
+            sky.Scale = Screen.Dimensions / new Vector2(sky.Width, sky.Height);
+            m_sky.AddComponent(sky);
+            AddGameObject(m_sky, Vector2.Zero);
+
+            m_clouds = new List<GameObject>();
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject cloud = new GameObject("cloud");
+                cloud.RenderSetting.Type = RenderSettingType.Screen;
+                cloud.AddComponent(new Sprite(Assets.GetTexture2D(TextureEnum.Background_Bridge_Clouds)));
+                AddGameObject(cloud, new Vector2(Screen.Width * i / 4f, Screen.Height * (0.15f + 0.2f * i)));
+                m_clouds.Add(cloud);
+            }
+
+            m_plane = new BridgePlane();
+            m_plane.RenderSetting.Type = RenderSettingType.Screen;
+            Vector2 middle = Screen.Dimensions / 2;
+            Vector2 offScreen = new Vector2(Screen.Width / 2 + m_plane.Sprite.Width, 0);
+            AddGameObject(m_plane, middle - offScreen);
+
+            m_planeTween = new TweenInstance<Vector2>(middle - offScreen, middle, FlightTime);
+            m_planeTween.OnEnd += delegate
+            {
+                m_planeTween = new TweenInstance<Vector2>(middle, middle + offScreen, FlightTime);
+                m_planeTween.OnEnd += SecondTweenOver;
+                Tween.StartVector2(m_planeTween, 0f);
+            };
+            Tween.StartVector2(m_planeTween, 0f);
+        }
+
         private void SecondTweenOver(object sender, EventArgs e)
         {
             GoToScene();
@@ -49,8 +94,16 @@ namespace DadQuest.src.scenes
             }
         }
 
+        /// <summary>
+        /// A flight from elsewhere lands at the bridge; one that takes off from the bridge flies
+        /// home to the suburbs.
+        /// </summary>
         public void GoToScene()
         {
+            if (m_bridgeSequence == BridgeSequence.TAKE_OFF)
+                LevelManager.GotoLevelRegionTransitionWithTag(RegionEnum.Suburbs, "PilotPlane", TransitionEffect.FadeToWhite, 1f);
+            else
+                LevelManager.GotoLevelRegionTransitionWithTag(RegionEnum.Bridge, "BridgeStart", TransitionEffect.FadeToWhite, 1f);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Job 25, the town's people and doors: the shopkeeper sells from his stand only to a dad he has
 // seen carry a toy bag, and then each toy for its price; the guarded house opens to a dad with a
-// child and leads inside.
+// child and leads inside; the pilot flies a dad with the plane ticket to the bridge, and back.
 using System;
 using DadQuest.src;
 using DadQuest.src.inventory;
@@ -82,6 +82,32 @@ namespace DadQuest.Tests.Jobs
             JobWorld.Press(Keys.E);
             LevelScene house = JobWorld.RunUntil<LevelScene>();
             Assert.Equal("Scene_Suburbs_GuardedHouse", house.SceneData.SceneName);
+        }
+
+        [Fact]
+        public void ThePilotFliesADadWithATicketToTheBridgeAndBack()
+        {
+            JobWorld.NewGame(0);
+            LevelScene street = JobWorld.Goto(RegionEnum.Suburbs, "PilotPlane");
+            // The chest by him holds the ticket, which the dad wears once its card is closed.
+            StandAt(street, "TicketChest");
+            JobWorld.Press(Keys.E, 60);
+            for (int i = 0; i < 20 && !Inventory.HasHeirloomEquipped(HeirloomEnum.Heirloom_Plane_Ticket); i++)
+                JobWorld.Press(Keys.Space, 30);
+            Assert.True(Inventory.HasHeirloomEquipped(HeirloomEnum.Heirloom_Plane_Ticket));
+
+            foreach (RegionEnum landing in new[] { RegionEnum.Bridge, RegionEnum.Suburbs })
+            {
+                StandAt(street, "BridgePilot");
+                JobWorld.Press(Keys.E, 40);
+                JobWorld.PageToChoices();
+                JobWorld.Press(Keys.Space, 40);
+                JobWorld.PageToEnd();
+                JobWorld.RunUntil<src.scenes.BridgePlaneScene>();
+                street = JobWorld.RunUntil<LevelScene>();
+                Assert.Equal(landing, LevelManager.CurrentRegion.Region);
+            }
+            Assert.Equal(street.FindGameObjectWithTag("PilotPlane").Position.X, street.Player.Position.X, 1f);
         }
     }
 }
