@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework;
 
 namespace DadQuest.src.objects
 {
-    public class OneWayPlatform : GameObject
+    public class OneWayPlatform : DQGameObject
     {
         private Dad.components.Sprite m_sprite;
         private OneWayHitBox m_hitBox;
