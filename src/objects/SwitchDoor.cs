@@ -65,6 +65,8 @@ namespace DadQuest.src.objects
 
         protected override void OnOpened()
         {
+            // Open, it lets the player through.
+            this.m_hitbox.Active = false;
             // Keyed by the name's hash so a second open request while one is running is ignored.
             if ( !this.Coroutines.ContainsKey( "Open".GetHashCode() ) )
             {
@@ -74,6 +76,7 @@ namespace DadQuest.src.objects
 
         protected override void OnClosed()
         {
+            this.m_hitbox.Active = true;
             if ( !this.Coroutines.ContainsKey( "Close".GetHashCode() ) )
             {
                 this.StartCoroutine( "Close", this.CloseAnimation() );
