@@ -48,12 +48,18 @@ namespace DadQuest.src.objects
             switch (_gameEvent.Type)
             {
                 case EventType.HeirloomReceived:
-                    HeirloomEvent heirloomEvent = (HeirloomEvent)_gameEvent;
                     // Every received heirloom triggers a re-check of the equipped state, whichever
-                    // heirloom arrived.
-                    Check(Tag);
+                    // heirloom arrived; on the next frame, as the heirloom is added to the
+                    // inventory and equipped only after this event.
+                    StartCoroutine("Check", CheckNextFrame());
                     break;
             }
+        }
+
+        private System.Collections.IEnumerator CheckNextFrame()
+        {
+            yield return null;
+            Check(Tag);
         }
 
         private void Check(string _tag)
