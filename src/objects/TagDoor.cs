@@ -134,24 +134,25 @@ namespace DadQuest.src.objects
             AddComponent(m_interact);
         }
 
+        // A door whose sprite is not animated (InvisibleTagDoor) has no frames to show.
         protected override void OnOpened()
         {
-            AnimatedSprite.PlayAnimation("OpenIdle");
+            AnimatedSprite?.PlayAnimation("OpenIdle");
         }
 
         protected override void OnOpenedImmediate()
         {
-            AnimatedSprite.PlayAnimation("OpenIdle");
+            AnimatedSprite?.PlayAnimation("OpenIdle");
         }
 
         protected override void OnClosed()
         {
-            AnimatedSprite.PlayAnimation("CloseIdle");
+            AnimatedSprite?.PlayAnimation("CloseIdle");
         }
 
         protected override void OnClosedImmediate()
         {
-            AnimatedSprite.PlayAnimation("CloseIdle");
+            AnimatedSprite?.PlayAnimation("CloseIdle");
         }
     }
 }
