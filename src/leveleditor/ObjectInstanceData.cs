@@ -11,8 +11,9 @@ namespace DadQuest.src.leveleditor
 		public string ClassName;
 		public float X;
 		public float Y;
-		public string State;
-		public string Tag;
+		// Empty, not null, for an object placed from its prefab: the objects read them as text.
+		public string State = "";
+		public string Tag = "";
 		public List<string> Connections;
 
 		/// <summary>
