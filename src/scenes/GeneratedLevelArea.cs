@@ -39,6 +39,11 @@ namespace DadQuest.src.scenes {
             Input.Mouse.IsVisible = true;
 
             LevelChunk chunk = new LevelChunk(m_chunkJSON);
+            // Its objects get their state, tags, connections and kept data as in a level.
+            LevelChunkData chunkData = chunk.LevelChunkData;
+            chunk.SpawnData = new PersistentSpawnData(null, null, chunkData, 0);
+            chunk.SpawnData.GeneratedPersistentData(ref chunkData);
+            chunk.HandleObjectInitialization();
             AddGameObject(chunk);
 
             // Camera position and bounds setup
@@ -63,6 +68,10 @@ namespace DadQuest.src.scenes {
             // HUD setup
             AddGameObject(new src.hud.Hud());
             AddGameObject(new src.hud.InventoryMenu());
+            // The menus a level has for picking up, giving and levelling up.
+            AddGameObject(new src.hud.ItemPickupMenu());
+            AddGameObject(new src.hud.InventoryPopup());
+            AddGameObject(new src.hud.ChildLevelUpMenu());
         }
 
         /// <summary>
