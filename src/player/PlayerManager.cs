@@ -94,7 +94,8 @@ namespace DadQuest.src.player
 
 		public static Player Player
 		{
-			get { return LevelManager.CurrentLevelScene == null ? null : LevelManager.CurrentLevelScene.Player; }
+			// Outside a level, the scene's own player (the level editor's play-test).
+			get { return LevelManager.CurrentLevelScene == null ? Dad.SceneManager.CurrentScene?.GetInstance("player") as Player : LevelManager.CurrentLevelScene.Player; }
 		}
 
 		public static PlayerChildClassData GetChildClass(ChildClassEnum _childClassEnum)
