@@ -35,6 +35,7 @@ var sizes = new Dictionary<string, (int W, int H)>
     ["Object_Door_LibraryExterior"] = (192, 96), ["Object_TM_BigDoor"] = (468, 144),
     ["Object_TeleportDoor_Tutorial"] = (128, 96), ["Object_BurbsHouseDoor"] = (92, 72),
     ["Object_ShopPedestal"] = (128, 64), ["QuestMarkers"] = (40, 20),
+    ["Object_SwitchDoor"] = (192, 64),
     ["InventoryMenu_Gravel"] = (64, 64), ["HUD_Heart_Small"] = (48, 24), ["UI_EyeIcon"] = (64, 32),
     ["Dialogue_Ellipses"] = (208, 12), ["Particle_Smoke_Burst"] = (480, 96),
     ["Particle_Fire_Burst"] = (576, 96), ["Particle_Fire_Burn"] = (256, 64),
