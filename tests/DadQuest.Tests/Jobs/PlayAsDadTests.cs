@@ -84,7 +84,8 @@ namespace DadQuest.Tests.Jobs
             Run(1, Keys.E);
             LevelScene back = RunUntilSceneLeft(boss);
             Assert.Equal("Scene_TestRegion_Moves", back.SceneData.SceneName);
-            TagDoor target = back.GameObjects.OfType<TagDoor>().Single();
+            // (The room's other tag doors, the key door and the vault's, are further right.)
+            TagDoor target = back.GameObjects.OfType<TagDoor>().Single(_d => _d.ID == "DoorToBoss");
             Assert.Equal("TestDoorMoves", target.Tag);
             Assert.Equal(target.Position.X, back.Player.Position.X, 1f);
         }
