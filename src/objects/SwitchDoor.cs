@@ -111,7 +111,7 @@ namespace DadQuest.src.objects
 
         protected System.Collections.IEnumerator CloseAnimation()
         {
-            TweenInstance<float> lowerTween = this.TopSprite.Tween.TweenTo( "OffsetY", 0, 0.3f, Ease.QuadOut );
+            TweenInstance<float> lowerTween = this.TopSprite.Tween.TweenTo( "OffsetY", -32, 0.3f, Ease.QuadOut );
             while( !lowerTween.IsFinished )
             {
                 yield return null;
