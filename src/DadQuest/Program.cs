@@ -75,7 +75,8 @@ namespace DadQuest {
         /// </summary>
         public static Camera Camera {
             get {
-                return LevelManager.CurrentLevelScene.MainCamera;
+                // The current scene's: a level's, or the level editor's play-test.
+                return Dad.SceneManager.CurrentScene.MainCamera;
             }
         }
 
@@ -84,7 +85,7 @@ namespace DadQuest {
         /// </summary>
         public static CameraController CameraController {
             get {
-                return LevelManager.CurrentLevelScene.CameraControl;
+                return Dad.SceneManager.CurrentScene.CameraControl;
             }
         }
 
