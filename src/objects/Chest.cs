@@ -246,7 +246,7 @@ namespace DadQuest.src.objects
             m_tempObtained = true;
 
             //place the player into a more sensible state
-            LevelManager.CurrentLevelScene.Player.GoToState(PlayerStateName.Idle);
+            PlayerManager.Player.GoToState(PlayerStateName.Idle);
             PlayerInput.ForceUpdateLookDirection(true);
 
             // Usually false here, since Obtained is set only when the pickup is collected.
@@ -264,7 +264,7 @@ namespace DadQuest.src.objects
         public void PositionPlayerForPickUp()
         {
             //bring the player into place to talk
-            Player player = LevelManager.CurrentLevelScene.Player;
+            Player player = PlayerManager.Player;
 
             //Update State
             player.GoToState(PlayerStateName.CutsceneControlled);

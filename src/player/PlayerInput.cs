@@ -76,14 +76,14 @@ namespace DadQuest.src.player
         }
 
         /// <summary>
-        /// Immediate mode needs the current level scene's player to exist; otherwise the update
-        /// waits for the next Update.
+        /// Immediate mode needs the scene's player to exist; otherwise the update waits for the
+        /// next Update.
         /// </summary>
         public static void ForceUpdateLookDirection(bool _immediate = true)
         {
             if(_immediate)
             {
-                LevelManager.CurrentLevelScene.Player.PlayerInput.UpdateLookDirection();
+                PlayerManager.Player.PlayerInput.UpdateLookDirection();
             } else
             {
                 m_forceUpdateLookDirection = true;
