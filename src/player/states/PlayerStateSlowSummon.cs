@@ -40,7 +40,7 @@ namespace DadQuest.src.player.states
 			// while the throw is held.
 			m_shake = new CameraShake(m_player.Stats.SlowSummonWaitTime, Vector2.Zero);
 
-    		LevelManager.CurrentLevelScene.CameraControl.FireShake(m_shake);
+    		CameraManager.FireShake(m_shake);
         }
 
         public override void Update()
@@ -128,7 +128,7 @@ namespace DadQuest.src.player.states
             if (m_timer >= m_player.Stats.SlowSummonWaitTime)
             {
                 Summon();
-				LevelManager.CurrentLevelScene.CameraControl.FireShake(new CameraShake(0.1f, new Vector2(7, 7)));
+				CameraManager.FireShake(new CameraShake(0.1f, new Vector2(7, 7)));
             }
             
 
