@@ -1,15 +1,22 @@
 // Job 19: the title's Level Editor sign opens the editor, and Ctrl+1 there play-tests the test
-// chunk with its dad and HUD, and Ctrl+1 in the play-test goes back to the editor on that chunk.
+// chunk with its dad and HUD, and Ctrl+1 in the play-test goes back to the editor on that chunk;
+// objects placed from the prefab list work there as in a level.
 using System.IO;
 using System.Linq;
 using Dad;
+using DadQuest.src;
+using DadQuest.src.levelgeneration;
+using DadQuest.src.objects;
+using DadQuest.src.player;
 using DadQuest.src.leveleditor;
 using DadQuest.src.leveleditor.objects;
 using DadQuest.src.levelgeneration;
 using DadQuest.src.scenes;
 using DadQuest.Tests.Editors;
 using DadQuest.Tests.Levels;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace DadQuest.Tests.Jobs
@@ -49,6 +56,59 @@ namespace DadQuest.Tests.Jobs
                 DevInput.Run();
                 Screen.ResizeWindow(width, height);
                 Screen.BorderLess = false;
+            }
+        }
+
+        [Fact]
+        public void ObjectsPlacedFromThePrefabListWorkInThePlayTestAsInALevel()
+        {
+            LevelTestGame.Load();
+            // A game as the title's Level Editor sign starts one for the play-test.
+            Flags.Init();
+            LevelGeneration.InitGame("playertestarea");
+            DadStats.Init();
+            LevelManager.CurrentRegion = LevelManager.GetLevelData(RegionEnum.Tutorial);
+
+            // Each as the prefab list places it, its ID and connection typed in the instance window.
+            JObject chunk = JObject.Parse(File.ReadAllText("Content/Assets/json/levelchunks/Chunk_PlayerTestArea.JSON"));
+            JArray objects = (JArray)chunk["ObjectLayers"][0]["ObjectData"];
+            void Place(string _prefab, float _x, float _y, string _id = null, string _connection = null)
+            {
+                ObjectInstanceData data = new ObjectInstanceData(LevelEditor.GetPrefabData(_prefab)) { X = _x, Y = _y, ID = _id };
+                if (_connection != null)
+                    data.Connections = new System.Collections.Generic.List<string> { _connection };
+                objects.Add(JObject.FromObject(data));
+            }
+            Place("Trigger_3x3", 400, 416, "Trigger");
+            Place("SwitchDoor", 600, 416, null, "Trigger");
+            Place("Enemy_ArmorPig", 900, 384);
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, chunk.ToString());
+            try
+            {
+                SceneManager.GotoScene(new GeneratedLevelArea(file));
+                JobWorld.Run(30);
+                src.player.Player dad = PlayerManager.Player;
+                SwitchDoor door = SceneManager.CurrentScene.GameObjects.OfType<SwitchDoor>().Single();
+                Assert.True(door.HitBox.Active);
+
+                // Walking in, the trigger opens the door.
+                for (int i = 0; i < 300 && dad.Position.X < door.Position.X + 64; i++)
+                    JobWorld.Run(1, Keys.D);
+                Assert.False(door.HitBox.Active);
+                Assert.True(dad.Position.X >= door.Position.X + 64, "past the door");
+                // Ahead of the pig (it faces right), it charges him.
+                DQGameObject pig = SceneManager.CurrentScene.GameObjects.OfType<src.enemies.enemies.armorpig.EnemyArmorPig>().Single();
+                dad.Position = new Vector2(pig.Position.X + 150, dad.Position.Y);
+                for (int i = 0; i < 600 && DadStats.Dad.Health == DadStats.Dad.MaxHealth; i++)
+                    JobWorld.Run(1);
+                Assert.True(DadStats.Dad.Health < DadStats.Dad.MaxHealth);
+            }
+            finally
+            {
+                File.Delete(file);
+                JobWorld.End();
+                DadStats.Init();
             }
         }
 
