@@ -30,8 +30,7 @@ namespace DadQuest.Tests.Jobs
         /// <summary>The dad steps up to the NPC and presses E.</summary>
         private static void TalkTo(LevelScene _level, DQGameObject _npc)
         {
-            _level.Player.Position = new Vector2(_npc.Position.X, _level.Player.Position.Y);
-            JobWorld.Run(5);
+            JobWorld.StandAt(_level, _npc);
             JobWorld.Press(Keys.E, 60);
         }
 

@@ -58,6 +58,14 @@ namespace DadQuest.Tests.Jobs
             }
         }
 
+        /// <summary>The dad stands still where the object stands (at his own height).</summary>
+        public static void StandAt(LevelScene _level, GameObject _object)
+        {
+            _level.Player.Position = new Vector2(_object.Position.X, _level.Player.Position.Y);
+            _level.Player.Physics.Velocity = Vector2.Zero;
+            Run(5);
+        }
+
         /// <summary>One press of the key (a frame down, a frame up), then _after frames.</summary>
         public static void Press(Keys _key, int _after = 10)
         {

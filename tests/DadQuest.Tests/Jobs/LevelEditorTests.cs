@@ -1,6 +1,7 @@
 // Job 19: the title's Level Editor sign opens the editor, and Ctrl+1 there play-tests the test
 // chunk with its dad and HUD, and Ctrl+1 in the play-test goes back to the editor on that chunk;
-// objects placed from the prefab list work there as in a level.
+// objects placed from the prefab list work there as in a level. A shipped chunk keeps all its
+// objects, and they leave the map with their chunk or their layer.
 using System.IO;
 using System.Linq;
 using Dad;
@@ -10,7 +11,6 @@ using DadQuest.src.objects;
 using DadQuest.src.player;
 using DadQuest.src.leveleditor;
 using DadQuest.src.leveleditor.objects;
-using DadQuest.src.levelgeneration;
 using DadQuest.src.scenes;
 using DadQuest.Tests.Editors;
 using DadQuest.Tests.Levels;

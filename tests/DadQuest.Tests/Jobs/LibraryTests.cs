@@ -23,8 +23,7 @@ namespace DadQuest.Tests.Jobs
             JobWorld.NewGame(0);
             LevelScene library = JobWorld.Goto(RegionEnum.Library, "LibraryEntrance");
 
-            library.Player.Position = new Vector2(library.FindGameObjectWithID("GravelBook").Position.X, library.Player.Position.Y);
-            JobWorld.Run(5);
+            JobWorld.StandAt(library, library.FindGameObjectWithID("GravelBook"));
             JobWorld.Press(Keys.E, 60);
             Assert.StartsWith("A History of Gravel", TextSequence.CurrentTargetTextBox.Text);
             Assert.False(TextSequence.CurrentTargetTextBox.RenderSetting.IsWorld);

@@ -23,9 +23,7 @@ namespace DadQuest.Tests.Jobs
 
         private static void StandAt(LevelScene _level, string _id)
         {
-            _level.Player.Position = new Vector2(_level.FindGameObjectWithID(_id).Position.X, _level.Player.Position.Y);
-            _level.Player.Physics.Velocity = Vector2.Zero;
-            JobWorld.Run(5);
+            JobWorld.StandAt(_level, _level.FindGameObjectWithID(_id));
         }
 
         [Fact]

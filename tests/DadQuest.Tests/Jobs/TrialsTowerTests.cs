@@ -25,8 +25,7 @@ namespace DadQuest.Tests.Jobs
         /// <summary>The dad steps onto the object and presses E.</summary>
         private static void Use(LevelScene _level, DQGameObject _object)
         {
-            _level.Player.Position = new Vector2(_object.Position.X, _level.Player.Position.Y);
-            JobWorld.Run(5);
+            JobWorld.StandAt(_level, _object);
             JobWorld.Press(Keys.E);
         }
 
