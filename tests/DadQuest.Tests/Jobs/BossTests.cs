@@ -1,16 +1,17 @@
-// The Bad Egg as the test region's boss room places it: it keeps to where it was placed and makes
-// its children; blows do nothing while it flies, and a child thrown at it is taken in and shot back
-// out; once its children are dead it tends them and takes hits, and at a third of its health it
-// transforms.
+// The Bad Egg as the test region's boss room places it, fought with the dad's own swings and
+// throws: it keeps to where it was placed and makes three children, which circle it and dive at the
+// dad; swung at, they die, and once all three lie dead it tends them and takes the dad's throws; at
+// a third of its health it transforms. While it flies, a child thrown at it is taken in and shot
+// back out, and it is not hurt.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dad;
-using Dad.components;
 using DadQuest.src;
 using DadQuest.src.enemies;
 using DadQuest.src.enemies.bosses.badegg;
-using DadQuest.src.events;
-using DadQuest.src.player.attack;
+using DadQuest.src.enemies.enemies.badeggchild;
+using DadQuest.src.player;
 using DadQuest.src.player.child;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -22,57 +23,108 @@ namespace DadQuest.Tests.Jobs
     {
         public void Dispose()
         {
-            PlayAsDadTests.ThrowHeld = false;
+            PlayAsDadTests.ThrowHeld = PlayAsDadTests.MeleeHeld = false;
             PlayAsDadTests.MousePosition = Point.Zero;
             Sequence.StopAll();
             Coroutine.StopAll();
         }
 
-        /// <summary>A player blow from a 16x16 box over the enemy.</summary>
-        private static void Attack(Scene _scene, Enemy _enemy, int _damage)
-        {
-            GameObject attacker = new GameObject(_enemy.Position);
-            HitBox box = attacker.AddComponent(new HitBox(-8, -8, 16, 16));
-            box.CollisionLayer = "PlayerAttack";
-            _scene.AddGameObject(attacker);
-            EventManager.FireEvent(new AttackEvent(EventType.PlayerAttackEvent,
-                new PlayerAttackInstance(PlayerAttackName.MeleeDefault, PlayerAttackType.Melee, box, _damage, 0, null, null)));
-            _scene.RemoveGameObject(attacker);
-        }
-
-        private static int StateOf(Enemy _enemy)
+        internal static int StateOf(Enemy _enemy)
         {
             return ((EnemyState)_enemy.StateMachine.CurrentState).StateName;
         }
 
-        [Fact]
-        public void TheBossTakesHitsOnlyWhileTendingItsDeadChildrenAndTransformsAtAThirdOfItsHealth()
+        /// <summary>The dad's mouse on the object.</summary>
+        private static void AimAt(LevelScene _level, GameObject _object)
         {
-            LevelScene level = PlayAsDadTests.EnterTestRegionScene("Scene_TestRegion_Boss", () => Flags.SetBool(FlagType.PlayerHasChild, true));
-            EnemyBadEgg boss = level.GameObjects.OfType<EnemyBadEgg>().Single();
-            Vector2 placed = boss.Position;
-            // The tests' screen is 64 px square; zoomed out, the camera sees the room as a
-            // player's screen does, and enemies in view are the ones that act.
-            level.MainCamera.Zoom = 0.05f;
+            PlayAsDadTests.MousePosition = (Vector2.Transform(_object.Position, _level.MainCamera.GetTransform(Vector2.One)) * Screen.Scale).ToPoint();
+        }
 
+        /// <summary>
+        /// Plays the fight until the boss transforms (a minute at most), as a player does: the dad
+        /// keeps a step left of the boss, summons the child when he has let it go (a press held a
+        /// while), swings at a child egg within his reach (held, then let go), and, while the boss
+        /// tends its dead children, throws the child at it (a click). Returns the boss's state at
+        /// each fall of its health.
+        /// </summary>
+        internal static List<int> FightToTransform(LevelScene _level, EnemyBadEgg _boss)
+        {
+            DadQuest.src.player.Player dad = _level.Player;
+            List<int> hurtIn = new List<int>();
+            float health = _boss.Health;
+            int swinging = 0, throwing = 0;
+            for (int frame = 0; frame < 3600 && StateOf(_boss) != (int)EnemyStates.STATE_TRANSFORM; frame++)
+            {
+                int state = StateOf(_boss);
+                EnemyBadEggChild egg = _boss.Children.Where(_c => _c.Alive).OrderBy(_c => Vector2.Distance(_c.Position, dad.Position)).FirstOrDefault();
+                GameObject target = egg ?? (GameObject)_boss;
+                Vector2 to = target.Position - dad.Position;
+                AimAt(_level, target);
+                if (throwing > 0)
+                    PlayAsDadTests.ThrowHeld = --throwing > 2;
+                else if (!dad.HoldingChild)
+                    PlayAsDadTests.ThrowHeld = frame % 45 > 2;
+                else if (egg == null && state == (int)EnemyStates.STATE_HELP && to.Length() < 230)
+                    PlayAsDadTests.ThrowHeld = (throwing = 4) > 0;
+                else
+                    PlayAsDadTests.ThrowHeld = false;
+                if (swinging > 0)
+                    PlayAsDadTests.MeleeHeld = --swinging > 0;
+                else if (egg != null && dad.HoldingChild && Math.Abs(to.X) < 110 && Math.Abs(to.Y) < 70)
+                    PlayAsDadTests.MeleeHeld = (swinging = 8) > 0;
+                float standX = _boss.Position.X - 60;
+                PlayAsDadTests.Run(1, dad.Position.X < standX - 40 ? new[] { Keys.D } : dad.Position.X > standX + 40 ? new[] { Keys.A } : new Keys[0]);
+                if (_boss.Health < health)
+                {
+                    hurtIn.Add(state);
+                    health = _boss.Health;
+                }
+            }
+            PlayAsDadTests.ThrowHeld = PlayAsDadTests.MeleeHeld = false;
+            return hurtIn;
+        }
+
+        /// <summary>The boss room entered with the child; zoomed out, the camera sees the room as a player's screen does (the tests' is 64 px), and enemies in view are the ones that act.</summary>
+        private static LevelScene EnterBossRoom(out EnemyBadEgg _boss)
+        {
+            LevelScene level = PlayAsDadTests.EnterTestRegionScene("Scene_TestRegion_Boss", () =>
+            {
+                Flags.SetBool(FlagType.PlayerHasChild, true);
+                DadStats.Init();
+            });
+            _boss = level.GameObjects.OfType<EnemyBadEgg>().Single();
+            level.MainCamera.Zoom = 0.05f;
+            return level;
+        }
+
+        [Fact]
+        public void TheDadSwingsDownTheThreeChildrenThenThrowsAtTheTendingBossUntilItTransforms()
+        {
+            LevelScene level = EnterBossRoom(out EnemyBadEgg boss);
+            List<int> hurtIn = FightToTransform(level, boss);
+
+            Assert.Equal((int)EnemyStates.STATE_TRANSFORM, StateOf(boss));
+            Assert.True(DadStats.Dad.Health > 0);
+            Assert.NotEmpty(hurtIn);
+            Assert.All(hurtIn, _state => Assert.Equal((int)EnemyStates.STATE_HELP, _state));
+        }
+
+        [Fact]
+        public void WhileItFliesAThrownChildIsTakenInAndShotBackOutUnhurt()
+        {
+            LevelScene level = EnterBossRoom(out EnemyBadEgg boss);
+            Vector2 placed = boss.Position;
             for (int i = 0; i < 600 && boss.Children.Count < EnemyBadEgg.MoveStats.MaxChildren; i++)
                 PlayAsDadTests.Run(1);
             Assert.Equal(EnemyBadEgg.MoveStats.MaxChildren, boss.Children.Count);
             Assert.InRange(Math.Abs(boss.Position.X - placed.X), 0, EnemyBadEgg.MoveStats.PatrolRange.X + 32);
-            // Its children fly out to circle it.
-            PlayAsDadTests.Run(60);
 
             float health = boss.Health;
-            Attack(level, boss, 1);
-            Assert.Equal(health, boss.Health);
-
-            // A child thrown at it (the mouse aims at it) is taken in and, after a while, shot
-            // back out below it, unhurt.
             PlayerChild child = level.Player.Child;
             for (int i = 0; i < 300 && level.Player.Position.X < boss.Position.X - 150; i++)
                 PlayAsDadTests.Run(1, Keys.D);
             PlayAsDadTests.Run(20);
-            PlayAsDadTests.MousePosition = (Vector2.Transform(boss.Position, level.MainCamera.GetTransform(Vector2.One)) * Screen.Scale).ToPoint();
+            AimAt(level, boss);
             PlayAsDadTests.ThrowHeld = true;
             PlayAsDadTests.Run(10);
             PlayAsDadTests.ThrowHeld = false;
@@ -85,23 +137,6 @@ namespace DadQuest.Tests.Jobs
             Assert.Equal((int)EnemyStates.STATE_FLY, StateOf(boss));
             Assert.NotEqual(PlayerChildStateName.HeldOther, child.CurrentState.Name);
             Assert.Equal(health, boss.Health);
-
-            for (int i = 0; i < 60 && boss.Children.Any(_c => _c.Alive); i++)
-            {
-                foreach (Enemy eggChild in boss.Children.Where(_c => _c.Alive).ToList())
-                    Attack(level, eggChild, 100);
-                PlayAsDadTests.Run(1);
-            }
-            for (int i = 0; i < 240 && !(StateOf(boss) == (int)EnemyStates.STATE_HELP); i++)
-                PlayAsDadTests.Run(1);
-            Assert.Equal((int)EnemyStates.STATE_HELP, StateOf(boss));
-
-            Attack(level, boss, 1);
-            Assert.Equal(health - 1, boss.Health);
-            PlayAsDadTests.Run(30);
-            Attack(level, boss, (int)(health - health / 3));
-            PlayAsDadTests.Run(2);
-            Assert.Equal((int)EnemyStates.STATE_TRANSFORM, StateOf(boss));
         }
     }
 }
