@@ -204,6 +204,18 @@ namespace DadQuest.src.cutscenes
             PlayerManager.PlayerExitCutscene();
             badEggController.PhyscoHandler.ActivatePsychoticBackground();
             Audio.PlaySong(SongEnum.DadgeShrine, true, 1/60.0f);
+
+            // Once the egg transforms, the desert child is thrown into it: her hit is its special
+            // death.
+            while (badEggController.Scene == level && ((EnemyState)badEggController.StateMachine.CurrentState).StateName != (int)EnemyStates.STATE_TRANSFORM)
+                yield return Coroutine.Wait();
+            if (badEggController.Scene != level)
+                yield break;
+            desertChildNPC.StartCoroutine("SummonToTarget", desertChildNPC.SummonToTarget(badEggController));
+            // With the egg beaten the walls come down, and the dad may leave the view again.
+            while (!desertChildNPC.HitBoss)
+                yield return Coroutine.Wait();
+            level.FindGameObjectWithID("CameraBlockingWalls").SetActive(false, true);
         }
 
         /// <summary>

@@ -134,23 +134,39 @@ namespace DadQuest.Tests.Jobs
         }
 
         [Fact]
-        public void TheBadEggRisesBeforeTheDesertChildAndTheFightBegins()
+        public void TheBadEggRisesBeforeTheDesertChildAndOnceTransformedDiesByHerThrow()
         {
-            LevelScene level = Goto("Desert", "EggBoss", "Scene_Desert_Middle");
+            LevelScene level = Goto("Desert", "EggBoss", "Scene_Desert_Middle", FlagType.PlayerHasChild);
+            DadStats.Init();
             DesertChildThrowNPC child = (DesertChildThrowNPC)level.FindGameObjectWithID("DesertChild");
             GameObject body = level.FindGameObjectWithID("BadEggBoss");
+            EnemyBadEgg boss = (EnemyBadEgg)level.FindGameObjectWithID("BadEggBoss_Controller");
+            GameObject walls = level.FindGameObjectWithID("CameraBlockingWalls");
             Vector2 start = body.Position;
+            Assert.False(walls.Active);
             WalkOnto(level, "EggBossTrigger");
             RunUntil(() => child.TurnCoroutineOn);
 
             // Held through the reveal, the child's words, and the flash; let go with the fight's
-            // backdrop behind him and the camera up on the egg.
+            // backdrop behind him, the camera up on the egg and walls at the edges of its view.
             RunUntil(() => level.GetInstance("BadEggPsychoHandler") != null);
             Assert.True(Free());
             Assert.False(child.TurnCoroutineOn);
             Assert.Equal(start + new Vector2(0, 1400), body.Position);
             Assert.Same(body, level.CameraControl.Target.FollowTarget);
             Assert.Equal(0f, level.CameraControl.MaximumY);
+            Assert.True(walls.Active);
+
+            // The tests' screen is 64 px, so its walls would stand 64 px apart: down they come,
+            // and zoomed out the camera sees the fight as a player's screen does.
+            walls.SetActive(false, true);
+            level.MainCamera.Zoom = 0.05f;
+            BossTests.FightToTransform(level, boss);
+            Assert.Equal((int)EnemyStates.STATE_TRANSFORM, BossTests.StateOf(boss));
+            for (int i = 0; i < 300 && !child.HitBoss; i++)
+                PlayAsDadTests.Run(1);
+            Assert.True(child.HitBoss);
+            Assert.Equal((int)EnemyStates.STATE_SPECIALDEATH, BossTests.StateOf(boss));
         }
 
         [Fact]
