@@ -51,6 +51,8 @@ namespace DadQuest.src.cutscenes
                 var level = LevelManager.CurrentLevelScene;
                 var cameraManager = level.CameraControl;
                 var watchman = level.FindGameObjectWithID("WatchmanNPC") as DesertWatchmanNPC;
+                // Kept for the conversation-over check, which only counts his conversation.
+                m_watchman = watchman;
 
                 if (watchman != null)
                 {

@@ -102,11 +102,34 @@ namespace DadQuest.Tests.Jobs
             {
                 WalkOnto(level, "WatchmanTrigger" + (part - 1));
                 RunUntil(() => level.CameraControl.Target.FollowTarget == watchman);
+                // The first refusal offers turning back (first) or "Save"; Space picks the first.
+                if (part == 1)
+                {
+                    JobWorld.PageToChoices();
+                    JobWorld.Press(Keys.Space);
+                }
                 RunUntil(() => Flags.GetInt(FlagType.EnteredDesertComplete) == part && Free());
             }
             WalkOnto(level, "WatchmanTrigger2");
             RunUntil(() => Flags.GetBool(FlagType.EnteredDesertComplete) && Free());
             Assert.Same(level.Player, level.CameraControl.Target.FollowTarget);
+        }
+
+        [Fact]
+        public void TheWatchmanSavedAtTheFirstRefusalRefusesNoMore()
+        {
+            LevelScene level = Goto("Desert", "DesertEntrance", "Scene_Desert_Entrance");
+            WalkOnto(level, "WatchmanTrigger0");
+            JobWorld.PageToChoices();
+            JobWorld.Press(Keys.S, 5);
+            JobWorld.Press(Keys.Space);
+            RunUntil(() => Flags.GetInt(FlagType.EnteredDesertComplete) == 1 && Free());
+            Assert.True(Flags.GetBool(FlagType.EnteredDesertComplete));
+            // The second refusal's trigger no longer turns the camera to him or opens a talk.
+            WalkOnto(level, "WatchmanTrigger1");
+            JobWorld.Run(60);
+            Assert.Same(level.Player, level.CameraControl.Target.FollowTarget);
+            Assert.Equal(0, TextSequence.CurrentActiveSequences);
         }
 
         [Fact]
