@@ -142,6 +142,15 @@ namespace DadQuest.Tests.Jobs
             List<Type> states = RunUntil(() => girl.Visible && Free());
             Assert.Contains(typeof(PlayerStateCutsceneControlled), states);
             Assert.True(Flags.GetBool(FlagType.ToyBagUnlocked));
+
+            // E at her: her plea for help ends on "Dad", which starts her quest; her next talk
+            // asks for the pet rock.
+            ToyBagGirlNPC npc = (ToyBagGirlNPC)girl;
+            JobWorld.StandAt(level, girl);
+            JobWorld.Press(Keys.E, 90);
+            JobWorld.PageToEnd();
+            Assert.Equal("Dad", npc.Data.StoredID);
+            Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_Get, npc.ConversationInfo.Conversation);
         }
 
         [Fact]
