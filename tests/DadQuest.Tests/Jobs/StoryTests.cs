@@ -151,6 +151,12 @@ namespace DadQuest.Tests.Jobs
             JobWorld.PageToEnd();
             Assert.Equal("Dad", npc.Data.StoredID);
             Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_Get, npc.ConversationInfo.Conversation);
+
+            // With the pet rock that talk ends on "Exit": her toy bag hint comes next.
+            Inventory.AddHeirloom(Inventory.CreateHeirloomInfo(HeirloomEnum.Heirloom_Pet_Rock));
+            JobWorld.Press(Keys.E, 90);
+            JobWorld.PageToEnd();
+            Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_ToyBagHint, npc.ConversationInfo.Conversation);
         }
 
         [Fact]
