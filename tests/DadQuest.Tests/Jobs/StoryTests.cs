@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dad;
 using DadQuest.src;
+using DadQuest.src.components;
 using DadQuest.src.debug;
 using DadQuest.src.enemies.bosses.badegg;
 using DadQuest.src.inventory;
@@ -142,21 +143,32 @@ namespace DadQuest.Tests.Jobs
             List<Type> states = RunUntil(() => girl.Visible && Free());
             Assert.Contains(typeof(PlayerStateCutsceneControlled), states);
             Assert.True(Flags.GetBool(FlagType.ToyBagUnlocked));
+        }
 
-            // E at her: her plea for help ends on "Dad", which starts her quest; her next talk
-            // asks for the pet rock.
-            ToyBagGirlNPC npc = (ToyBagGirlNPC)girl;
+        [Fact]
+        public void InTheRuinsTheToyBagGirlsDadStartsHerPetRockQuest()
+        {
+            LevelScene level = Goto("Desert", "ToyBagGirlQuest", "Scene_Desert_RuinsA");
+            ToyBagGirlNPC girl = (ToyBagGirlNPC)level.FindGameObjectWithID("ToyBagGirl");
+
+            // E at her: her plea for help ends on "Dad", which starts her quest (its indicator
+            // shows); her next talk asks for the pet rock.
             JobWorld.StandAt(level, girl);
             JobWorld.Press(Keys.E, 90);
             JobWorld.PageToEnd();
-            Assert.Equal("Dad", npc.Data.StoredID);
-            Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_Get, npc.ConversationInfo.Conversation);
+            Assert.Equal("Dad", girl.Data.StoredID);
+            Assert.Equal(QuestState.StartedQuest, girl.QuestComponent.QuestInfo.QuestState);
+            Dad.components.AnimatedSprite marker = girl.QuestComponent.QuestIndicator.AnimatedSprite;
+            Assert.True(marker.Visible);
+            Assert.Equal(nameof(QuestState.StartedQuest), marker.CurrentAnimation);
+            Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_Get, girl.ConversationInfo.Conversation);
 
-            // With the pet rock that talk ends on "Exit": her toy bag hint comes next.
+            // With the pet rock that talk ends on "Exit": the quest is done, her toy bag hint next.
             Inventory.AddHeirloom(Inventory.CreateHeirloomInfo(HeirloomEnum.Heirloom_Pet_Rock));
             JobWorld.Press(Keys.E, 90);
             JobWorld.PageToEnd();
-            Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_ToyBagHint, npc.ConversationInfo.Conversation);
+            Assert.True(Flags.GetBool(FlagType.Quest_PetRock));
+            Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_ToyBagHint, girl.ConversationInfo.Conversation);
         }
 
         [Fact]
