@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dad;
 using DadQuest.src;
+using DadQuest.src.components;
 using DadQuest.src.debug;
 using DadQuest.src.enemies.bosses.badegg;
 using DadQuest.src.inventory;
@@ -102,11 +103,34 @@ namespace DadQuest.Tests.Jobs
             {
                 WalkOnto(level, "WatchmanTrigger" + (part - 1));
                 RunUntil(() => level.CameraControl.Target.FollowTarget == watchman);
+                // The first refusal offers turning back (first) or "Save"; Space picks the first.
+                if (part == 1)
+                {
+                    JobWorld.PageToChoices();
+                    JobWorld.Press(Keys.Space);
+                }
                 RunUntil(() => Flags.GetInt(FlagType.EnteredDesertComplete) == part && Free());
             }
             WalkOnto(level, "WatchmanTrigger2");
             RunUntil(() => Flags.GetBool(FlagType.EnteredDesertComplete) && Free());
             Assert.Same(level.Player, level.CameraControl.Target.FollowTarget);
+        }
+
+        [Fact]
+        public void TheWatchmanSavedAtTheFirstRefusalRefusesNoMore()
+        {
+            LevelScene level = Goto("Desert", "DesertEntrance", "Scene_Desert_Entrance");
+            WalkOnto(level, "WatchmanTrigger0");
+            JobWorld.PageToChoices();
+            JobWorld.Press(Keys.S, 5);
+            JobWorld.Press(Keys.Space);
+            RunUntil(() => Flags.GetInt(FlagType.EnteredDesertComplete) == 1 && Free());
+            Assert.True(Flags.GetBool(FlagType.EnteredDesertComplete));
+            // The second refusal's trigger no longer turns the camera to him or opens a talk.
+            WalkOnto(level, "WatchmanTrigger1");
+            JobWorld.Run(60);
+            Assert.Same(level.Player, level.CameraControl.Target.FollowTarget);
+            Assert.Equal(0, TextSequence.CurrentActiveSequences);
         }
 
         [Fact]
@@ -119,6 +143,32 @@ namespace DadQuest.Tests.Jobs
             List<Type> states = RunUntil(() => girl.Visible && Free());
             Assert.Contains(typeof(PlayerStateCutsceneControlled), states);
             Assert.True(Flags.GetBool(FlagType.ToyBagUnlocked));
+        }
+
+        [Fact]
+        public void InTheRuinsTheToyBagGirlsDadStartsHerPetRockQuest()
+        {
+            LevelScene level = Goto("Desert", "ToyBagGirlQuest", "Scene_Desert_RuinsA");
+            ToyBagGirlNPC girl = (ToyBagGirlNPC)level.FindGameObjectWithID("ToyBagGirl");
+
+            // E at her: her plea for help ends on "Dad", which starts her quest (its indicator
+            // shows); her next talk asks for the pet rock.
+            JobWorld.StandAt(level, girl);
+            JobWorld.Press(Keys.E, 90);
+            JobWorld.PageToEnd();
+            Assert.Equal("Dad", girl.Data.StoredID);
+            Assert.Equal(QuestState.StartedQuest, girl.QuestComponent.QuestInfo.QuestState);
+            Dad.components.AnimatedSprite marker = girl.QuestComponent.QuestIndicator.AnimatedSprite;
+            Assert.True(marker.Visible);
+            Assert.Equal(nameof(QuestState.StartedQuest), marker.CurrentAnimation);
+            Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_Get, girl.ConversationInfo.Conversation);
+
+            // With the pet rock that talk ends on "Exit": the quest is done, her toy bag hint next.
+            Inventory.AddHeirloom(Inventory.CreateHeirloomInfo(HeirloomEnum.Heirloom_Pet_Rock));
+            JobWorld.Press(Keys.E, 90);
+            JobWorld.PageToEnd();
+            Assert.True(Flags.GetBool(FlagType.Quest_PetRock));
+            Assert.Equal(ConversationTextEnum.NPC_ToyBagGirl_ToyBagHint, girl.ConversationInfo.Conversation);
         }
 
         [Fact]
