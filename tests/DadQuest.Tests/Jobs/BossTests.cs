@@ -37,7 +37,7 @@ namespace DadQuest.Tests.Jobs
         /// <summary>The dad's mouse on the object.</summary>
         private static void AimAt(LevelScene _level, GameObject _object)
         {
-            PlayAsDadTests.MousePosition = (Vector2.Transform(_object.Position, _level.MainCamera.GetTransform(Vector2.One)) * Screen.Scale).ToPoint();
+            PlayAsDadTests.MousePosition = (_level.MainCamera.WorldToScreen(_object.Position) * Screen.Scale).ToPoint();
         }
 
         /// <summary>
