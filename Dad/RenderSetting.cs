@@ -7,7 +7,8 @@ namespace Dad
     /// <summary>
     /// How an object is drawn. World kinds go through a camera (the object's own, else the
     /// scene's main camera, moved by Parallax); the other kinds are placed in screen pixels.
-    /// Persistent is the full-screen conversation's box and portraits, placed on the screen.
+    /// Persistent is the full-screen conversation's box and portraits, placed on the screen;
+    /// Temporary is the death fade over the whole screen.
     /// </summary>
     public enum RenderSettingType
     {
@@ -63,7 +64,6 @@ namespace Dad
                     case RenderSettingType.World:
                     case RenderSettingType.Camera:
                     case RenderSettingType.Parallax:
-                    case RenderSettingType.Temporary:
                     case RenderSettingType.Target:
                         return true;
                     default:

@@ -1,10 +1,14 @@
 // A death: the dad's health runs out, he plays his death, the screen darkens, and the game goes
 // to the death scene.
+using System.Linq;
 using Dad;
+using Dad.components;
 using DadQuest.src.hud;
 using DadQuest.src.player;
 using DadQuest.src.scenes;
+using DadQuest.Tests.Graphics;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -30,10 +34,20 @@ namespace DadQuest.Tests.Screens
             global::DadQuest.src.player.Player player = new global::DadQuest.src.player.Player();
             level.AddGameObject(player, new Vector2(100, 100));
             level.AddGameObject(new Hud());
+            // The camera looks away from the world's origin, as it does in a level.
+            level.MainCamera.Position = new Vector2(100, 100);
             Dad.SceneManager.GotoScene(level);
             RunFrame();
 
             DadStats.Dad.Die();
+            Box fade = null;
+            for (int i = 0; i < 600 && (fade == null || fade.Color.A < 255); i++)
+            {
+                RunFrame();
+                fade = level.FindAllComponents(typeof(Box)).OfType<Box>().FirstOrDefault(_b => _b.Size == Screen.Dimensions.ToPoint());
+            }
+            // One second into the fade, every corner of the screen is black.
+            Color[,] screen = Draw(level);
             for (int i = 0; i < 600 && Dad.SceneManager.CurrentScene == level; i++)
                 RunFrame();
 
@@ -41,6 +55,22 @@ namespace DadQuest.Tests.Screens
             Dad.SceneManager.GotoScene(new Scene());
             RunFrame();
             Assert.IsType<DeathScene>(reached);
+            foreach (Color corner in new[] { screen[0, 0], screen[Screen.Width - 1, 0], screen[0, Screen.Height - 1], screen[Screen.Width - 1, Screen.Height - 1] })
+                Assert.Equal(Color.Black, corner);
+        }
+
+        private static Color[,] Draw(Scene _scene)
+        {
+            GraphicsDevice device = TestGraphics.Device;
+            using (RenderTarget2D target = new RenderTarget2D(device, Screen.Width, Screen.Height))
+            using (SpriteBatch spriteBatch = new SpriteBatch(device))
+            {
+                device.SetRenderTarget(target);
+                device.Clear(Color.White);
+                _scene.Render(spriteBatch);
+                device.SetRenderTarget(null);
+                return TestGraphics.Read(target);
+            }
         }
     }
 }
