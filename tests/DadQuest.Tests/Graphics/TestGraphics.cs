@@ -49,15 +49,24 @@ namespace DadQuest.Tests.Graphics
         /// <summary>Draws with a plain SpriteBatch into a cleared target and returns its pixels.</summary>
         public static Color[,] Draw(int _width, int _height, Action<SpriteBatch> _draw)
         {
+            return Capture(_width, _height, _spriteBatch =>
+            {
+                _spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, null);
+                _draw(_spriteBatch);
+                _spriteBatch.End();
+            });
+        }
+
+        /// <summary>Hands a SpriteBatch that draws into a cleared target, for code that begins its own batches, and returns the target's pixels.</summary>
+        public static Color[,] Capture(int _width, int _height, Action<SpriteBatch> _draw)
+        {
             GraphicsDevice device = Device;
             using (RenderTarget2D target = new RenderTarget2D(device, _width, _height))
             using (SpriteBatch spriteBatch = new SpriteBatch(device))
             {
                 device.SetRenderTarget(target);
                 device.Clear(Color.Transparent);
-                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, null);
                 _draw(spriteBatch);
-                spriteBatch.End();
                 device.SetRenderTarget(null);
                 return Read(target);
             }

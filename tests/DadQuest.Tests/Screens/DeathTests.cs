@@ -8,7 +8,6 @@ using DadQuest.src.player;
 using DadQuest.src.scenes;
 using DadQuest.Tests.Graphics;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -47,7 +46,7 @@ namespace DadQuest.Tests.Screens
                 fade = level.FindAllComponents(typeof(Box)).OfType<Box>().FirstOrDefault(_b => _b.Size == Screen.Dimensions.ToPoint());
             }
             // One second into the fade, every corner of the screen is black.
-            Color[,] screen = Draw(level);
+            Color[,] screen = TestGraphics.Capture(Screen.Width, Screen.Height, level.Render);
             for (int i = 0; i < 600 && Dad.SceneManager.CurrentScene == level; i++)
                 RunFrame();
 
@@ -57,20 +56,6 @@ namespace DadQuest.Tests.Screens
             Assert.IsType<DeathScene>(reached);
             foreach (Color corner in new[] { screen[0, 0], screen[Screen.Width - 1, 0], screen[0, Screen.Height - 1], screen[Screen.Width - 1, Screen.Height - 1] })
                 Assert.Equal(Color.Black, corner);
-        }
-
-        private static Color[,] Draw(Scene _scene)
-        {
-            GraphicsDevice device = TestGraphics.Device;
-            using (RenderTarget2D target = new RenderTarget2D(device, Screen.Width, Screen.Height))
-            using (SpriteBatch spriteBatch = new SpriteBatch(device))
-            {
-                device.SetRenderTarget(target);
-                device.Clear(Color.White);
-                _scene.Render(spriteBatch);
-                device.SetRenderTarget(null);
-                return TestGraphics.Read(target);
-            }
         }
     }
 }
