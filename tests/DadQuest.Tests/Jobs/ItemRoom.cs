@@ -44,9 +44,7 @@ namespace DadQuest.Tests.Jobs
         /// <summary>Puts the dad where the room's object with this ID stands.</summary>
         public static void StandAt(LevelScene _level, string _id)
         {
-            _level.Player.Position = new Vector2(_level.FindGameObjectWithID(_id).Position.X, _level.Player.Position.Y);
-            _level.Player.Physics.Velocity = Vector2.Zero;
-            Run(2);
+            JobWorld.StandAt(_level, _level.FindGameObjectWithID(_id));
         }
 
         public static void Run(int _frames, params Keys[] _held)
