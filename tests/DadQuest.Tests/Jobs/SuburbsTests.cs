@@ -21,11 +21,6 @@ namespace DadQuest.Tests.Jobs
             JobWorld.End();
         }
 
-        private static void StandAt(LevelScene _level, string _id)
-        {
-            JobWorld.StandAt(_level, _level.FindGameObjectWithID(_id));
-        }
-
         [Fact]
         public void TheShopkeeperVerifiesTheToyBagThenSellsAToyFromHisStand()
         {
@@ -36,7 +31,7 @@ namespace DadQuest.Tests.Jobs
             Assert.Equal(15, cookie.Cost);
 
             // Without a toy bag, E at the stand brings his refusal and nothing is sold.
-            StandAt(street, "ShopToy0");
+            ItemRoom.StandAt(street, "ShopToy0");
             JobWorld.Press(Keys.E, 40);
             JobWorld.PageToEnd();
             Assert.False(Flags.GetBool(FlagType.ShopkeeperVerified));
@@ -44,7 +39,7 @@ namespace DadQuest.Tests.Jobs
 
             // With the bag (picked up in the desert) he checks it, and greets the dad from then on.
             Flags.SetBool(FlagType.ToyBagUnlocked, true);
-            StandAt(street, "Shopkeeper");
+            ItemRoom.StandAt(street, "Shopkeeper");
             JobWorld.Press(Keys.E, 40);
             JobWorld.PageToEnd();
             Assert.True(Flags.GetBool(FlagType.ShopkeeperVerified));
@@ -52,7 +47,7 @@ namespace DadQuest.Tests.Jobs
 
             // E at the stand, Yes: the price is paid, the stand shows it sold, and the toy's card
             // closes into the dad's toys.
-            StandAt(street, "ShopToy0");
+            ItemRoom.StandAt(street, "ShopToy0");
             JobWorld.Press(Keys.E, 40);
             JobWorld.PageToChoices();
             JobWorld.Press(Keys.Space, 40);
@@ -72,7 +67,7 @@ namespace DadQuest.Tests.Jobs
             Flags.SetBool(FlagType.PlayerHasChild, false);
             LevelScene street = JobWorld.Goto(RegionEnum.Suburbs, "GuardedHouse");
 
-            StandAt(street, "HouseDoor");
+            ItemRoom.StandAt(street, "HouseDoor");
             JobWorld.Press(Keys.E, 300);
             Assert.Same(street, LevelManager.CurrentLevelScene);
 
@@ -88,7 +83,7 @@ namespace DadQuest.Tests.Jobs
             JobWorld.NewGame(0);
             LevelScene street = JobWorld.Goto(RegionEnum.Suburbs, "PilotPlane");
             // The chest by him holds the ticket, which the dad wears once its card is closed.
-            StandAt(street, "TicketChest");
+            ItemRoom.StandAt(street, "TicketChest");
             JobWorld.Press(Keys.E, 60);
             for (int i = 0; i < 20 && !Inventory.HasHeirloomEquipped(HeirloomEnum.Heirloom_Plane_Ticket); i++)
                 JobWorld.Press(Keys.Space, 30);
@@ -96,7 +91,7 @@ namespace DadQuest.Tests.Jobs
 
             foreach (RegionEnum landing in new[] { RegionEnum.Bridge, RegionEnum.Suburbs })
             {
-                StandAt(street, "BridgePilot");
+                ItemRoom.StandAt(street, "BridgePilot");
                 JobWorld.Press(Keys.E, 40);
                 JobWorld.PageToChoices();
                 JobWorld.Press(Keys.Space, 40);
