@@ -237,7 +237,7 @@ namespace DadQuest
                 if (Enum.TryParse(flagString, out FlagType dummyFlag))
                     return Flags.GetInt(dummyFlag) == Int32.Parse(comparisonString);
                 
-                return Flags.GetBool(flagString);
+                return Flags.GetInt(flagString) == Int32.Parse(comparisonString);
             }
             else if (evalString == "IntCheckGreaterThan")
             {
@@ -245,7 +245,7 @@ namespace DadQuest
                 if (Enum.TryParse(flagString, out FlagType dummyFlag))
                     return Flags.GetInt(dummyFlag) > Int32.Parse(comparisonString);
                 
-                return Flags.GetBool(flagString);
+                return Flags.GetInt(flagString) > Int32.Parse(comparisonString);
             }
             else if (evalString == "IntCheckLessThan")
             {
@@ -253,7 +253,7 @@ namespace DadQuest
                 if (Enum.TryParse(flagString, out FlagType dummyFlag))
                     return Flags.GetInt(dummyFlag) < Int32.Parse(comparisonString);
                 
-                return Flags.GetBool(flagString);
+                return Flags.GetInt(flagString) < Int32.Parse(comparisonString);
             }
             else if (evalString == "StringEquals")
             {
