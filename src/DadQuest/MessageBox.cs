@@ -406,6 +406,7 @@ namespace DadQuest
                     m_localTimer.Duration = 0;
                     m_isNewMessageBox = true;
                     m_close = false;
+                    m_recivedFrame = false;
 
                     Dad.PoolManager.Destroy(this);
                 }
@@ -838,6 +839,11 @@ namespace DadQuest
                 _sizeY = m_cornerSize;
             }
 
+            if (m_startReady)
+            {
+                m_messageBoxSize = new Vector2(_sizeX, _sizeY);
+            }
+
             MessageRect = new Rectangle((int)Position.X, (int)Position.Y, (int)m_messageBoxSize.X, (int)m_messageBoxSize.Y);
             TargetMessageRect = new Rectangle((int)Position.X, (int)Position.Y, (int)_textSizeX + m_cornerSize, (int)_textSizeY + m_cornerSize);
 
@@ -892,6 +898,9 @@ namespace DadQuest
             m_page = _page;
             // Throws if _page is outside the built pages.
             m_displayBox.Text= m_pages[m_page];
+            m_savedTextSize = m_displayBox.TextSize;
+            m_displayText = m_pages[m_page];
+            m_buildPos = m_displayText.Length;
         }
 
         //Go to next Page ------------------------------------
@@ -1029,6 +1038,7 @@ namespace DadQuest
         }
         public void Kill()
         {
+            m_recivedFrame = false;
             Dad.PoolManager.Destroy(this);
         }
 
