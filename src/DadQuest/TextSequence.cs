@@ -252,6 +252,11 @@ namespace DadQuest
             // decrements the active count instead of incrementing it again.
             m_complete = true;
             HandlePriorityType(m_priorityType);
+
+            if (m_eventListener != null)
+            {
+                m_eventListener.UnsubscribeFromAll();
+            }
         }
 
         protected virtual IEnumerator HandleTimeline()
@@ -1015,6 +1020,10 @@ namespace DadQuest
         public void StopTextSequence()
         {
             StopAllCoroutines();
+            if (m_eventListener != null)
+            {
+                m_eventListener.UnsubscribeFromAll();
+            }
             // Started after StopAllCoroutines so the closing coroutine itself is not cancelled.
             StartCoroutine("EndTextSequence", EndTextSequence());
 
