@@ -98,8 +98,8 @@ namespace DadQuest.src.components
         }
 
         /// <summary>
-        /// Loops until clear, so it never ends if the body is buried in a solid. Each side moves
-        /// along X only.
+        /// Loops until clear, so it never ends if the body is buried in a solid. Left and right
+        /// move along X, top and bottom along Y.
         /// </summary>
         public void PushOutOfCollision(CollisionSide _collisionSide)
         {
@@ -123,14 +123,14 @@ namespace DadQuest.src.components
                 case CollisionSide.Top:
                     while (m_collider.Collide(m_solidLayer) != null)
                     {
-                        GameObject.Position -= Vector2.UnitX;
+                        GameObject.Position -= Vector2.UnitY;
                     }
                     break;
 
                 case CollisionSide.Bottom:
                     while (m_collider.Collide(m_solidLayer) != null)
                     {
-                        GameObject.Position += Vector2.UnitX;
+                        GameObject.Position += Vector2.UnitY;
                     }
                     break;
             }
@@ -151,11 +151,11 @@ namespace DadQuest.src.components
 
             // apply forces
             Vector2 t_unitGravity = new Vector2(Math.Sign(m_gravity.X), Math.Sign(m_gravity.Y));
-            // Sign of gravity times gravity is its magnitude, and the cap gets the same sign, so
+            // Gravity keeps its sign as the force, and the cap gets the same sign, so
             // gravity (0, 1400) with max (1000, 1000) pulls Y toward +1000 and never beyond. An
             // axis with zero gravity gets zero force and leaves velocity untouched.
-            ApplyForceUntil(Axis2D.X, m_gravity.X * t_unitGravity.X, m_maxVelocity.X * t_unitGravity.X);
-            ApplyForceUntil(Axis2D.Y, m_gravity.Y * t_unitGravity.Y, m_maxVelocity.Y * t_unitGravity.Y);
+            ApplyForceUntil(Axis2D.X, m_gravity.X, m_maxVelocity.X * t_unitGravity.X);
+            ApplyForceUntil(Axis2D.Y, m_gravity.Y, m_maxVelocity.Y * t_unitGravity.Y);
 
             // move with velocity
             MoveBy(m_velocity * Time.DeltaTime, m_solidLayer);
@@ -190,8 +190,8 @@ namespace DadQuest.src.components
                         float t_theirTop = _col.Collider.Bounds.Top;
 
                         // A one-way platform blocks only a body falling faster than 0.5 whose
-                        // bottom is still above the platform top; anything else passes through.
-                        if (Velocity.Y > 0.5f && t_ourBottom < t_theirTop)
+                        // bottom is not below the platform top; anything else passes through.
+                        if (Velocity.Y > 0.5f && t_ourBottom <= t_theirTop)
                         {
                             return false;
                         }
@@ -292,9 +292,8 @@ namespace DadQuest.src.components
                             GameObject.Translate(new Vector2(0, t_sign));
                         }
                         // t_col is from the last probe; if no step was blocked it may be null, and
-                        // IgnoreCollision(null) is false, so MoveCollide can run with a null
-                        // collision.
-                        if (!IgnoreCollision(t_col))
+                        // then MoveCollide does not run, as nothing was hit.
+                        if (t_col != null && !IgnoreCollision(t_col))
                         {
                             MoveCollide(Axis2D.Y, t_col);
                         }
