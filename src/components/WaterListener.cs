@@ -37,9 +37,9 @@ namespace DadQuest.src.components
                 PhysicsBody pb = (PhysicsBody)physicsBodies[i];
                 if (m_collider.CheckCollide(pb.Collider) != null)
                 {
-                    // Shifts the water by the body's velocity for one step instead of moving the
+                    // Shifts the water against the body's velocity for one step instead of moving the
                     // body; the offset is restored afterwards.
-                    m_collider.Offset += pb.Velocity * Time.DeltaTime;
+                    m_collider.Offset -= pb.Velocity * Time.DeltaTime;
                     if (m_collider.CheckCollide(pb.Collider) == null)
                     {
                         // The new frame would not hit water.
