@@ -11,7 +11,7 @@ using System.Collections.Generic;
 namespace DadQuest.src.cutscenes
 {
     /// <summary>
-    /// Gossip pigs speak in turn, looping until the party flag is set or no level is loaded.
+    /// Gossip pigs speak in turn, looping until the party flag is set or their level is left.
     /// </summary>
     public class Chapter2_PigFlipGossip : Sequence
     {
@@ -19,10 +19,11 @@ namespace DadQuest.src.cutscenes
         {
             if (!Flags.GetBool(FlagType.PigFlipPartyComplete))
             {
-                var gossipPigs = LevelManager.CurrentLevelScene.FindGameObjectsOfType(typeof(GossipPigNPC));
+                var gossipScene = LevelManager.CurrentLevelScene;
+                var gossipPigs = gossipScene.FindGameObjectsOfType(typeof(GossipPigNPC));
                 int i = 0;
 
-                while(!Flags.GetBool(FlagType.PigFlipPartyComplete) && LevelManager.CurrentLevelScene != null)
+                while(!Flags.GetBool(FlagType.PigFlipPartyComplete) && LevelManager.CurrentLevelScene == gossipScene)
                 {
                     // The enum name is built from the index, so there must be a Gossip entry for
                     // every pig index or Enum.Parse throws.
