@@ -299,9 +299,10 @@ namespace DadQuest.src.enemies
                 KnockBackRelative knockBack = (KnockBackRelative)_attack.KnockBack;
 
                 // Pushes the enemy away from the attack's center; if both centers coincide the
-                // direction has zero length before normalizing.
+                // direction stays zero and there is no push.
                 Vector2 dir = m_hitbox.Bounds.Center.ToVector2() - _attack.Collider.Bounds.Center.ToVector2();
-                dir.Normalize();
+                if (dir != Vector2.Zero)
+                    dir.Normalize();
 
                 Physics.ApplyImpulse(Axis2D.X, dir.X * knockBack.Speed * KnockBackScale.X);
                 Physics.ApplyImpulse(Axis2D.Y, dir.Y * knockBack.Speed * KnockBackScale.Y);
