@@ -175,7 +175,9 @@ namespace DadQuest.src.hud
             // Rows out of range are ignored and keep the current lock.
             if (_row >= 0 && _row < m_numRows)
             {
+                m_nodes[m_rowIndex][m_columnIndex].SetSelected( false );
                 m_rowIndex = _row;
+                m_columnIndex = _startColumn;
                 // The column is not checked against the new row's length, so a start column past
                 // the row's end throws.
                 SetSelectIndex( _startColumn );
