@@ -379,6 +379,12 @@ namespace DadQuest.src.hud
             else if (_state == MenuState.Closing)
             {
                 // Closing writes the on-screen layout back to the inventory.
+                if (m_draggingItem != null)
+                {
+                    m_draggingItem.Drop();
+                    m_draggingItem = null;
+                }
+
                 LockItemPositions();
             }
 
