@@ -81,11 +81,12 @@ namespace DadQuest.src.hud
 		}
 
 		/// <summary>
-		/// Home icons use the heirloom's list index, so an unequipped item keeps its place; more
-		/// than 24 heirlooms would overrun the slots.
+		/// Home icons fill the home slots in list order, counting only unequipped heirlooms; more
+		/// than 24 unequipped heirlooms would overrun the slots.
 		/// </summary>
 		public override void PopulateItemSlots()
 		{
+			int homeIndex = 0;
 			if (Inventory.MyEquippedHeirlooms != null)
 			{
 				for (int i = 0; i < Inventory.MyEquippedHeirlooms.Length; i++)
@@ -102,8 +103,9 @@ namespace DadQuest.src.hud
 				HeirloomData data = Inventory.MyHeirlooms[j];
 				if (!data.Equipped)
 				{
-					ItemIcon icon = new ItemIcon(data, m_homeBoxes[j]);
-					m_menuElements.Add(icon, m_menuElements[m_homeBoxes[j]]);
+					ItemIcon icon = new ItemIcon(data, m_homeBoxes[homeIndex]);
+					m_menuElements.Add(icon, m_menuElements[m_homeBoxes[homeIndex]]);
+					homeIndex++;
 				}
 			}
 		}
