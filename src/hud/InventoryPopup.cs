@@ -286,6 +286,8 @@ namespace DadQuest.src.hud
                             {
                                 EventManager.FireEvent(new HeirloomGivenEvent(m_request.RequesterSequence, selectedHeirloom));
                             }
+                            m_request = null;
+                            m_openState = OpenState.Passive;
                         }
                         break;
                 }
