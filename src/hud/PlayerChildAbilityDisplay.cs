@@ -82,6 +82,12 @@ namespace DadQuest.src.hud
                 // ClearMarkers removes markers through Scene, so a reset only works once this
                 // display is in a scene.
                 Init();
+
+                for (int i = 0; i < m_markers.Count; ++i)
+                {
+                    Scene.AddGameObject(m_markers[i],
+                        Position + (new Vector2(i * 35, 0)));
+                }
             }
         }
 
