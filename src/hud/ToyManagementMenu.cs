@@ -151,16 +151,17 @@ namespace DadQuest.src.hud
                     }
                 }
             }
-            // The home slot index follows the toy's index in MyToys, including toys that are
-            // equipped or bagged, so more than 20 toys would index past m_homeBoxes and some home
-            // slots stay empty.
+            // The home slot index counts only toys that are neither equipped nor bagged, so more
+            // than 20 home toys would index past m_homeBoxes.
+            int homeIndex = 0;
             for (int i = 0; i < inventory.Inventory.MyToys.Count; i++)
             {
                 var toy = inventory.Inventory.MyToys[i];
                 if (!toy.Equipped && !toy.InToyBag)
                 {
-                    ItemIcon icon = new ItemIcon(toy, m_homeBoxes[i]);
-                    m_menuElements.Add(icon, m_menuElements[m_homeBoxes[i]]);
+                    ItemIcon icon = new ItemIcon(toy, m_homeBoxes[homeIndex]);
+                    m_menuElements.Add(icon, m_menuElements[m_homeBoxes[homeIndex]]);
+                    homeIndex++;
                 }
             }
         }
