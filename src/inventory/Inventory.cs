@@ -1034,8 +1034,9 @@ namespace DadQuest.src.inventory
 
         /// <summary>
         /// Rebuilds state from flags in a fixed order: owned items, then bag, then equip slots,
-        /// then badges. Bag and equip lookups go through HasToy, so only toys added in the first
-        /// step can be placed. Existing contents are not cleared first.
+        /// then badges. Bag and equip lookups each take an owned toy of the type not yet placed,
+        /// so only toys added in the first step can be placed. Existing contents are not cleared
+        /// first.
         /// </summary>
         public static void LoadFromFlags()
         {
@@ -1065,7 +1066,7 @@ namespace DadQuest.src.inventory
                 ToyEnum toyEnum;
                 if (Enum.TryParse(str, out toyEnum))
                 {
-                    ToyData data = HasToy(toyEnum);
+                    ToyData data = m_toyInventory.FirstOrDefault(t => t.ToyType == toyEnum && !t.InToyBag);
                     if (data != null)
                     {
                         TryAddToyToBag(data);
@@ -1081,7 +1082,7 @@ namespace DadQuest.src.inventory
                 ToyEnum toyEnum;
                 if (Enum.TryParse(str, out toyEnum))
                 {
-                    ToyData data = HasToy(toyEnum);
+                    ToyData data = m_toyInventory.FirstOrDefault(t => t.ToyType == toyEnum && !t.Equipped && !t.InToyBag);
                     if (data != null)
                     {
                         TryEquipToy(data);
