@@ -154,7 +154,7 @@ namespace DadQuest.src.leveleditor
                         {
                             // Elements are kept ordered by RenderLayer ascending, so the one with
                             // the lowest layer, the one drawn in front, ends up first and wins.
-                            int insertIndex = 0;
+                            int insertIndex = overList.Count;
 
                             for (int i = 0; i < overList.Count; i++)
                             {
