@@ -415,8 +415,8 @@ namespace DadQuest.src.leveleditor
         /// </summary>
         private void DeleteSelection()
         {
-            int x1 = m_selectRect.X;
-            int y1 = m_selectRect.Y;
+            int x1 = m_selectRect.X - (int)WorldPos.X;
+            int y1 = m_selectRect.Y - (int)WorldPos.Y;
             int x2 = (x1 + m_selectRect.Width) / m_tilemap.TileWidth;
             int y2 = (y1 + m_selectRect.Height) / m_tilemap.TileHeight;
 
@@ -428,9 +428,12 @@ namespace DadQuest.src.leveleditor
                 for (int x = x1; x < x2; x++)
                 {
                     SetTile(x, y, -1);
-                    // Each cleared cell refits its filled neighbours; they are not cleared, so
-                    // they show edge tiles.
-                    UpdateAdjacentTiles(x, y);
+                    // With auto tiling on, each cleared cell refits its filled neighbours; they
+                    // are not cleared, so they show edge tiles.
+                    if (m_autoTiling)
+                    {
+                        UpdateAdjacentTiles(x, y);
+                    }
                 }
             }
         }
