@@ -233,6 +233,10 @@ namespace DadQuest.src.leveleditor.windows
         public void RemoveEntry(LELayerEntry _layerEntry)
         {
             m_layers.Remove(_layerEntry);
+            if (m_selectedLayer == _layerEntry)
+            {
+                m_selectedLayer = null;
+            }
             if(Scene != null)
             {
                 Scene.RemoveGameObject(_layerEntry);
@@ -298,7 +302,7 @@ namespace DadQuest.src.leveleditor.windows
 
         private void HandleKeyboardInput()
         {
-            if(Input.Keyboard.Pressed(Keys.Delete))
+            if(Input.Keyboard.Pressed(Keys.Delete) && m_selectedLayer != null)
             {
                 // Delete layer on Delete key
                 EventManager.FireEvent(new CommandEvent(EventType.Command,
@@ -336,7 +340,7 @@ namespace DadQuest.src.leveleditor.windows
                         if (m_layers[i].Position.Y < m_selectedLayer.Position.Y &&
                             m_layers[i + 1].Position.Y > m_selectedLayer.Position.Y)
                         {
-                            newPos = Math.Max(1, i);
+                            newPos = i < currPos ? i + 1 : i;
                         }
                     }
                 }
