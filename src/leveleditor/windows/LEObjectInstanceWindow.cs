@@ -350,6 +350,11 @@ namespace DadQuest.src.leveleditor.windows
             {
                 return retVal;
             }
+            float floatVal;
+            if (float.TryParse(_str, out floatVal))
+            {
+                return (int)System.Math.Round(floatVal);
+            }
             // Empty or non-numeric text, such as a half-typed "-", moves the object to 0 on that
             // axis.
             return 0;
