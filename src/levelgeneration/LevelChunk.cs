@@ -123,7 +123,7 @@ namespace DadQuest.src.levelgeneration
             List<ObjectInstanceData> result = new List<ObjectInstanceData>();
             for(int i = 0; i < m_objectInstanceDatas.Count; i++)
             {
-                if(m_objectInstanceDatas[i].Tag == _tag)
+                if(m_objectInstanceDatas[i] != null && m_objectInstanceDatas[i].Tag == _tag)
                 {
                     result.Add(m_objectInstanceDatas[i]);
                 }
@@ -136,7 +136,7 @@ namespace DadQuest.src.levelgeneration
             List<ObjectInstanceData> result = new List<ObjectInstanceData>();
             for (int i = 0; i < m_objectInstanceDatas.Count; i++)
             {
-                if (m_objectInstanceDatas[i].ID == _id)
+                if (m_objectInstanceDatas[i] != null && m_objectInstanceDatas[i].ID == _id)
                 {
                     result.Add(m_objectInstanceDatas[i]);
                 }
@@ -151,7 +151,7 @@ namespace DadQuest.src.levelgeneration
             {
                 // i <= Count still lets i equal Count. Because both lists are filled together,
                 // that index is never reached in practice.
-                if(m_objectInstanceDatas[i].Tag == _tag && i <= m_objectInstances.Count)
+                if(m_objectInstanceDatas[i] != null && m_objectInstanceDatas[i].Tag == _tag && i <= m_objectInstances.Count)
                 {
                     result.Add(m_objectInstances[i]);
                 }
@@ -164,7 +164,7 @@ namespace DadQuest.src.levelgeneration
             List<DQGameObject> result = new List<DQGameObject>();
             for (int i = 0; i < m_objectInstanceDatas.Count; i++)
             {
-                if (m_objectInstanceDatas[i].ID == _id && i <= m_objectInstances.Count)
+                if (m_objectInstanceDatas[i] != null && m_objectInstanceDatas[i].ID == _id && i <= m_objectInstances.Count)
                 {
                     result.Add(m_objectInstances[i]);
                 }
@@ -177,9 +177,8 @@ namespace DadQuest.src.levelgeneration
             List<DQGameObject> result = new List<DQGameObject>();
             for(int i = 0; i < m_objectInstanceDatas.Count; i++)
             {
-                // ClassType is read without a null check, so entries for classes that failed to
-                // spawn would throw here.
-                if(m_objectInstanceDatas[i].ClassType.IsTypeOrSubclass(_type) && i <= m_objectInstances.Count)
+                // Entries for classes that failed to spawn are null and are skipped here.
+                if(m_objectInstanceDatas[i] != null && m_objectInstanceDatas[i].ClassType.IsTypeOrSubclass(_type) && i <= m_objectInstances.Count)
                 {
                     result.Add(m_objectInstances[i]);
                 }
