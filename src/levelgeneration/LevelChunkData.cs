@@ -60,7 +60,7 @@ namespace DadQuest.src.levelgeneration
 
                 for (int j = 0, objLength = data.ObjectData.Count; j < objLength; ++j)
                 {
-                    if (data.ObjectData[j].ClassType.IsTypeOrSubclass(_type))
+                    if (data.ObjectData[j].ClassType != null && data.ObjectData[j].ClassType.IsTypeOrSubclass(_type))
                     {
                         count++;
                     }
