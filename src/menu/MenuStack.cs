@@ -78,9 +78,9 @@ namespace DadQuest.src.menu
         {
             m_options.Add( _menuOption );
 
-            // Clicking any option confirms whatever index is currently selected, which hover has
-            // already moved to the clicked option.
-            _menuOption.MouseInput.Clicked = ConfirmSelection;
+            // While the stack is enabled, clicking any option confirms whatever index is currently
+            // selected, which hover has already moved to the clicked option.
+            _menuOption.MouseInput.Clicked = () => { if( m_enabled ) ConfirmSelection(); };
         }
 
         /// <summary>
