@@ -79,8 +79,8 @@ namespace DadQuest.src.npc
         {
             base.InitState(_stateName, _tags, _connections);
 
-            // Tags is split without a null check, so a state without tags would throw here.
-            string[] tags = _tags.Split(',');
+            // A state without tags is treated as having an empty tag list.
+            string[] tags = (_tags ?? string.Empty).Split(',');
 
             foreach(string tag in tags)
             {
