@@ -46,12 +46,12 @@ namespace DadQuest.src.npc
         {
             base.PostInit();
 
-            // Any stored value means this NPC has already been used, so it is destroyed on load.
+            // An empty stored value means the prisoner has already escaped, so it is destroyed on load.
             if (m_data.StoredID == null)
             {
                 m_data.StoredID = this.ID;
             }
-            else
+            else if (m_data.StoredID == "")
             {
                 PoolManager.Destroy(this);
             }
