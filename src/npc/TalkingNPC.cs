@@ -51,8 +51,8 @@ namespace DadQuest.src.npc
         {
             bool specifiedConversation = false;
             base.InitState(_stateName, _tags, _connections);
-            // _tags must not be null here. Tags are comma-separated.
-            string[] split = _tags.Split(',');
+            // _tags may be null, which means no tags. Tags are comma-separated.
+            string[] split = _tags != null ? _tags.Split(',') : new string[0];
 
             foreach (string tag in split)
             {
