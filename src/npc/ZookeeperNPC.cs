@@ -44,6 +44,10 @@ namespace DadQuest.src.npc
             {
                 m_data.StoredID = ID;
             }
+            else if (m_data.StoredID == "")
+            {
+                ConversationInfo = new NPCConversationInfo(ConversationTextEnum.NPC_ZooChildLevelPassive, TextSequenceType.Regular, TextSequencePriorityType.Passive, false);
+            }
         }
     }
 
