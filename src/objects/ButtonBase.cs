@@ -40,7 +40,7 @@ namespace DadQuest.src.objects
 			{
 				// Saved state and use are restored only after the first Init, and never for
 				// buttons tagged "toggle", which always restart at their initial state.
-				if( !m_data.FirstInit && (Tag.ToLower() != "toggle"))
+				if( !m_data.FirstInit && (Tag == null || Tag.ToLower() != "toggle"))
 				{
 					m_state = m_data.State;
 					m_used = m_data.Used;
