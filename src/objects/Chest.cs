@@ -193,7 +193,7 @@ namespace DadQuest.src.objects
         #region Functions
         protected override bool CanInteract()
         {
-            return !m_chestData.Obtained && !m_tempObtained;
+            return m_chestData != null && !m_chestData.Obtained && !m_tempObtained;
         }
 
         private void PlayOpenSound()
