@@ -116,6 +116,7 @@ public class GravelPickup : DQGameObject
     {
       Audio.PlaySound(DadMath.Choose(SfxEnum.DAD_GravelCollect1, SfxEnum.DAD_GravelCollect2), .07f);
       Destroy();
+      return;
     }
 
     if(flyTarget != null)
