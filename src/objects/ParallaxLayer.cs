@@ -104,7 +104,7 @@ namespace DadQuest.src.objects
 				// A tile that scrolls fully off the left edge jumps to the far right end, and the
 				// other way round, so the strip wraps without gaps.
 				if(sprite.Offset.X < -sprite.ScaledWidth) {
-					sprite.Offset = new Vector2(Width, sprite.Offset.Y);
+					sprite.Offset = new Vector2(sprite.Offset.X + Width, sprite.Offset.Y);
 				}
 				else if(sprite.Offset.X > Width - sprite.ScaledWidth) {
 					sprite.Offset = new Vector2(-sprite.ScaledWidth, sprite.Offset.Y);
