@@ -30,16 +30,23 @@ namespace DadQuest.src.objects
         protected override void CheckTag(string _tag)
         {
             base.CheckTag(_tag);
-            // A non-numeric tag sets Cost to 0, making the toy free.
-            int.TryParse( _tag, out this.Cost );
+            // Only a numeric tag sets Cost.
+            int cost;
+            if ( int.TryParse( _tag, out cost ) )
+            {
+                this.Cost = cost;
+            }
         }
 
         protected override void CheckConnection(DQGameObject _gameObject)
         {
             base.CheckConnection(_gameObject);
-            // Each connection overwrites Shopkeeper, so a non-shopkeeper connected last leaves it
-            // null.
-            this.Shopkeeper = _gameObject as ShopkeeperNPC;
+            // Only a shopkeeper connection sets Shopkeeper.
+            ShopkeeperNPC shopkeeper = _gameObject as ShopkeeperNPC;
+            if ( shopkeeper != null )
+            {
+                this.Shopkeeper = shopkeeper;
+            }
         }
 
         public override void PostInit()
