@@ -19,6 +19,7 @@ namespace DadQuest.src.objects.tower
 		public EnemySpawner m_spawner;
 		bool m_spawned;
 		bool m_opened;
+		bool m_transferring;
 		
 		protected override Sprite CreateSprite()
 		{
@@ -77,7 +78,7 @@ namespace DadQuest.src.objects.tower
 					StartCoroutine(nameof(Spawn), Spawn());
 				}
 
-				if(!m_opened)
+				if(!m_opened && !m_transferring)
 					HandleCheckOpen();
 			}
 		}
@@ -131,6 +132,7 @@ namespace DadQuest.src.objects.tower
 		IEnumerator DoorTransfer()
 		{
 			// Closing again puts the door back into the unopened state on the next pass.
+			m_transferring = true;
 			m_opened = false;
 			
 			PlayerManager.PlayerEnterCutscene(true);
