@@ -241,6 +241,7 @@ namespace DadQuest.src.player
         private void StopInvincibility()
         {
             m_invincible = false;
+            m_dadSprite.Visible = true;
         }
 
         private void DefineAnimations()
@@ -909,7 +910,7 @@ namespace DadQuest.src.player
         {
             // Melee needs something held, a child not in throw charge, and headroom to stand.
             return ObjectHolder.HeldObject != null
-                && !(m_child.CurrentState is PlayerChildStateThrowCharge)
+                && !(m_child?.CurrentState is PlayerChildStateThrowCharge)
                 && CanStand;
         }
 
