@@ -101,8 +101,11 @@ namespace DadQuest.src.player
 				Vector2 lookDir = mousePos - m_player.Position;
                 // If the mouse sits exactly on the player, the normalized vector is not a valid
                 // direction.
-                lookDir.Normalize();
-                LookDirection = lookDir;
+                if (lookDir != Vector2.Zero)
+                {
+                    lookDir.Normalize();
+                    LookDirection = lookDir;
+                }
             }
 
             Vector2 rightStick = Input.GamePad(m_playerIndex).RightStick;
