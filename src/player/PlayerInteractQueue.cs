@@ -36,8 +36,8 @@ namespace DadQuest.src.player
             {
                 m_interactions.Sort(new InteractionSort());
                 m_interactions[m_interactions.Count - 1].Action?.Invoke();
-                // Unlike the invoke above, this line does not guard against a null action.
-                Debug.Log("player interaction " + m_interactions[m_interactions.Count - 1].Action.Method.Name);
+                // Like the invoke above, this line guards against a null action.
+                Debug.Log("player interaction " + m_interactions[m_interactions.Count - 1].Action?.Method.Name);
                 // Cleared every update, so interactions must be offered again each frame to stay
                 // queued.
                 m_interactions.Clear();
