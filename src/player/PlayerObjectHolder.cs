@@ -104,7 +104,8 @@ namespace DadQuest.src.player
             HoldableObject heldObject = ReleaseHeld();
             if (heldObject == null)
             {
-                // Nothing held: the early return leaves m_throw true until the next throw.
+                // Nothing held: the flag is cleared before the early return.
+                m_throw = false;
                 return;
             }
 
