@@ -361,9 +361,10 @@ namespace DadQuest.src.player.child
                         // Follows the newest unlock unless the player has chosen an ability by
                         // hand.
                         if (!m_manualChargeSelect)
+                        {
                             ChargeIndex++;
-
-                        GoToState(ability.ChildChargeState);
+                            GoToState(ability.ChildChargeState);
+                        }
                     }
                 }
 
