@@ -50,7 +50,7 @@ namespace DadQuest.src.player.child
         public ToyEnum GetToyEnum()
         {
             // Enum.Parse throws if the string is not a ToyEnum name.
-            return (ToyEnum)Enum.Parse(typeof(ToyEnum), ClassType);
+            return (ToyEnum)Enum.Parse(typeof(ToyEnum), FavoriteToy);
         }
 
         public Microsoft.Xna.Framework.Graphics.Texture2D GetTexture(int _level)
