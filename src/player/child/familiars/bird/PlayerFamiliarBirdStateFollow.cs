@@ -96,7 +96,8 @@ namespace DadQuest.src.player.child.familiars.bird
                 //Follow child
                 var goal = child.Position + new Vector2(0, -64) - m_familiar.Position;
                 var goal_norm = goal;
-                goal_norm.Normalize();
+                if (goal_norm != Vector2.Zero)
+                    goal_norm.Normalize();
 
                 var x_sign = Math.Sign(goal_norm.X);
                 // Dead zones of 64 on X and 32 on Y stop the bird from jittering once it is near
