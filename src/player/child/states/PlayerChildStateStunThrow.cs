@@ -32,8 +32,8 @@ namespace DadQuest.src.player.child.states
         
         public override Dad.components.State CheckStateChange()
         {
-            // The lowercase "enemy" tag here differs from "Enemy" used elsewhere.
-            if (m_child.HitBox.Collide("enemy") != null)
+            // Uses the same "Enemy" tag as elsewhere.
+            if (m_child.HitBox.Collide("Enemy") != null)
             {
                 return m_child.GetState(PlayerChildStateName.Idle);
             }
