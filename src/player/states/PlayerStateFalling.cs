@@ -25,10 +25,14 @@ namespace DadQuest.src.player.states
             m_player.Sprite.PlayAnimation("fallStart", true, 0);
             m_player.Physics.SetMaxVelocityAxis(Dad.Axis2D.Y, m_player.Stats.FallSpeed);
             // Only falls that start from a ground state get the edge-jump window; from air states
-            // the timer keeps whatever value it last had.
+            // the timer is cleared.
             if(m_player.StateMachine.PreviousState is PlayerStateGround)
             {
                 m_edgeJumpTimer = m_player.Stats.EdgeJumpTime;
+            }
+            else
+            {
+                m_edgeJumpTimer = 0;
             }
         }
 
