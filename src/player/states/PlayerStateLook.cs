@@ -71,8 +71,7 @@ namespace DadQuest.src.player.states
         public static PlayerStateCutsceneControlledNoForce Instance;
 
         /// <summary>
-        /// Never reset on Enter, so after the first animation end, later entries go straight back
-        /// to the idle and jump clips.
+        /// Reset on Enter, so each entry keeps the script's clip until that clip ends.
         /// </summary>
         bool m_animEnded;
 
@@ -80,6 +79,7 @@ namespace DadQuest.src.player.states
 
         public override void Enter() {
             base.Enter();
+            m_animEnded = false;
 
             if (m_player.CanStand)
             {
