@@ -67,9 +67,9 @@ namespace DadQuest.src.scenes
                     HandleStringEvent(((StringEvent)_gameEvent).String);
                     break;
                 case EventType.ConversationOverEvent:
-                    // Starts a fresh sequence each time a conversation ends; m_videoSequence still
-                    // holds the first, so Escape stops only that one.
-                    Coroutine.Start(HandleIntroVideo());
+                    // Each finished monologue starts the next stage, tracked so Escape stops it.
+                    m_videoSequence = HandleIntroVideo();
+                    Coroutine.Start(m_videoSequence);
                     break;
             }
         }
