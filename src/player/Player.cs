@@ -699,7 +699,8 @@ namespace DadQuest.src.player
                             // Relative knockback pushes along the line from the attacker's
                             // position to the player at the given speed.
                             Vector2 dir = m_position - _attack.Collider.GameObject.Position;
-                            dir.Normalize();
+                            if (dir != Vector2.Zero)
+                                dir.Normalize();
                             Physics.SetVelocity(dir * kb.Speed);
                             GoToState(PlayerStateName.SoftHit);
                         }
