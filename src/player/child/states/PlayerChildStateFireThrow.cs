@@ -131,7 +131,7 @@ namespace DadQuest.src.player.child.states
         {
             // collide with enemies
 
-            if (m_child.HitBox.Collide("enemy") != null)
+            if (m_child.HitBox.Collide("Enemy") != null)
             {
                 // Touching any enemy ends the throw at once, and Exit then produces the explosion.
                 return m_child.GetState(PlayerChildStateName.Idle);
