@@ -88,5 +88,22 @@ namespace DadQuest.Tests.Jobs
             Assert.False(string.IsNullOrEmpty(Flags.GetString(FlagType.PlayerChildName)));
             Assert.NotNull(JobPlayer.Level.Player.Child);
         }
+
+        [Fact]
+        public void WithoutEscTheIntroPlaysStageAfterStageThroughToTheTutorial()
+        {
+            JobPlayer.NewGame("Dad");
+            SceneManager.GotoScene(new IntroVideoScene());
+
+            // Space reads each monologue; its end starts the next stage's stills.
+            Assert.True(JobPlayer.RunUntil(() =>
+            {
+                if (TextSequence.CurrentActiveSequences > 0)
+                    JobPlayer.Tap(Keys.Space);
+                return SceneManager.CurrentScene is LevelScene;
+            }, 240));
+            Assert.True(JobPlayer.Reach(_s => _s is LevelScene));
+            Assert.Equal("Scene_Tutorial_Entrance", JobPlayer.Level.SceneData.SceneName);
+        }
     }
 }
