@@ -31,6 +31,26 @@ namespace DadQuest.Tests.Player
             Assert.Equal(groundY, player.Position.Y, 0);
         }
 
+        [Fact]
+        public void AJumpJustAfterWalkingOffALedgeLeavesNoSecondJumpForTheFallAfterIt()
+        {
+            Scene scene = PlayerWorld.NewScene();
+            scene.AddGameObject(PlayerWorld.Block(-200, PlayerWorld.FloorY - 128, 200, 128, "solid"));
+            var player = new DadQuest.src.player.Player();
+            scene.AddGameObject(player, new Vector2(-40, PlayerWorld.FloorY - 160));
+            PlayerWorld.Run(5);
+
+            // Space just after the dad walks off the ledge still jumps.
+            PlayerWorld.RunUntil(player, PlayerStateName.FallingSlow, 120, Keys.D);
+            PlayerWorld.RunUntil(player, PlayerStateName.Jumping, 2, Keys.Space);
+            PlayerWorld.RunUntil(player, PlayerStateName.FallingSlow, 120, Keys.Space);
+
+            // Falling from that jump, high above the floor, it does not jump again.
+            PlayerWorld.Run(1);
+            PlayerWorld.Run(1, Keys.Space);
+            Assert.Equal(PlayerStateName.FallingSlow, player.CurrentState.Name);
+        }
+
         /// <summary>An enemy attack from a 16x16 box centred on an attacker at _from.</summary>
         private static void Hit(Scene _scene, Vector2 _from, KnockBack _knockBack, AttackEffect _effect = null)
         {
