@@ -195,11 +195,11 @@ namespace DadQuest.src.scenes
             // All toys are removed first; if FavoriteToy does not parse as a ToyEnum name, the
             // child starts with no toy.
             Inventory.UnequipAllToys();
-            ToyEnum favDD;
-            if (Enum.TryParse( _child.FavoriteToy, out favDD ))
+            ToyEnum favoriteToy;
+            if (Enum.TryParse( _child.FavoriteToy, out favoriteToy ))
             {
                 // The favorite toy goes into slot 0.
-                Inventory.EquipToy( Inventory.CreateToyInfo(favDD), 0);
+                Inventory.EquipToy( Inventory.CreateToyInfo(favoriteToy), 0);
             }
 
             m_obtainedOrphan = true;

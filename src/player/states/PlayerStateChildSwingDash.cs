@@ -27,25 +27,25 @@ namespace DadQuest.src.player.states
             
             // -1 when the sprite faces left and 1 otherwise. The scan, the trail and the impulse
             // all use this sign.
-            int flipg = m_player.Sprite.Flippage == SpriteEffects.FlipHorizontally ? -1 : 1;
+            int facing = m_player.Sprite.Flippage == SpriteEffects.FlipHorizontally ? -1 : 1;
 
-            Vector2 movin = Vector2.Zero;
+            Vector2 dashOffset = Vector2.Zero;
             // Scans forward one pixel at a time. When a solid is hit it steps back one pixel and
             // stops, so the player never ends inside the wall. With a distance of 40 and a wall at
             // offset 10, the player moves 10 - 1 = 9 pixels.
             for(int i=0; i<m_player.Stats.ChildSwingDashDistance;i++) {
-                if(m_player.HitBox.Collide(Vector2.UnitX * i * flipg, "solid") == null)
+                if(m_player.HitBox.Collide(Vector2.UnitX * i * facing, "solid") == null)
                 {
-                    movin.X += flipg;
+                    dashOffset.X += facing;
                 }
                 else
                 {
-                    movin.X -= flipg;
+                    dashOffset.X -= facing;
                     break;
                 }
             }
             // The move is an instant teleport. The later impulse only adds carry-over speed.
-            m_player.Position += movin;
+            m_player.Position += dashOffset;
 
             
 
@@ -64,7 +64,7 @@ namespace DadQuest.src.player.states
             int amount = 8;
             for(int i=0;i<amount; i++)
             {
-                ((AnimatedParticle)m_player.ParticleEmitter.Emit("dashSwing", startPos + Vector2.UnitX * i * ((delta.X + flipg * 32) / amount), new AnimatedParticleInitInfo(0.4f, 0, true,false) { Flippage = m_player.Sprite.Flippage, StartColor = new Color(Color.White,64 + i * 30) })).SetFrame(60 + Math.Min(4, i));
+                ((AnimatedParticle)m_player.ParticleEmitter.Emit("dashSwing", startPos + Vector2.UnitX * i * ((delta.X + facing * 32) / amount), new AnimatedParticleInitInfo(0.4f, 0, true,false) { Flippage = m_player.Sprite.Flippage, StartColor = new Color(Color.White,64 + i * 30) })).SetFrame(60 + Math.Min(4, i));
 
 
             }
@@ -87,14 +87,14 @@ namespace DadQuest.src.player.states
 
             //launch
             float impulse = m_player.OnGround ? m_player.Stats.ChildSwingImpulseRunning : m_player.Stats.ChildSwingImpulseAir;
-            // The dash speed cap is 1.5 times the normal ground or air speed. A flipg value of
+            // The dash speed cap is 1.5 times the normal ground or air speed. A facing value of
             // neither sign applies no impulse.
             float runSpeed = m_player.OnGround ? m_player.Stats.RunSpeed*1.5f : m_player.Stats.AirSpeedX*1.5f;
-            if(flipg == -1)
+            if(facing == -1)
             {
                 
                 m_player.Physics.ApplyImpulseUntil(Axis2D.X, -impulse, -runSpeed);
-            }else if(flipg==1)
+            }else if(facing==1)
             {
                 
                 m_player.Physics.ApplyImpulseUntil(Axis2D.X, impulse, runSpeed);

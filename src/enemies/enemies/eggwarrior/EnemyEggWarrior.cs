@@ -100,15 +100,15 @@ namespace DadQuest.src.enemies.enemies.eggwarrior {
         }
 
         public void EmitFeather(){
-            var paramezzz = new Dad.components.AnimatedParticleInitInfo(1, 12, true, false);
-            paramezzz.StartScale = Vector2.One * Dad.DadMath.RandomRange(0.5f, 1.5f);
+            var featherInfo = new Dad.components.AnimatedParticleInitInfo(1, 12, true, false);
+            featherInfo.StartScale = Vector2.One * Dad.DadMath.RandomRange(0.5f, 1.5f);
             // The tint is applied to the leaf particle texture.
-            paramezzz.StartColor = new Color(91, 72, 255);
-            paramezzz.Flippage = Dad.DadMath.Choose(SpriteEffects.FlipHorizontally, SpriteEffects.None);
+            featherInfo.StartColor = new Color(91, 72, 255);
+            featherInfo.Flippage = Dad.DadMath.Choose(SpriteEffects.FlipHorizontally, SpriteEffects.None);
             // Feathers launch upward at -300 to -100 with 400 downward gravity, so they rise and
             // then fall, with random spin.
-            paramezzz.SetPhysics(new Vector2(Dad.DadMath.RandomRange(-200, 200), Dad.DadMath.RandomRange(-300, -100)), Vector2.UnitY * 400, Dad.DadMath.RandomRange(0, 360), Dad.DadMath.RandomRange(-360, 360));
-            m_particleEmitter.Emit("leaf", Position, paramezzz);
+            featherInfo.SetPhysics(new Vector2(Dad.DadMath.RandomRange(-200, 200), Dad.DadMath.RandomRange(-300, -100)), Vector2.UnitY * 400, Dad.DadMath.RandomRange(0, 360), Dad.DadMath.RandomRange(-360, 360));
+            m_particleEmitter.Emit("leaf", Position, featherInfo);
         }
 
         public override void Added(){
