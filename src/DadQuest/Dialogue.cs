@@ -64,17 +64,17 @@ namespace DadQuest
 
             if (containsChoices)
             {
-                Choice[] test = new Choice[informationStrings.Length];
+                Choice[] choiceArray = new Choice[informationStrings.Length];
                 ChoiceType choiceType = ChoiceType.Text;
-                for (int i = 0; i < test.Length; i++)
+                for (int i = 0; i < choiceArray.Length; i++)
                 {
                     //should be 2 or 3 (for item)
                     string[] subStrings = informationStrings[i].Replace("[", "").Replace("]", "").Split('|');
 
-                    // The first part is the target title and the second is the text shown for that
-                    // choice.
-                    string trueAnswer = subStrings[0];
-                    string displayText = subStrings[1];
+                    // The first part is the text shown for the choice and the second is the title it
+                    // leads to.
+                    string choiceText = subStrings[0];
+                    string nextDialogueTitle = subStrings[1];
                     string data = null;
                     if (subStrings.Length > 2)
                     {
@@ -84,14 +84,14 @@ namespace DadQuest
                         choiceType = ChoiceType.Item;
                     }
 
-                    test[i] = new Choice(trueAnswer, displayText, data);
+                    choiceArray[i] = new Choice(choiceText, nextDialogueTitle, data);
                 }
 
                 ChoiceList list = new ChoiceList();
                 list.ChoiceType = choiceType;
-                for (int i = 0; i < test.Length; i++)
+                for (int i = 0; i < choiceArray.Length; i++)
                 {
-                    list.AddChoice(test[i]);
+                    list.AddChoice(choiceArray[i]);
                 }
 
                 return list;

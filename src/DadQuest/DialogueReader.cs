@@ -210,56 +210,56 @@ namespace DadQuest
             if (evalString == "BoolCheck")
             {
                 //try if it's an enum, otherwise it's just a string and we already have our return value
-                if (Enum.TryParse(flagString, out FlagType dummyFlag))
-                    return Flags.GetBool(dummyFlag);
+                if (Enum.TryParse(flagString, out FlagType flag))
+                    return Flags.GetBool(flag);
                 
                 return Flags.GetBool(flagString);
             }
             else if (evalString == "BoolCheckTrue")
             {
                 //try if it's an enum, otherwise it's just a string and we already have our return value
-                if (Enum.TryParse(flagString, out FlagType dummyFlag))
-                    return Flags.GetBool(dummyFlag);
+                if (Enum.TryParse(flagString, out FlagType flag))
+                    return Flags.GetBool(flag);
                 
                 return Flags.GetBool(flagString);
             }
             else if (evalString == "BoolCheckFalse")
             {
                 //try if it's an enum, otherwise it's just a string and we already have our return value
-                if (Enum.TryParse(flagString, out FlagType dummyFlag))
-                    return !Flags.GetBool(dummyFlag);
+                if (Enum.TryParse(flagString, out FlagType flag))
+                    return !Flags.GetBool(flag);
                 
                 return !Flags.GetBool(flagString);
             }
             else if (evalString == "IntCheck" || evalString == "IntCheckEqualTo")
             {
                 //try if it's an enum, otherwise it's just a string and we already have our return value
-                if (Enum.TryParse(flagString, out FlagType dummyFlag))
-                    return Flags.GetInt(dummyFlag) == Int32.Parse(comparisonString);
+                if (Enum.TryParse(flagString, out FlagType flag))
+                    return Flags.GetInt(flag) == Int32.Parse(comparisonString);
                 
                 return Flags.GetInt(flagString) == Int32.Parse(comparisonString);
             }
             else if (evalString == "IntCheckGreaterThan")
             {
                 //try if it's an enum, otherwise it's just a string and we already have our return value
-                if (Enum.TryParse(flagString, out FlagType dummyFlag))
-                    return Flags.GetInt(dummyFlag) > Int32.Parse(comparisonString);
+                if (Enum.TryParse(flagString, out FlagType flag))
+                    return Flags.GetInt(flag) > Int32.Parse(comparisonString);
                 
                 return Flags.GetInt(flagString) > Int32.Parse(comparisonString);
             }
             else if (evalString == "IntCheckLessThan")
             {
                 //try if it's an enum, otherwise it's just a string and we already have our return value
-                if (Enum.TryParse(flagString, out FlagType dummyFlag))
-                    return Flags.GetInt(dummyFlag) < Int32.Parse(comparisonString);
+                if (Enum.TryParse(flagString, out FlagType flag))
+                    return Flags.GetInt(flag) < Int32.Parse(comparisonString);
                 
                 return Flags.GetInt(flagString) < Int32.Parse(comparisonString);
             }
             else if (evalString == "StringEquals")
             {
                 //try if it's an enum, otherwise it's just a string and we already have our return value
-                if (Enum.TryParse(flagString, out FlagType dummyFlag))
-                    return Flags.GetString(dummyFlag) == comparisonString;
+                if (Enum.TryParse(flagString, out FlagType flag))
+                    return Flags.GetString(flag) == comparisonString;
                 
                 return Flags.GetString(flagString) == comparisonString;
             }

@@ -113,8 +113,8 @@ namespace DadQuest.src.events
                                 TextSequenceType.TryParse(dataSet.Length > 1 ? dataSet[1] : "", out seqType);
                                 TextSequencePriorityType priorityType;
                                 TextSequencePriorityType.TryParse(dataSet.Length > 2 ? dataSet[2] : "", out priorityType);
-                                bool closeOnceCompelete;
-                                bool.TryParse(dataSet.Length > 3 ? dataSet[3] : "", out closeOnceCompelete);
+                                bool canMove;
+                                bool.TryParse(dataSet.Length > 3 ? dataSet[3] : "", out canMove);
 
                                 float newTime;
                                 if (dataSet.Length > 4 )
@@ -128,7 +128,7 @@ namespace DadQuest.src.events
                                 Sequence.Start(new AnchoredTextSequence(new DadQuest.src.components.ConversationInfo(convEnum, 
                                                                                                                 seqType, 
                                                                                                                 priorityType, 
-                                                                                                                closeOnceCompelete), 
+                                                                                                                canMove), 
                                                                                                                 gameObjects[0], 
                                                                                                                 new Vector2(0),
                                                                                                                 true)

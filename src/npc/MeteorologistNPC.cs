@@ -181,9 +181,9 @@ namespace DadQuest.src.npc
         {
             // True when saved or the sequence has not started; the NPC is then upright, otherwise
             // lying rotated.
-            bool bool_SavedOrAttempted = Flags.GetBool(FlagType.SavedMeteorologist) || !Flags.GetBool(FlagType.MeteorologistSequenceStarted);
+            bool upright = Flags.GetBool(FlagType.SavedMeteorologist) || !Flags.GetBool(FlagType.MeteorologistSequenceStarted);
             // Upright puts the indicator half a height up; lying uses the swapped dimensions.
-            CreateDefaultInteractionIndicator(new Vector2(bool_SavedOrAttempted ? 0: m_sprite.HalfHeight, bool_SavedOrAttempted ? -m_sprite.HalfHeight : -m_sprite.Width));
+            CreateDefaultInteractionIndicator(new Vector2(upright ? 0: m_sprite.HalfHeight, upright ? -m_sprite.HalfHeight : -m_sprite.Width));
         }
     }
 }

@@ -272,15 +272,14 @@ namespace DadQuest.src.npc
         public void PositionPlayerForConversation()
         {
             Player player = LevelManager.CurrentLevelScene.Player;
-            // yDiff is actually the horizontal gap from the player to the NPC. The player is
-            // nudged away, and the push shrinks with distance.
-            float yDiff = Position.X - player.Position.X;
-            float negRelative = -Math.Sign(yDiff);
+            // The player is nudged away from the NPC, and the push shrinks with the horizontal gap.
+            float xDiff = Position.X - player.Position.X;
+            float negRelative = -Math.Sign(xDiff);
             float checkWidth = (Sprite.ScaledWidth + player.Sprite.ScaledWidth) * 0.5f;
             // The push is full strength when the two are centred together and zero once the gap
             // reaches half their combined widths. With widths of 32 and 32, a gap of 16 gives an
             // influence of 0.5, for a velocity of (±162.5, -100).
-            float turnInfluence = MathHelper.Clamp(1 - Math.Abs(yDiff / checkWidth), 0, 1);
+            float turnInfluence = MathHelper.Clamp(1 - Math.Abs(xDiff / checkWidth), 0, 1);
             Vector2 newVelocity = new Vector2(325f * turnInfluence * negRelative, -200f * turnInfluence);
             player.Physics.Velocity = newVelocity;
             // The player is flipped to face the NPC. When the two are exactly aligned, the sign is

@@ -109,17 +109,17 @@ namespace DadQuest.src.enemies.bosses.badegg.states
                 return EnemyBadEggStateName.Produce;
             }
             bool allDead = true;
-            Int32 numdead = 0;
+            Int32 numAlive = 0;
             for (int i = 0; i < m_eggman.Children.Count; i++)
             {
                 var el = m_eggman.Children[i];
                 if (el.Alive)
                 {
                     allDead = false;
-                    ++numdead;
+                    ++numAlive;
                 }
             }
-            System.Console.WriteLine("Num alive: " + numdead);
+            System.Console.WriteLine("Num alive: " + numAlive);
             if (allDead == true)
             {
                 return EnemyBadEggStateName.HelpChildren;
