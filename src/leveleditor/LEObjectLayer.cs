@@ -182,10 +182,10 @@ namespace DadQuest.src.leveleditor
             //deselect if it doesnt exist anymore
             if(m_selectedObject == null)
             {
-                LEObjectInstanceWindow f = ((LevelEditorScene)GameObject.Scene).ObjectInstanceWindow;
-                if (f != null && f.Open == true)
+                LEObjectInstanceWindow window = ((LevelEditorScene)GameObject.Scene).ObjectInstanceWindow;
+                if (window != null && window.Open == true)
                 {
-                    f.SetOpen(false);
+                    window.SetOpen(false);
                 }
             }
             else if (m_selected && Input.Keyboard.Pressed(Keys.Delete))

@@ -559,9 +559,9 @@ namespace DadQuest.src.leveleditor
             }
 
             //convert to flags
-            int dir = nw + 2 * n + 4 * ne + 8 * w + 16 * e + 32 * sw + 64 * s + 128 * se;
+            int adjacencySum = nw + 2 * n + 4 * ne + 8 * w + 16 * e + 32 * sw + 64 * s + 128 * se;
 
-            return GetIndexFromAdjacencySum(dir);
+            return GetIndexFromAdjacencySum(adjacencySum);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace DadQuest.src.levelgeneration
 
         public List<ObjectInstanceData> GetObjectDatas(Type _type)
         {
-            List<ObjectInstanceData> returnPeople = new List<ObjectInstanceData>();
+            List<ObjectInstanceData> matches = new List<ObjectInstanceData>();
 
             for (int i = 0, length = this.ObjectLayers.Count; i < length; ++i)
             {
@@ -80,17 +80,17 @@ namespace DadQuest.src.levelgeneration
 
                 for (int j = 0, objLength = data.ObjectData.Count; j < objLength; ++j)
                 {
-                    ObjectInstanceData person = data.ObjectData[j];
+                    ObjectInstanceData objectData = data.ObjectData[j];
                     
                     // Entries with no ClassType are skipped.
-                    if (person.ClassType != null && person.ClassType.IsTypeOrSubclass(_type))
+                    if (objectData.ClassType != null && objectData.ClassType.IsTypeOrSubclass(_type))
                     {
-                        returnPeople.Add(person);
+                        matches.Add(objectData);
                     }
                 }
             }
 
-            return returnPeople;
+            return matches;
         }
 
         public static LevelChunkData Create(ChunkEnum _chunkEnum)

@@ -79,7 +79,7 @@ namespace DadQuest.src.leveleditor.windows
                 entry.RenderLayer = this.RenderLayer - 1;
                 entry.SetText(_entries[i]);
 
-                entry.GetComponent<UIButton>().Pressed = StateButtonPressed;
+                entry.GetComponent<UIButton>().Pressed = ChunkButtonPressed;
                 int entryWidth = (int)entry.GetComponent<UIButton>().TextSize.X + 16;
                 if (entryWidth > buttonWidth)
                 {
@@ -98,7 +98,7 @@ namespace DadQuest.src.leveleditor.windows
             }
         }
 
-        private void StateButtonPressed(UIButton _sender)
+        private void ChunkButtonPressed(UIButton _sender)
         {
             m_mapPropertyWindow.LoadMap(_sender.Text);
         }

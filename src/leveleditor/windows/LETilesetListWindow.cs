@@ -13,11 +13,11 @@ namespace DadQuest.src.leveleditor.windows
 	{
 		private List<string> m_entryNameList;
 		private LETilesetWindow m_tilesetWindow;
-		public LETilesetListWindow(LETilesetWindow _objectWindow, int _width, int _height) : base(_width, _height)
+		public LETilesetListWindow(LETilesetWindow _tilesetWindow, int _width, int _height) : base(_width, _height)
 		{
 			m_entryNameList = new List<string>();
 
-			m_tilesetWindow = _objectWindow;
+			m_tilesetWindow = _tilesetWindow;
 
 			m_window.Resizable = true;
 			m_window.Moveable = false;

@@ -28,28 +28,27 @@ namespace DadQuest.src.player.child.states
 
             if (m_child.Player != null)
             {
-                // Only the sign is kept: -1, 0 or 1 gives the direction to the player, not a
-                // distance.
-                Int32 returnDistance = Math.Sign(m_child.Player.Position.X - m_child.Position.X);
+                // Only the sign is kept: -1, 0 or 1 gives the direction to the player.
+                Int32 returnDir = Math.Sign(m_child.Player.Position.X - m_child.Position.X);
 
-                m_child.Physics.ApplyForceUntil(Axis2D.X, returnDistance * ChildStats.Child.MoveStats.DefaultWalkAccel, returnDistance * ChildStats.Child.MoveStats.DefaultWalkSpeed, 0.0001f);
+                m_child.Physics.ApplyForceUntil(Axis2D.X, returnDir * ChildStats.Child.MoveStats.DefaultWalkAccel, returnDir * ChildStats.Child.MoveStats.DefaultWalkSpeed, 0.0001f);
                 if (m_child.Physics.OnGround && Math.Abs(m_child.Physics.Velocity.X) > 0)
                 {
-                    float hopDistance = ChildStats.Child.MoveStats.DefaultHopSpeed;
+                    float hopSpeed = ChildStats.Child.MoveStats.DefaultHopSpeed;
                     // A wall 32 units ahead calls for a bigger jump if the spot 32 up is also
                     // blocked, otherwise a short hop; with no wall it makes a normal hop.
-                    if (m_child.HitBox.Collide(Vector2.UnitX * returnDistance * 32, m_child.Physics.SolidLayer) != null)
+                    if (m_child.HitBox.Collide(Vector2.UnitX * returnDir * 32, m_child.Physics.SolidLayer) != null)
                     {
-                        if(m_child.HitBox.Collide(new Vector2(returnDistance * 32, 0-32), m_child.Physics.SolidLayer) != null)
-                            hopDistance = ChildStats.Child.MoveStats.DefaultJumpSpeed;
+                        if(m_child.HitBox.Collide(new Vector2(returnDir * 32, 0-32), m_child.Physics.SolidLayer) != null)
+                            hopSpeed = ChildStats.Child.MoveStats.DefaultJumpSpeed;
                         else
-                            hopDistance = ChildStats.Child.MoveStats.DefaultShortHopSpeed;
+                            hopSpeed = ChildStats.Child.MoveStats.DefaultShortHopSpeed;
                     }
 
                     // Vertical speed is zeroed first, so every hop reaches the same height
                     // whatever the fall speed.
                     m_child.Physics.ZeroVelocityAxis(Axis2D.Y);
-                    m_child.Physics.ApplyImpulse(Axis2D.Y, 0 - hopDistance);
+                    m_child.Physics.ApplyImpulse(Axis2D.Y, 0 - hopSpeed);
                     m_child.Sprite.Flippage = (m_child.Player.Position.X < m_child.Position.X) ? Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally : Microsoft.Xna.Framework.Graphics.SpriteEffects.None;
                     if(m_child.OnScreen())
                         Audio.PlaySound(DadMath.Choose(SfxEnum.CHILD_Footstep1, SfxEnum.CHILD_Footstep2, SfxEnum.CHILD_Footstep3), 0.1f);

@@ -303,8 +303,8 @@ namespace DadQuest.src.enemies.enemies.armorpig.states
 
             // Estimates the stopping distance from the current velocity and friction. For example,
             // a velocity of 200 and a friction of 400 give 0.5 × 200 × 0.5 = 50 units ahead.
-            float decel = m_pig.Physics.Velocity.X / EnemyArmorPig.MoveStats.FrictionGround;
-            float dist = m_pig.Physics.Velocity.X * 0.5f * decel;
+            float stopTime = m_pig.Physics.Velocity.X / EnemyArmorPig.MoveStats.FrictionGround;
+            float dist = m_pig.Physics.Velocity.X * 0.5f * stopTime;
             // The pig begins stopping once a wall lies within its braking distance, so it halts
             // before impact.
             if (m_pig.HitBox.Collide(new Vector2(m_hDir * dist, 0f), "solid") != null)

@@ -38,14 +38,14 @@ namespace DadQuest.src.enemies.enemies.eggchef.states
 
 			// The patrol area is a rectangle of twice PatrolRange in each axis, centred on
 			// StartPosition.
-			RectangleF leftoverArea =
+			RectangleF patrolRect =
 				new RectangleF(m_eggman.StartPosition.X - EnemyEggChef.MoveStats.PatrolRange.X, m_eggman.StartPosition.Y - EnemyEggChef.MoveStats.PatrolRange.Y, EnemyEggChef.MoveStats.PatrolRange.X * 2, EnemyEggChef.MoveStats.PatrolRange.Y * 2);
 
 			if (m_eggman.Player != null)
 			{
 				// It follows the player only while the player is inside the horizontal span of the
 				// patrol area.
-				if (m_eggman.Player.Position.X > leftoverArea.Left && m_eggman.Player.Position.X < leftoverArea.Right)
+				if (m_eggman.Player.Position.X > patrolRect.Left && m_eggman.Player.Position.X < patrolRect.Right)
 				{
 					// It steers toward the player only within FollowRangeX.
 					if (m_eggman.Player.Position.X < m_eggman.Position.X && Math.Abs(m_eggman.Player.Position.X - m_eggman.Position.X) < EnemyEggChef.MoveStats.FollowRangeX)
