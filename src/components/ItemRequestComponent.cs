@@ -65,10 +65,10 @@ namespace DadQuest.src.components
             switch (_gameEvent.Type)
             {
                 case events.EventType.HeirloomGiven:
-                    HeirloomGivenEvent HeirloomEvent = (HeirloomGivenEvent)_gameEvent;
-                    if(HeirloomEvent.Receiver == DQGameObject)
+                    HeirloomGivenEvent givenEvent = (HeirloomGivenEvent)_gameEvent;
+                    if(givenEvent.Receiver == DQGameObject)
                     {
-                        ReceivedItem(HeirloomEvent.Heirloom);
+                        ReceivedItem(givenEvent.Heirloom);
                     }
                 break;
             }

@@ -410,13 +410,13 @@ namespace DadQuest.src.hud
             Tween.StartVector2(upperLeftDiagonalOut, Vector2.Zero);
             Tween.StartVector2(bottomRightDiagonalOut, Dimensions);
             Tween.StartFloat(fadeOut, Color.White.A);
-            bool transformState = true;
+            bool fadeTweenOut = true;
             bool upperLeftTweenOut = true;
             bool bottomRightTweenOut = true;
-            fadeOut.OnEnd += delegate { transformState = false; };
+            fadeOut.OnEnd += delegate { fadeTweenOut = false; };
             upperLeftDiagonalOut.OnEnd += delegate { upperLeftTweenOut = false; };
             bottomRightDiagonalOut.OnEnd += delegate { bottomRightTweenOut = false; };
-            while (transformState || upperLeftTweenOut || bottomRightTweenOut)
+            while (fadeTweenOut || upperLeftTweenOut || bottomRightTweenOut)
                 yield return null;
 
             Scene.RemoveGameObject(m_child);

@@ -325,8 +325,8 @@ namespace DadQuest.src.hud
 			for (int i = 0; i < m_hearts.Count; i++)
 			{
 				// Max health is halved to a heart count: 10 health shows 5 hearts.
-				int trueMaxHealth = DadStats.Dad.GetTrueMaxHealth() / 2;
-				m_hearts[i].Visible = i < trueMaxHealth;
+				int maxHearts = DadStats.Dad.GetTrueMaxHealth() / 2;
+				m_hearts[i].Visible = i < maxHearts;
 				int frameIndex = 2;
 				// Heart i covers health 2i+1 and 2i+2: with 5 health, hearts 0 and 1 are full
 				// (frame 0), heart 2 is half (frame 1), the rest empty (frame 2).

@@ -560,18 +560,18 @@ namespace DadQuest.src.inventory
         /// <summary>
         /// Keeps scanning after a match, and the result is the same either way.
         /// </summary>
-        public static bool HasToyInBag(ToyEnum _toyHeirloom)
+        public static bool HasToyInBag(ToyEnum _toy)
         {
-            bool equipped = false;
+            bool inBag = false;
             int num = m_toyBag.Length;
             for (int i = 0; i < num; ++i)
             {
-                if (m_toyBag[i] != null && m_toyBag[i].ToyType == _toyHeirloom)
+                if (m_toyBag[i] != null && m_toyBag[i].ToyType == _toy)
                 {
-                    equipped = true;
+                    inBag = true;
                 }
             }
-            return equipped;
+            return inBag;
         }
 
         /// <summary>
@@ -858,10 +858,10 @@ namespace DadQuest.src.inventory
         }
 
         //BADGE
-        public static BadgeData CreateBadgeInfo(BadgeEnum _badgeInfo)
+        public static BadgeData CreateBadgeInfo(BadgeEnum _badgeEnum)
         {
             BadgeData data;
-            m_badgeDictionary.TryGetValue(_badgeInfo, out data);
+            m_badgeDictionary.TryGetValue(_badgeEnum, out data);
             if (data != null)
             {
                 return (BadgeData)data.Clone();

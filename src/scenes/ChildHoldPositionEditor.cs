@@ -184,16 +184,16 @@ namespace DadQuest.src.scenes
                 if (Input.Keyboard.Pressed(Keys.W))
                 {
                     // Frame to column and row. With 4 columns, frame 6 gives (2,1).
-                    var row = new Point(m_currentFrame % m_numColumns, m_currentFrame / m_numColumns);
-                    row = row.Y == 0 ? new Point(row.X, m_numRows - 1) : new Point(row.X, row.Y - 1);
-                    GoToFrame(row.X + (m_numColumns * row.Y));
+                    var cell = new Point(m_currentFrame % m_numColumns, m_currentFrame / m_numColumns);
+                    cell = cell.Y == 0 ? new Point(cell.X, m_numRows - 1) : new Point(cell.X, cell.Y - 1);
+                    GoToFrame(cell.X + (m_numColumns * cell.Y));
                 }
                 
                 if (Input.Keyboard.Pressed(Keys.S))
                 {
-                    var row = new Point(m_currentFrame % m_numColumns, m_currentFrame / m_numColumns);
-                    row = row.Y == m_numRows - 1 ? new Point(row.X, 0) : new Point(row.X, row.Y + 1);
-                    GoToFrame(row.X + (m_numColumns * row.Y));
+                    var cell = new Point(m_currentFrame % m_numColumns, m_currentFrame / m_numColumns);
+                    cell = cell.Y == m_numRows - 1 ? new Point(cell.X, 0) : new Point(cell.X, cell.Y + 1);
+                    GoToFrame(cell.X + (m_numColumns * cell.Y));
                 }
             }
 
@@ -317,19 +317,19 @@ namespace DadQuest.src.scenes
         Texture2D GetArmTexture(PlayerArmState _state)
         {
             // Any state without a case keeps the male idle arm texture.
-            var armState = TextureEnum.Player_Sheet_Male_Arm;
+            var armTexture = TextureEnum.Player_Sheet_Male_Arm;
 
             switch (_state)
             {
                 case PlayerArmState.Male_Idle:
-                    armState = TextureEnum.Player_Sheet_Male_Arm;
+                    armTexture = TextureEnum.Player_Sheet_Male_Arm;
                     break;
                 case PlayerArmState.Male_Charging:
-                    armState = TextureEnum.Player_Sheet_Male_Arm_Charge;
+                    armTexture = TextureEnum.Player_Sheet_Male_Arm_Charge;
                     break;
             }
 
-            return Assets.GetTexture2D(armState);
+            return Assets.GetTexture2D(armTexture);
         }
     }
 }

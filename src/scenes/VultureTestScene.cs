@@ -93,9 +93,9 @@ namespace DadQuest.src.scenes
 			float markerX = MathHelper.Lerp(_startPos.X, finishX, _t / _duration);
 			// Parabola with its vertex at the attack point passing through the start; equal start
 			// and attack x divides by zero.
-			float platePosY = ((_startPos.Y - _attackPos.Y) / (float)Math.Pow(_startPos.X - _attackPos.X, 2)) * (float)Math.Pow(markerX - _attackPos.X, 2) + _attackPos.Y;
+			float markerY = ((_startPos.Y - _attackPos.Y) / (float)Math.Pow(_startPos.X - _attackPos.X, 2)) * (float)Math.Pow(markerX - _attackPos.X, 2) + _attackPos.Y;
 
-			return new Vector2(markerX, platePosY);
+			return new Vector2(markerX, markerY);
 		}
 	}
 }
