@@ -3,8 +3,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-// The ease a particle tween takes (progress 0..1 to 0..1); Dad.tween's EaseFunc where that exists.
-using EaseFn = Dad.tween.EaseFunc;
+using Dad.tween;
 
 namespace Dad.components
 {
@@ -73,13 +72,13 @@ namespace Dad.components
         internal Vector2 ScaleFrom;
         internal Vector2 ScaleTo;
         internal float ScaleDuration;
-        internal EaseFn ScaleEase;
+        internal EaseFunc ScaleEase;
 
         internal bool ColorTweened;
         internal Color ColorFrom;
         internal Color ColorTo;
         internal float ColorDuration;
-        internal EaseFn ColorEase;
+        internal EaseFunc ColorEase;
 
         public ParticleInitInfo(float _lifeTime)
         {
@@ -95,7 +94,7 @@ namespace Dad.components
         }
 
         /// <summary>Scale goes from _from to _to over _duration seconds, eased by _ease (0..1 to 0..1).</summary>
-        public void SetScaleTween(Vector2 _from, Vector2 _to, float _duration, EaseFn _ease)
+        public void SetScaleTween(Vector2 _from, Vector2 _to, float _duration, EaseFunc _ease)
         {
             ScaleTweened = true;
             ScaleFrom = _from;
@@ -105,7 +104,7 @@ namespace Dad.components
         }
 
         /// <summary>Colour goes from _from to _to over _duration seconds, eased by _ease (0..1 to 0..1).</summary>
-        public void SetColorTween(Color _from, Color _to, float _duration, EaseFn _ease)
+        public void SetColorTween(Color _from, Color _to, float _duration, EaseFunc _ease)
         {
             ColorTweened = true;
             ColorFrom = _from;
@@ -179,7 +178,7 @@ namespace Dad.components
                 Alive = false;
         }
 
-        private float Progress(float _duration, EaseFn _ease)
+        private float Progress(float _duration, EaseFunc _ease)
         {
             float t = _duration <= 0f ? 1f : MathHelper.Clamp(m_age / _duration, 0f, 1f);
             return _ease == null ? t : _ease(t);

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 using System;
 using System.Collections;
 using DadQuest.src.events;
-using Math = Dad.DadMath;
 
 namespace DadQuest.src.objects
 {
@@ -121,7 +120,7 @@ namespace DadQuest.src.objects
 
                 m_playerCollisionPrevious = playerCollision;
 
-                m_fakeVelocity = Math.MoveUntil(m_fakeVelocity, 0, -1000 * Time.DeltaTime);
+                m_fakeVelocity = DadMath.MoveUntil(m_fakeVelocity, 0, -1000 * Time.DeltaTime);
             }
 
             if(m_fakeVelocity > 0)
@@ -156,7 +155,7 @@ namespace DadQuest.src.objects
             }
 
             m_previousPosition = Position;
-            m_delayTimer = System.Math.Max(0, m_delayTimer - Time.DeltaTime);
+            m_delayTimer = Math.Max(0, m_delayTimer - Time.DeltaTime);
         }
 
         private IEnumerator HandleJumpSequence ()

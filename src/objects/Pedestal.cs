@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Math = Dad.DadMath;
 
 namespace DadQuest.src.objects
 {
