@@ -119,7 +119,7 @@ namespace DadQuest.src.cutscenes
             // below.
             m_revealFinished = false;
             desertChildNPC.VisualEffect = VisualEffectInstance.AddVisualEffect(VisualEffectType.Hurt, desertChildNPC.Position, 0.75f, 0);
-            DQGameObject throwingUnit = level.FindGameObjectWithID("ThrowingUnit") as DQGameObject;
+            DQGameObject throwingUnit = level.FindGameObjectWithID("ThrowingUnit");
             ParticleManager.InitializeParticleTemplate("Cutscene1_EggDebris", throwingUnit);
 
             AnimatedObject badEggBossAnimatedObject = badEgg.GetComponent<AnimatedObject>();

@@ -329,7 +329,7 @@ namespace DadQuest.src.hud
             m_abilityTree.Position = m_abilityDiagram.Display.AbsolutePositions[m_abilityDiagram.Display.AbsolutePositions.Length - 1];
             m_abilityTree.RenderSetting.Type = RenderSetting.Type;
             Scene.AddGameObject(m_abilityTree, RenderLayer + 2);
-            m_abilityTree.LocalOnly_Move((Vector2)m_abilityTree.Position - move.Position);
+            m_abilityTree.LocalOnly_Move(m_abilityTree.Position - move.Position);
 
             // The tree accepts input only after its own tween completes.
             m_abilityTree.TweenComplete += AbilityTreeTweenComplete;
@@ -521,7 +521,7 @@ namespace DadQuest.src.hud
                 m_playerChild.Visible = false;
 
                 m_child.SourceTexture = m_playerChild.SprTexture;
-                m_child.SourceRect = new Rectangle(0, 0, (int)m_child.SourceTexture.Width, (int)m_child.SourceTexture.Height);
+                m_child.SourceRect = new Rectangle(0, 0, m_child.SourceTexture.Width, m_child.SourceTexture.Height);
                 m_child.Position = m_playerChild.Position + new Vector2(0, m_playerChild.SrcRect.Height * m_playerChild.TransformScale);
                 m_child.Visible = true;
                 Tween.StartVector2(playerInprogress, m_child.Position);

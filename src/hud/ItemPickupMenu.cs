@@ -121,7 +121,7 @@ namespace DadQuest.src.hud
             base.Update();
             // Input is read only in the Open state, so presses made during the open or close
             // animation are ignored.
-            if (((int)GetMenuState()) == (int) MenuState.Open)
+            if (GetMenuState() == MenuState.Open)
             {
                 ReceiveInput();
             }

@@ -667,7 +667,7 @@ namespace DadQuest.src.inventory
                 }
 
                 bool inBagAlready = false;
-                int num = (int)m_toyBag.Length;
+                int num = m_toyBag.Length;
                 for (int i = 0; i < num; ++i)
                 {
                     if (m_toyBag[i] == _toy)

@@ -140,15 +140,15 @@ namespace DadQuest.src.leveleditor
             foreach (UIElement uiChoice in m_uiElements)
             {
                 // Hidden, inactive or scene-less elements never take the mouse.
-                if (((Component)uiChoice).GameObject != null && ((Component)uiChoice).GameObject.Visible && ((Component)uiChoice).GameObject.Active && ((Component)uiChoice).GameObject.Scene != null)
+                if (uiChoice.GameObject != null && uiChoice.GameObject.Visible && uiChoice.GameObject.Active && uiChoice.GameObject.Scene != null)
                 {
-                    Rectangle view = ((Component)uiChoice).GameObject.RenderSetting.Viewport.Bounds;
+                    Rectangle view = uiChoice.GameObject.RenderSetting.Viewport.Bounds;
 
                     // The mouse must lie inside the element's viewport in screen space before its
                     // own shape is tested.
                     if (view.Contains(Input.Mouse.Position.ToPoint()))
                     {
-                        var mousePos = Input.Mouse.GetWorldPosition(((Component)uiChoice).GameObject).ToPoint();
+                        var mousePos = Input.Mouse.GetWorldPosition(uiChoice.GameObject).ToPoint();
 
                         if (uiChoice.PointInside(mousePos) && uiChoice.CanReceiveInput)
                         {
@@ -158,7 +158,7 @@ namespace DadQuest.src.leveleditor
 
                             for (int i = 0; i < overList.Count; i++)
                             {
-                                if (((Component)overList[i]).GameObject.RenderLayer >= ((Component)uiChoice).GameObject.RenderLayer)
+                                if (overList[i].GameObject.RenderLayer >= uiChoice.GameObject.RenderLayer)
                                 {
                                     insertIndex = i;
                                     break;

@@ -38,8 +38,8 @@ namespace DadQuest.src.npc
 
             // Shifts the hitbox by the origin so it lines up with the drawn sprite.
             m_hitbox.Offset = -m_sprite.Origin;
-            m_hitbox.Width = (int)m_sprite.Width;
-            m_hitbox.Height = (int)m_sprite.Height;
+            m_hitbox.Width = m_sprite.Width;
+            m_hitbox.Height = m_sprite.Height;
 
             // Without these subscriptions the conversation-over and fire-node handlers below would
             // never run.

@@ -276,8 +276,8 @@ namespace DadQuest.src.npc
 
             m_hitbox.Offset = -m_sprite.Origin;
 
-            m_hitbox.Width = (int)m_sprite.Width;
-            m_hitbox.Height = (int)m_sprite.Height;
+            m_hitbox.Width = m_sprite.Width;
+            m_hitbox.Height = m_sprite.Height;
         }
 
         public void TurnTowardsPlayer()

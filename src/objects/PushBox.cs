@@ -140,7 +140,7 @@ namespace DadQuest.src.objects
             {
                 // While pushing, the tween sets the position directly, so physics movement is
                 // overwritten for those frames.
-                m_position = (Vector2)m_pushTween.Value;
+                m_position = m_pushTween.Value;
             }
         }
 

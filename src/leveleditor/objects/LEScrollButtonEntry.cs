@@ -17,7 +17,7 @@ namespace DadQuest.src.leveleditor.objects
 		public LEScrollButtonEntry()
 		{
 			// Create button
-			m_button = (UIButton)AddComponent( new UIButton( Assets.GetSpriteFont( FontEnum.Default ), "TEST", Vector2.Zero, 128, 28 ) );
+			m_button = AddComponent( new UIButton( Assets.GetSpriteFont( FontEnum.Default ), "TEST", Vector2.Zero, 128, 28 ) );
 		}
 
 		public void SetText( string _text )

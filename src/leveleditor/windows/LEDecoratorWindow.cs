@@ -270,7 +270,7 @@ namespace DadQuest.src.leveleditor.windows
 			var origHeight = m_window.BottomEdgeHeight;
 			// The bottom edge grows by 33 per button, e.g. 3 tilesets add 99 pixels, and the
 			// window height grows by the same amount so the inside area keeps its size.
-			m_window.BottomEdgeHeight += (int)m_buttonSpacing * (int)m_tilesetButtons.Count;
+			m_window.BottomEdgeHeight += (int)m_buttonSpacing * m_tilesetButtons.Count;
 			m_window.Height += m_window.BottomEdgeHeight - origHeight;
 
 			// Set active bottoms
@@ -291,7 +291,7 @@ namespace DadQuest.src.leveleditor.windows
 			var origHeight = m_window.BottomEdgeHeight;
 			// This is the exact reverse of OpenButtonTray, so calling it while the tray is closed
 			// would shrink the window below its start size.
-			m_window.BottomEdgeHeight -= (int)m_buttonSpacing * (int)m_tilesetButtons.Count;
+			m_window.BottomEdgeHeight -= (int)m_buttonSpacing * m_tilesetButtons.Count;
 			m_window.Height += m_window.BottomEdgeHeight - origHeight;
 
 			// Set active bottoms

@@ -211,7 +211,7 @@ namespace DadQuest.src.leveleditor.windows
             // Each entry is stacked under the previous ones, 4 px apart. RemoveEntry subtracts the
             // same height, and Math.Max keeps the total from dropping below zero.
             _gameObject.Position = new Vector2(2, m_contentHeight + 4);
-            m_contentHeight += ((TextBox)((LELayerEntry)_gameObject).TextBox).Size.Y + 4;
+            m_contentHeight += ((LELayerEntry)_gameObject).TextBox.Size.Y + 4;
         }
 
         public void AddEntry(LELayerEntry _layerEntry)
@@ -241,7 +241,7 @@ namespace DadQuest.src.leveleditor.windows
             {
                 Scene.RemoveGameObject(_layerEntry);
             }
-            m_contentHeight = Math.Max(0, m_contentHeight - (((TextBox)_layerEntry.TextBox).Size.Y + 4));
+            m_contentHeight = Math.Max(0, m_contentHeight - (_layerEntry.TextBox.Size.Y + 4));
         }
 
         public LELayerEntry GetLayerEntry(LELayer _mapLayer)
@@ -389,7 +389,7 @@ namespace DadQuest.src.leveleditor.windows
                 // over the selected entry, so an ordinary click only selects.
                 if ((m_selectedLayer != null &&
                     m_selectedLayer.Dragging == false) &&
-                    ((TextBox)m_selectedLayer.TextBox).Bounds.Contains(mousePos)
+                    m_selectedLayer.TextBox.Bounds.Contains(mousePos)
                     && Math.Abs(Input.Mouse.PositionDelta.Y) > 1)
                 {
                     m_selectedLayer.StartDrag();
@@ -451,7 +451,7 @@ namespace DadQuest.src.leveleditor.windows
         {
             foreach (LELayerEntry entry in m_layers)
             {
-                if (((TextBox)entry.TextBox).Bounds.Contains(mousePos))
+                if (entry.TextBox.Bounds.Contains(mousePos))
                 {
                     // Select entry
                     entry.MousePressed();

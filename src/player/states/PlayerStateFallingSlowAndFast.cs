@@ -119,7 +119,7 @@ namespace DadQuest.src.player.states
             if(enemyCollision != null)
             {
                 // Dead enemies are ignored so a corpse cannot be used as a springboard.
-                if(((src.enemies.Enemy)(object)enemyCollision.Collider.GameObject).Alive == true)
+                if(((src.enemies.Enemy)enemyCollision.Collider.GameObject).Alive == true)
                 {
                     src.player.attack.AttackInstance newAttack = new src.player.attack.PlayerAttackInstance(PlayerAttackName.FastFall, PlayerAttackType.Special, m_player.StompHitBox, 1, 0, new src.player.attack.KnockBackAbsolute(Vector2.UnitY * 200));
                     EventManager.FireEvent(new AttackEvent(src.events.EventType.PlayerAttackEvent, newAttack));

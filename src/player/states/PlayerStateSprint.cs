@@ -23,7 +23,7 @@ namespace DadQuest.src.player.states
             // Every update emits an afterimage that copies the sprite's flip and current frame,
             // drawn white at alpha 100.
             AnimatedParticleInitInfo i = new AnimatedParticleInitInfo(0.4f, 0);
-            i.Flippage = ((Sprite)m_player.Sprite).Flippage ;
+            i.Flippage = m_player.Sprite.Flippage ;
             i.StartColor = new Color(Color.White, 100);
             AnimatedParticle sprintEcho = (AnimatedParticle)
                 m_player.ParticleEmitter.Emit("sprint", m_player.Position,i);

@@ -47,7 +47,7 @@ namespace DadQuest.src.player.child.states
             m_summonSFX = Audio.PlaySound(SfxEnum.CHILD_Summon, 0.3f, 0, -1);
 
             // The default target is the player. SetTarget can replace it after Enter.
-            m_target = (DQGameObject)PlayerManager.Player;
+            m_target = PlayerManager.Player;
         }
 
         public override void Exit()

@@ -42,7 +42,7 @@ namespace DadQuest.src.player.child.familiars.toad
             {
                 // Collider radius is truncated to int, so it can differ from the float radius by
                 // less than one.
-                m_radius = (float)value;
+                m_radius = value;
                 m_collider.Radius = (int)value;
             }
         }
