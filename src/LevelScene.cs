@@ -765,9 +765,8 @@ namespace DadQuest.src
 
             if (Dad.input.Input.Keyboard.Pressed(Keys.NumPad0))
             {
-                // This walks through the first 47 FlagType values and sets every flag whose name
-                // contains "Visited".
-                for (int i = 0; i < 47; ++i)
+                // Sets every flag whose name contains "Visited".
+                for (int i = 0; i < (int)FlagType.Flag_Num; ++i)
                 {
                     FlagType flag = (FlagType)i;
                     if (flag.ToString().Contains("Visited"))

@@ -17,15 +17,15 @@ namespace DadQuest.src
 
 		public static void Init()
 		{
-			// Walks ToyEnum values 0 to 16; a toy handler class must be named after the enum value
+			// Walks every ToyEnum value; a toy handler class must be named after the enum value
 			// with the underscores removed.
-			int numToysInEnum = 17;
+			int numToysInEnum = (int)ToyEnum.Toy_Num;
 			if (Toys == null)
 			{
 				Toys = new Dictionary<ToyEnum, ToyAbilityHandler>(numToysInEnum);
 			}
 
-			for (int i = 0; i < 17; i++)
+			for (int i = 0; i < numToysInEnum; i++)
 			{
 				ToyEnum type = (ToyEnum)i;
 

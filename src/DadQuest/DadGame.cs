@@ -89,7 +89,7 @@ namespace DadQuest
 
 			SceneManager.GotoScene(new SMLogoScene());
 
-			Audio.MusicVolume = 0.5f;
+			Audio.MusicVolume = Audio.DEFAULT_MUSIC_VOLUME;
 			Audio.SoundVolume = 0.65f;
 		}
 

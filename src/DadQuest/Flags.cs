@@ -102,10 +102,8 @@ namespace DadQuest
 
             // For each enum, check if the string contains "Quest_"
             // If it does, make the flag permanent.
-            for (int i = 0; i < 47; i++)
+            for (int i = 0; i < (int)FlagType.Flag_Num; i++)
             {
-                // Only the first 47 enum values are scanned, so any "Quest_" flag declared past
-                // index 46 is not made permanent by this loop.
                 FlagType flagType = (FlagType) i;
                if (flagType.ToString().Contains("Quest_"))
                     MakePermanent(flagType, true);

@@ -793,9 +793,9 @@ namespace DadQuest
             m_centerImage.Offset = new Vector2(m_cornerSize, m_cornerSize);
 
             //The Messages
-            float cosx = ((float)(m_messageBoxSize.X - m_cornerSize) / 16);
-            float cosy = ((float)(m_messageBoxSize.Y - m_cornerSize) / 16);
-            m_centerImage.Scale = new Vector2(cosx, cosy);
+            float centerScaleX = (m_messageBoxSize.X - m_cornerSize) / m_cornerSize;
+            float centerScaleY = (m_messageBoxSize.Y - m_cornerSize) / m_cornerSize;
+            m_centerImage.Scale = new Vector2(centerScaleX, centerScaleY);
         } //------------------------------------------------------------------------
 
         public void UpdateSizeInstant()
@@ -880,9 +880,9 @@ namespace DadQuest
             m_centerImage.Offset = new Vector2(m_cornerSize, m_cornerSize);
 
             //The Messages
-            float cosx = ((float)(m_messageBoxSize.X - m_cornerSize) / 16);
-            float cosy = ((float)(m_messageBoxSize.Y - m_cornerSize) / 16);
-            m_centerImage.Scale = new Vector2(cosx, cosy);
+            float centerScaleX = (m_messageBoxSize.X - m_cornerSize) / m_cornerSize;
+            float centerScaleY = (m_messageBoxSize.Y - m_cornerSize) / m_cornerSize;
+            m_centerImage.Scale = new Vector2(centerScaleX, centerScaleY);
         } //------------------------------------------------------------------------
 
         //Set Page ------------------------------------------

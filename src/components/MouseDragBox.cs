@@ -113,10 +113,10 @@ namespace DadQuest.src.components
 
                 if (Input.Keyboard.Check(Keys.LeftControl))
                 {
-                    // Rounds toward zero onto a 16 pixel grid. For example 37 becomes 32 and -20
-                    // becomes -16, because % keeps the sign.
-                    newX -= newX % 16;
-                    newY -= newY % 16;
+                    // Rounds toward zero onto the snap grid. For example, with the 16 pixel default,
+                    // 37 becomes 32 and -20 becomes -16, because % keeps the sign.
+                    newX -= newX % m_snapSize.X;
+                    newY -= newY % m_snapSize.Y;
                 }
 
                 GameObject.Position = new Vector2(newX, newY);

@@ -435,7 +435,7 @@ namespace DadQuest.src.hud
 
             // Shifts the first slot left by half the row width so the row centres on x = 110; 3
             // slots give 110 - (2 * 66) / 2 = 44.
-            firstSlotPos -= Vector2.UnitX * (((numEquipSlots-1) * (64 + 2)) / 2);
+            firstSlotPos -= Vector2.UnitX * (((numEquipSlots-1) * (size.X + 2)) / 2);
 
             for (int i = 0; i < numEquipSlots; i++)
             {

@@ -38,9 +38,8 @@ namespace DadQuest.src.objects
         private void Check(string _flagType)
         {
             bool flagValid = false;
-            // Only the first 47 FlagType values are searched. A name outside that range never
-            // matches and leaves the node unpressed.
-            for (int i = 0; i < 47; i++)
+            // A name that is no FlagType never matches and leaves the node unpressed.
+            for (int i = 0; i < (int)FlagType.Flag_Num; i++)
             {
                 FlagType flag = (FlagType)i;
                 if (flag.ToString() == _flagType)

@@ -95,7 +95,7 @@ namespace DadQuest.src.objects
             AlignHitboxToSprite();
 
             m_physics = new PhysicsBody(m_hitbox, "solid");
-            m_physics.Gravity = new Vector2(0.0f, 1400.0f);
+            m_physics.Gravity = PhysicsBody.DefaultGravity;
             AddComponent(m_physics);
         }
 

@@ -11,10 +11,7 @@ namespace DadQuest.src.enemies.states
     {
         public float HitTime = 0.2f;
 
-        /// <summary>
-        /// Built with the number 0, the same value GetState uses below to look up states.
-        /// </summary>
-        public EnemyStateHit(Enemy _enemy) : base(_enemy, 0)
+        public EnemyStateHit(Enemy _enemy) : base(_enemy, (int)EnemyStateName.Hit)
         {
         }
 
@@ -46,9 +43,9 @@ namespace DadQuest.src.enemies.states
                 {
                     if (!m_enemy.Alive)
                     {
-                        // A dead enemy has its default state changed to state 1, so it goes there
+                        // A dead enemy has its default state changed to Dead, so it goes there
                         // instead of back to its usual state.
-                        m_enemy.DefaultState = m_enemy.GetState(1);
+                        m_enemy.DefaultState = m_enemy.GetState((int)EnemyStateName.Dead);
                     }
 
                     if (m_enemy.DefaultState != null)

@@ -140,8 +140,8 @@ namespace DadQuest.src.leveleditor.windows
                 "Left Height:",
                 m_map.ChunkProperties.LeftY.ToString(),
                 new Vector2(64, height));
-            // Sits after the 64 pixel wide height button plus padding.
-            m_leftYEntry.Position = m_heightButton.Position + Vector2.UnitX * (64 + pad.X);
+            // Sits after the height button plus padding.
+            m_leftYEntry.Position = m_heightButton.Position + Vector2.UnitX * (heightButton.Width + pad.X);
             m_leftYEntry.EntryField.MaxLength = 3;
             m_leftYEntry.EntryField.TextChanged = LeftYChanged;
 
