@@ -850,7 +850,7 @@ namespace DadQuest.src.player
             // active, then the current box is put back.
             Vector2 offset = m_hitBox.Offset;
             Point size = new Point(m_hitBox.Width, m_hitBox.Height);
-            m_hitBox.Reset(-12, -16, 24, 48);
+            m_hitBox.Reset(m_defaultHitBoxSize);
             m_canStand = m_hitBox.Collide(m_physics.SolidLayer) == null;
             m_hitBox.Reset(offset, size.X, size.Y);
 

@@ -62,9 +62,9 @@ namespace DadQuest.src.player.states
             base.Update();
 
             //Return to normal height when the HitBox has been changed
-            if (m_player.HitBox.Height != 48 && m_player.CanStand)
+            if (m_player.HitBox.Height != m_player.DefaultHitBoxSize.Height && m_player.CanStand)
             {
-                m_player.HitBox.Reset(-12, -16, 24, 48);
+                m_player.HitBox.Reset(m_player.DefaultHitBoxSize);
             }
 
             m_player.Physics.ApplyFriction(Dad.Axis2D.X, m_player.Stats.AirFriction);

@@ -55,7 +55,7 @@ namespace DadQuest.src.player.states
             // the next state.
             if (m_player.CanStand)
             {
-                m_player.HitBox.Reset(-12, -16, 24, 48);
+                m_player.HitBox.Reset(m_player.DefaultHitBoxSize);
             }
             
             // LookDown turns camera following off, so every exit turns it back on.

@@ -22,7 +22,7 @@ namespace DadQuest.src.player.states
         {
             if (m_player.CanStand)
             {
-                m_player.HitBox.Reset(-12, -16, 24, 48);
+                m_player.HitBox.Reset(m_player.DefaultHitBoxSize);
             }
             base.Exit();
         }

@@ -12,7 +12,7 @@ namespace DadQuest.src.player.states
             if (m_player.CanStand)
             {
                 // The standing hit box is restored only when there is room to stand.
-                m_player.HitBox.Reset(-12, -16, 24, 48);
+                m_player.HitBox.Reset(m_player.DefaultHitBoxSize);
             }
             m_player.Sprite.PlayAnimation("idle");
 		}

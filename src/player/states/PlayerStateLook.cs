@@ -27,7 +27,7 @@ namespace DadQuest.src.player.states
             // player stays crouched.
             if(m_player.CanStand)
             {
-                m_player.HitBox.Reset(-12, -16, 24, 48);
+                m_player.HitBox.Reset(m_player.DefaultHitBoxSize);
             }
 
             m_player.Sprite.PlayAnimation("idle", false);
@@ -83,7 +83,7 @@ namespace DadQuest.src.player.states
 
             if (m_player.CanStand)
             {
-                m_player.HitBox.Reset(-12, -16, 24, 48);
+                m_player.HitBox.Reset(m_player.DefaultHitBoxSize);
             }
 
             Instance = this;

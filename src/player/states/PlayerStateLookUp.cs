@@ -20,7 +20,7 @@ namespace DadQuest.src.player.states
 			base.Enter();
 			if (m_player.CanStand)
 			{
-				m_player.HitBox.Reset(-12, -16, 24, 48);
+				m_player.HitBox.Reset(m_player.DefaultHitBoxSize);
 			}
 			m_player.Sprite.PlayAnimation("idle");
 			m_lookingUpTimer = 0f;

@@ -17,7 +17,7 @@ namespace DadQuest.src.player.states
             base.Enter();
             // The standing box spans -16 to 32 (height 48). This one spans 2 to 32, so the bottom
             // edge stays put.
-            m_player.HitBox.Reset(-12, 2, 24, 30);
+            m_player.HitBox.Reset(m_player.RollHitBoxSize);
         }
 
         public override void Exit()
@@ -26,7 +26,7 @@ namespace DadQuest.src.player.states
             // Without headroom the short box is kept. The next state has to restore it.
             if (m_player.CanStand)
             {
-                m_player.HitBox.Reset(-12, -16, 24, 48);
+                m_player.HitBox.Reset(m_player.DefaultHitBoxSize);
             }
         }
 
