@@ -198,13 +198,12 @@ namespace DadQuest {
         /// </summary>
         public static List<ConversationTextEnum> GetConversationsContaining(string _substring) {
             List<ConversationTextEnum> result = new List<ConversationTextEnum>();
-            string needed = _substring;
             int size = (int)ConversationTextEnum.ConversationText_Num;
 
             for (int i = 0; i < size; ++i) {
                 ConversationTextEnum ct = (ConversationTextEnum)i;
 
-                if (ct.ToString().Contains(needed)) {
+                if (ct.ToString().Contains(_substring)) {
                     result.Add(ct);
                 }
             }

@@ -147,8 +147,7 @@ namespace DadQuest.src.hud
             base.HandleEvent(_gameEvent);
             if (_gameEvent.Type == EventType.HeirloomRequest)
             {
-                HeirloomRequestEvent createEvent = (HeirloomRequestEvent)_gameEvent;
-                m_request = createEvent;
+                m_request = (HeirloomRequestEvent)_gameEvent;
                 m_openState = OpenState.Selecting;
                 Open();
             }

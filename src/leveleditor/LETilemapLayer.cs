@@ -633,10 +633,8 @@ namespace DadQuest.src.leveleditor
             //tile data
             //collision layer
             //auto tile
-            TileLayerData data = new TileLayerData(LayerName, GameObject.RenderLayer, m_tilesetName.ToString(),
+            return new TileLayerData(LayerName, GameObject.RenderLayer, m_tilesetName.ToString(),
                 m_tilemap.SaveToString(",","\n"), CollisionLayer, m_autoTiling);
-
-            return data;
         }
 
         /// <summary>

@@ -96,9 +96,7 @@ namespace DadQuest.src.levelgeneration
         public static LevelChunkData Create(ChunkEnum _chunkEnum)
         {
             // ChunkEnum is set from the requested value, not from the JSON.
-            LevelChunkData returnData = new LevelChunkData(JsonConvert.DeserializeObject<ChunkDataStruct>(Assets.GetChunk(_chunkEnum))) { ChunkEnum = _chunkEnum };
-
-            return returnData;
+            return new LevelChunkData(JsonConvert.DeserializeObject<ChunkDataStruct>(Assets.GetChunk(_chunkEnum))) { ChunkEnum = _chunkEnum };
         }
 
         public static LevelChunkData Create(string _chunkJson)

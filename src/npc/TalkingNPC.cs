@@ -280,8 +280,7 @@ namespace DadQuest.src.npc
             // reaches half their combined widths. With widths of 32 and 32, a gap of 16 gives an
             // influence of 0.5, for a velocity of (±162.5, -100).
             float turnInfluence = MathHelper.Clamp(1 - Math.Abs(xDiff / checkWidth), 0, 1);
-            Vector2 newVelocity = new Vector2(325f * turnInfluence * negRelative, -200f * turnInfluence);
-            player.Physics.Velocity = newVelocity;
+            player.Physics.Velocity = new Vector2(325f * turnInfluence * negRelative, -200f * turnInfluence);
             // The player is flipped to face the NPC. When the two are exactly aligned, the sign is
             // 0 and the sprite is flipped horizontally.
             player.Sprite.Flippage = -negRelative == 1 ? SpriteEffects.None : SpriteEffects.FlipHorizontally;

@@ -280,11 +280,8 @@ namespace DadQuest.src.objects
             //determine how much jump
             float percent = MathHelper.Clamp(1.0f - Math.Abs(xDif / widthSum), 0.0f, 1.0f);
 
-            //determine vel
-            Vector2 vel = new Vector2(325.0f * percent * dir, -200.0f * percent);
-           
-            //set position
-            player.Physics.Velocity = vel;
+            //set velocity
+            player.Physics.Velocity = new Vector2(325.0f * percent * dir, -200.0f * percent);
 
             //Make the player look at the chest
             player.Sprite.Flippage = (-dir == 1.0f) ? SpriteEffects.None : SpriteEffects.FlipHorizontally;

@@ -145,9 +145,7 @@ namespace DadQuest.src.player
 			JsonSerializerSettings settings = new JsonSerializerSettings();
 			settings.ContractResolver = new PrivateContractResolver();
 
-			DadStats dadStats = JsonConvert.DeserializeObject<DadStats>(Flags.GetString(FlagType.DadStats), settings);
-
-			return dadStats;
+			return JsonConvert.DeserializeObject<DadStats>(Flags.GetString(FlagType.DadStats), settings);
 		}
 
 		public void LoadSavedDad()

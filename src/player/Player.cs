@@ -627,8 +627,7 @@ namespace DadQuest.src.player
 
         private void HandleEnemyAttackEvent(GameEvent _event)
         {
-            AttackInstance inst = ((AttackEvent)_event).Attack;
-            HandleEnemyAttack(inst);
+            HandleEnemyAttack(((AttackEvent)_event).Attack);
         }
 
         public bool CanHit()

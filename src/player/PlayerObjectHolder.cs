@@ -118,8 +118,7 @@ namespace DadQuest.src.player
             else
             {
 				// Other objects are launched at 800 units along the normalized look direction.
-				Vector2 throwDir = m_player.PlayerInput.LookDirection * 800f;
-				heldObject.Physics.Velocity = throwDir;
+				heldObject.Physics.Velocity = m_player.PlayerInput.LookDirection * 800f;
 			}
             m_throw = false;
         }

@@ -276,8 +276,7 @@ namespace DadQuest.src.scenes
 
         private void ConfirmBrick()
         {
-            PlayerChildClassData randomData = PlayerManager.GetRandomChildClassOfType(ChildClassType.Brick);
-            m_selectedChild = randomData;
+            m_selectedChild = PlayerManager.GetRandomChildClassOfType(ChildClassType.Brick);
             // A Brick child gets a random name and skips name entry.
             ChildNameConfirmed(Names.GetRandomName().FirstName);
         }
