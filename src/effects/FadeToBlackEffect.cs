@@ -12,7 +12,7 @@ namespace DadQuest.src.effects
     /// </summary>
     public class FadeToBlackEffect : DQEffectInstance
     {
-        public EffectParameter effectInstance;
+        public EffectParameter overlayFactor;
 
         float m_progress;
         float m_duration;
@@ -44,7 +44,7 @@ namespace DadQuest.src.effects
 
             m_direction = 1;
 
-            effectInstance = Effect.Parameters["overlayFactor"];
+            overlayFactor = Effect.Parameters["overlayFactor"];
         }
 
         public override void Update()
@@ -52,7 +52,7 @@ namespace DadQuest.src.effects
             // Increase progress, clamp value between 0 and 1.
             m_progress = MathHelper.Clamp(m_progress + (m_rate * m_direction * Time.DeltaTime), 0f, 1f);
 
-            effectInstance.SetValue(m_progress);
+            overlayFactor.SetValue(m_progress);
         }
 
         public override void Reverse()

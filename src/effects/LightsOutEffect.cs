@@ -18,7 +18,7 @@ namespace DadQuest.src.effects
 
         float m_targetInfluence;
 
-        public EffectParameter effectInstance;
+        public EffectParameter overlayFactor;
         public LightsOutEffect(float _duration, float _target) : base(null)
         {
             Effect = Assets.GetEffectCopy(EffectEnum.fadeToBlack);
@@ -29,7 +29,7 @@ namespace DadQuest.src.effects
             m_direction = 1;
 
             m_targetInfluence = _target;
-            effectInstance = Effect.Parameters["overlayFactor"];
+            overlayFactor = Effect.Parameters["overlayFactor"];
 
         }
 
@@ -40,7 +40,7 @@ namespace DadQuest.src.effects
             // half strength after one second.
             m_progress = MathHelper.Clamp(m_progress + m_rate * m_direction * Time.DeltaTime, 0 , m_targetInfluence);
 
-            effectInstance.SetValue(m_progress);
+            overlayFactor.SetValue(m_progress);
         }
 
         public void Reverse()

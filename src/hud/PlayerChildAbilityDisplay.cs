@@ -158,7 +158,6 @@ namespace DadQuest.src.hud
 
                 for (int i = 0; i < m_markers.Count; ++i)
                 {
-                    int jI = i;
                     var marker = m_markers[i];
 
                     if (marker != null)
@@ -167,9 +166,9 @@ namespace DadQuest.src.hud
 
                         // Markers added by events can outnumber AllAbilities. Those extra markers
                         // get no mana update.
-                        if (jI < ChildStats.Child.AllAbilities.Count)
+                        if (i < ChildStats.Child.AllAbilities.Count)
                         {
-                            float cost = ChildStats.GetAbility(ChildStats.Child.AllAbilities[jI]).ManaCost;
+                            float cost = ChildStats.GetAbility(ChildStats.Child.AllAbilities[i]).ManaCost;
 
                             // The result is 1 or more once mana covers the cost. A cost of 0 gives
                             // infinity or NaN.
