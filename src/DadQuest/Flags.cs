@@ -339,10 +339,9 @@ namespace DadQuest
     }
 
         /// <summary>
-        /// Despite the name this only reads permanence; it throws ArgumentException for an unknown
-        /// key rather than creating one.
+        /// Throws ArgumentException for an unknown key rather than creating one.
         /// </summary>
-        public static bool MakePermanent(string _type)
+        public static bool IsPermanent(string _type)
         {
             bool isPermanent = false;
             if (m_flags.ContainsKey(_type))
