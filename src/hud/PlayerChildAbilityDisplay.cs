@@ -82,12 +82,7 @@ namespace DadQuest.src.hud
                 // ClearMarkers removes markers through Scene, so a reset only works once this
                 // display is in a scene.
                 Init();
-
-                for (int i = 0; i < m_markers.Count; ++i)
-                {
-                    Scene.AddGameObject(m_markers[i],
-                        Position + (new Vector2(i * 35, 0)));
-                }
+                AddMarkersToScene();
             }
         }
 
@@ -134,15 +129,20 @@ namespace DadQuest.src.hud
             m_markers.Clear();
         }
 
-        public override void Added()
+        /// <summary>Puts the markers into this display's scene, one 35-pixel slot apart.</summary>
+        private void AddMarkersToScene()
         {
-            base.Added();
-
             for (int i = 0; i < m_markers.Count; ++i)
             {
                 Scene.AddGameObject(m_markers[i],
                     Position + (new Vector2(i * 35, 0)));
             }
+        }
+
+        public override void Added()
+        {
+            base.Added();
+            AddMarkersToScene();
         }
 
         public override void Update()
