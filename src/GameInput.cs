@@ -210,10 +210,9 @@ namespace DadQuest.src
         private static bool CheckPausePressed() => (Input.Keyboard.Pressed(Keys.Escape) || GP.Pressed(Buttons.Start));
 
         /// <summary>
-        /// D-pad right is also the gamepad right direction, so the HUD toggles while the player
-        /// moves right.
+        /// Back, which no other action uses: d-pad right is the gamepad's right direction.
         /// </summary>
-        private static bool CheckHudTogglePressed() => (Input.Keyboard.Pressed(Keys.Q) || Input.GamePad(m_playerIndex).Pressed(Buttons.DPadRight));
+        private static bool CheckHudTogglePressed() => (Input.Keyboard.Pressed(Keys.Q) || Input.GamePad(m_playerIndex).Pressed(Buttons.Back));
         private static bool CheckStartPressed() => (Input.Keyboard.Pressed(Keys.Enter) || (Input.GamePad(m_playerIndex).Pressed(Buttons.Start)));
 		private static bool CheckConfirmPressed() => (Input.Keyboard.Pressed(Keys.Space) || (GP.Pressed(Buttons.A) || GP.Pressed(Buttons.X)));
         private static bool CheckBackPressed() => (Input.Keyboard.Pressed(Keys.Escape) || (GP.Pressed(Buttons.B)));
