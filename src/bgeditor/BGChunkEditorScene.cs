@@ -58,8 +58,9 @@ namespace DadQuest.src.bgeditor
 				return;
 			}
 
-			// The old chunk is cleared before it is replaced, but stays as a scene object.
+			// The old chunk is cleared and leaves the scene before it is replaced.
 			Clear();
+			RemoveGameObject(m_chunkObject);
 
 			m_chunkObject = new BGChunkObject(data);
 			AddGameObject(m_chunkObject);

@@ -23,10 +23,11 @@ namespace DadQuest.src.bgeditor
         {
             m_scene = _scene;
             m_form = _form;
+            m_commandStack = new Dad.CommandStack(100);
         }
 
         /// <summary>
-        /// Goes through the shared command stack, which Init does not set.
+        /// Goes through the shared command stack, which Init sets.
         /// </summary>
         public static void ExecuteCommand(Dad.Command _command)
         {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Dad;
 using DadQuest.src.bgeditor;
+using DadQuest.src.bgeditor.commands;
 using DadQuest.src.leveleditor;
 using Microsoft.Xna.Framework;
 using Newtonsoft.Json;
@@ -48,6 +49,13 @@ namespace DadQuest.Tests.Editors
                 Assert.Equal(new[] { new Vector2(10, 20), new Vector2(300, 40) },
                     scene.GameObjects.OfType<BGSpriteObject>().Select(_s => _s.Position));
                 Assert.Equal("Chunk.JSON - DQ BG Editor", form.Text);
+
+                // Loading again replaces the shown chunk, and commands run on the editor's stack.
+                Press(Button(form.GetComponents<UIButton>(), "Load"));
+                Press(Button(form.Window.InsideContent.Select(_g => _g.GetComponent<UIButton>()), Path.Combine("editortest", "Chunk.JSON")));
+                scene.ApplyChanges();
+                Assert.Same(scene.GetChunk(), scene.GameObjects.OfType<BGChunkObject>().Single());
+                BGEditor.ExecuteCommand(new CreateSpriteCommand(data.Sprites[0]));
 
                 Press(Button(form.GetComponents<UIButton>(), "New"));
                 Assert.Empty(scene.GameObjects.OfType<BGSpriteObject>());
