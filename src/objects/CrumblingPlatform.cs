@@ -54,7 +54,6 @@ namespace DadQuest.src.objects
             TweenInstance<Vector2> leftTween = new TweenInstance<Vector2>(new Vector2(-8, 0), Vector2.Zero, 0.33f);
             TweenInstance<Vector2> rightTween = new TweenInstance<Vector2>(new Vector2(8, 0), Vector2.Zero, 0.33f);
             Tween.StartVector2(leftTween, 0);
-            Tween.StartVector2(rightTween, 0);
 
             while(!leftTween.Complete)
             {
@@ -62,6 +61,8 @@ namespace DadQuest.src.objects
 
                 yield return null;
             }
+
+            Tween.StartVector2(rightTween, 0);
 
             while(!rightTween.Complete)
             {

@@ -35,6 +35,9 @@ namespace DadQuest.Tests.Jobs
             JobWorld.Run(20);
             float standing = library.Player.Position.Y;
             Assert.Same(library, platform.Scene);
+            // It shakes left, then right, for 0.66 s in all before it goes.
+            JobWorld.Run(15);
+            Assert.Same(library, platform.Scene);
             JobWorld.RunUntil(() => platform.Scene == null, "the platform crumbles", 120);
             JobWorld.Run(60);
             Assert.True(library.Player.Position.Y > standing + 64);
