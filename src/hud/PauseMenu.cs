@@ -131,6 +131,7 @@ public class PauseMenu : HudMenu
         if(Flags.GetBool(FlagType.HasChildGear))
         {
           m_childMenu.Active = true;
+          m_childTab.Visible = true;
         }
         else
         {

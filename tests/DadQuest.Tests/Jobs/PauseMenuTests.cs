@@ -2,9 +2,12 @@
 // tab shows the child's page, where Space picks a toy up in the bag and drops it in the equip
 // slot; Tab closes the menu, which equips the toy, and the game goes on.
 using System;
+using System.Linq;
 using Dad;
 using DadQuest.src;
+using DadQuest.src.components;
 using DadQuest.src.inventory;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -22,6 +25,9 @@ namespace DadQuest.Tests.Jobs
         {
             ItemRoom.Enter(true);
             Flags.SetBool(FlagType.HasDadGear, true);
+            // Opened once before the child's gear is had, the menu shows the child's tab after.
+            ItemRoom.Press(Keys.Tab, 60);
+            ItemRoom.Press(Keys.Tab, 60);
             Flags.SetBool(FlagType.HasChildGear, true);
             Flags.SetInt(FlagType.NumToyEquipSlots, 1);
             Inventory.ResizeEquipSlots(1);
@@ -31,6 +37,7 @@ namespace DadQuest.Tests.Jobs
             ItemRoom.Press(Keys.Tab, 60);
             Assert.True(Pause.Paused);
             Assert.Equal(0, Flags.GetInt(FlagType.PauseMenuState));
+            Assert.True(SceneManager.CurrentScene.GameObjects.Single(_g => _g.Position == new Vector2(100, 250) && _g.GetComponent<MouseClickListener>() != null).Visible);
 
             // The child's tab sits under the dad's, down the menu's left side.
             ItemRoom.Click(100, 250, 60);
