@@ -77,15 +77,17 @@ namespace DadQuest.src.objects
         protected override void OnClosed()
         {
             this.m_hitbox.Active = true;
+            // If the player stands in the doorway as it closes, the door stays open.
+            if ( this.m_hitbox.Collide( "player" ) != null )
+            {
+                this.m_hitbox.Active = false;
+                this.LockState = LockState.Unlocked;
+                return;
+            }
+
             if ( !this.Coroutines.ContainsKey( "Close".GetHashCode() ) )
             {
                 this.StartCoroutine( "Close", this.CloseAnimation() );
-            }
-
-            // If the player stands in the doorway as it closes, the door is forced back to Locked.
-            if ( this.m_hitbox.Collide( "player" ) != null )
-            {
-                this.LockState = LockState.Locked;
             }
         }
 

@@ -264,6 +264,12 @@ namespace DadQuest.Tests.Jobs
             Assert.True(toggle.State);
             Assert.False(door.HitBox.Active);
 
+            // Flipped off while the dad stands in the doorway, it stays open.
+            Put(level, door.Position.X);
+            toggle.SetState(false);
+            Assert.False(door.HitBox.Active);
+            toggle.SetState(true);
+
             // The button past it flips the node back, and the door shuts behind the dad.
             ItemRoom.StandAt(level, "SwitchClose");
             ItemRoom.Press(Keys.E, 60);
